@@ -1,0 +1,26 @@
+using System;
+
+using ProtoBuf;    //  Protobufライブラリを導入
+
+
+namespace arca
+{
+    /// <summary>
+    /// Request for an app signature. It carries only the transaction id, which is always written,
+    /// even when 0.
+    /// </summary>
+    [global::System.Serializable, ProtoContract(Name = @"ARCACLIENT_APP_SIGNATURE_REQ_PACKET")]
+    public class ARCACLIENT_APP_SIGNATURE_REQ_PACKET : IExtensible
+    {
+        private uint _transaction_id;
+        [ProtoMember(1, IsRequired = true, Name = @"transaction_id", DataFormat = DataFormat.TwosComplement)]
+        public uint transaction_id
+        {
+            get { return _transaction_id; }
+            set { _transaction_id = value; }
+        }
+        private IExtension extensionObject;
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

@@ -1,0 +1,146 @@
+using System;
+using System.ComponentModel;
+
+using ProtoBuf;    //  Protobufライブラリを導入
+
+
+namespace arca
+{
+    /// <summary>
+    /// Reply to a session refresh. It uses the same tag layout as the check reply, but its eResult
+    /// has a different set of codes.
+    /// </summary>
+    [global::System.Serializable, ProtoContract(Name = @"ARCACLIENT_LOGIN_REFRESH_ACK_PACKET")]
+    public class ARCACLIENT_LOGIN_REFRESH_ACK_PACKET : IExtensible
+    {
+        private uint _transaction_id;
+        [ProtoMember(1, IsRequired = true, Name = @"transaction_id", DataFormat = DataFormat.TwosComplement)]
+        public uint transaction_id
+        {
+            get { return _transaction_id; }
+            set { _transaction_id = value; }
+        }
+
+        private ARCACLIENT_LOGIN_REFRESH_ACK_PACKET.eResult _result;
+        /// <summary>
+        /// Always written, so a new instance carries RP_OK (0) until result is set.
+        /// </summary>
+        [ProtoMember(2, IsRequired = true, Name = @"result", DataFormat = DataFormat.TwosComplement)]
+        public ARCACLIENT_LOGIN_REFRESH_ACK_PACKET.eResult result
+        {
+            get { return _result; }
+            set { _result = value; }
+        }
+
+        private string _error_no;
+        [ProtoMember(3, IsRequired = false, Name = @"error_no", DataFormat = DataFormat.Default)]
+        public string error_no
+        {
+            // An absent value reads as "". error_noSpecified tells absent from empty.
+            get { return _error_no ?? ""; }
+            set { _error_no = value; }
+        }
+
+        [global::System.Xml.Serialization.XmlIgnore]
+        [global::System.ComponentModel.Browsable(false)]
+        public bool error_noSpecified
+        {
+            get { return _error_no != null; }
+            set
+            {
+                // Only a change of state does anything. True stores "" for an absent field, and
+                // false sets it back to null.
+                if (value == (_error_no == null))
+                    _error_no = value ? this.error_no : (string)null;
+            }
+        }
+        /// <summary>
+        /// protobuf-net finds these by name, so keep them in step with the property name.
+        /// </summary>
+        private bool ShouldSerializeerror_no() { return error_noSpecified; }
+        private void Reseterror_no() { error_noSpecified = false; }
+
+        private string _error_text;
+        [ProtoMember(4, IsRequired = false, Name = @"error_text", DataFormat = DataFormat.Default)]
+        public string error_text
+        {
+            get { return _error_text ?? ""; }
+            set { _error_text = value; }
+        }
+
+        [global::System.Xml.Serialization.XmlIgnore]
+        [global::System.ComponentModel.Browsable(false)]
+        public bool error_textSpecified
+        {
+            get { return _error_text != null; }
+            set
+            {
+                if (value == (_error_text == null))
+                    _error_text = value ? this.error_text : (string)null;
+            }
+        }
+        private bool ShouldSerializeerror_text() { return error_textSpecified; }
+        private void Reseterror_text() { error_textSpecified = false; }
+
+        private ArcaAccount _account_info;
+        /// <summary>
+        /// A null value is not written, so callers must handle a reply without account_info.
+        /// </summary>
+        [global::System.ComponentModel.DefaultValue(null), ProtoMember(5, IsRequired = false, Name = @"account_info", DataFormat = DataFormat.Default)]
+        public ArcaAccount account_info
+        {
+            get { return _account_info; }
+            set { _account_info = value; }
+        }
+
+        private uint? _arca_protocol_version;
+        [ProtoMember(6, IsRequired = false, Name = @"arca_protocol_version", DataFormat = DataFormat.TwosComplement)]
+        public uint arca_protocol_version
+        {
+            // Reads as 0 when absent. arca_protocol_versionSpecified tells a sent 0 from no value.
+            get { return _arca_protocol_version ?? default(uint); }
+            set { _arca_protocol_version = value; }
+        }
+
+        [global::System.Xml.Serialization.XmlIgnore]
+        [global::System.ComponentModel.Browsable(false)]
+        public bool arca_protocol_versionSpecified
+        {
+            get { return _arca_protocol_version != null; }
+            set
+            {
+                // Switching this on for an absent value stores 0, which is then written.
+                if (value == (_arca_protocol_version == null))
+                    _arca_protocol_version = value ? this.arca_protocol_version : (uint?)null;
+            }
+        }
+        private bool ShouldSerializearca_protocol_version() { return arca_protocol_versionSpecified; }
+        private void Resetarca_protocol_version() { arca_protocol_versionSpecified = false; }
+
+        private IExtension extensionObject;
+        /// <summary>
+        /// Keeps unknown fields from the service so that re-serializing does not lose them.
+        /// </summary>
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+        /// <summary>
+        /// Unlike the check reply, there is no 3100, 3102 or 3325 here. A code outside this list
+        /// has no named member.
+        /// </summary>
+        [ProtoContract(Name = @"eResult")]
+        public enum eResult
+        {
+
+            [ProtoEnum(Name = @"RP_OK", Value = 0)]
+            RP_OK = 0,
+            [ProtoEnum(Name = @"RP_ERROR", Value = 1)]
+            RP_ERROR = 1,
+            [ProtoEnum(Name = @"RP_ERROR_SOCKET_TIMEOUT", Value = 1000)]
+            RP_ERROR_SOCKET_TIMEOUT = 1000,
+            [ProtoEnum(Name = @"RP_ERROR_SESSION_INVALID", Value = 3101)]
+            RP_ERROR_SESSION_INVALID = 3101,
+            [ProtoEnum(Name = @"RP_ERROR_UNKNOWN", Value = 9999)]
+            RP_ERROR_UNKNOWN = 9999
+        }
+    }
+}
