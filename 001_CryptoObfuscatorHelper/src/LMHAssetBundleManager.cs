@@ -23,8 +23,8 @@ public class LMHAssetBundleManager : MonoBehaviour
 	/**@brief string format : "$(DataPath)/[Folder Name]/" */
 	private string m_strAssetBundleURL;
 	
-	/** @brief key : Asset Bundle 이름, Value : LMHAssetBundleData. LoadAssetBundle 함수로 로드 한 데이터들. */
-	private Dictionary< string, LMHAssetBundleData > m_dictLoadedAssetBundles = new Dictionary<string, LMHAssetBundleData>();
+	/** @brief key : Asset Bundle 이름, Value : RALTENORAssetBundleData. LoadAssetBundle 함수로 로드 한 데이터들. */
+	private Dictionary< string, RALTENORAssetBundleData > m_dictLoadedAssetBundles = new Dictionary<string, RALTENORAssetBundleData>();
 	
 	//=============================================================================
 	// AssetBundle Load Request
@@ -70,14 +70,14 @@ public class LMHAssetBundleManager : MonoBehaviour
 	private List<cRequestLoadAssetBundle >		m_listRequestLoad_Pending = new List<cRequestLoadAssetBundle>();	/// 로딩 대기중인 Request List
 	private List<cRequestLoadAssetBundle >		m_listRequestLoad_Completed = new List<cRequestLoadAssetBundle>(); /// 로딩 완료된 Request List
 	
-	public delegate void OnLoadAssetBundleDelegate( bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int nUserKey );
+	public delegate void OnLoadAssetBundleDelegate( bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int nUserKey );
 	private string m_strFileExtension = ".lmh";
 	private bool m_bAssetBundleLoaded_UIAtalas = false;
 	
 	private Dictionary< string, Sprite > m_dictLocalizationSprites = new Dictionary<string, Sprite>();
 	
 //enc_code start
-	private byte[] m_mainKey = {(byte)0x00, (byte)0x00, (byte)0x00, (byte)0x00, (byte)0x00, (byte)0x00, (byte)0x00, (byte)0x00};	// Key
+	private byte[] m_mainKey = {(byte)0x4C, (byte)0x4D, (byte)0x48, (byte)0x2D, (byte)0x42, (byte)0x4E, (byte)0x44, (byte)0x4C};	// Key (placeholder of this project)
 	
 	public byte[] m_FrontBundleBytes = new byte[1032];
 //enc_code end
@@ -91,7 +91,7 @@ public class LMHAssetBundleManager : MonoBehaviour
 	public void ShowDebugLog()
 	{
 		Debug.Log( string.Format("m_dictLoadedAssetBundles = {0}", m_dictLoadedAssetBundles.Count ) );
-		foreach( KeyValuePair< string, LMHAssetBundleData > kv in m_dictLoadedAssetBundles )
+		foreach( KeyValuePair< string, RALTENORAssetBundleData > kv in m_dictLoadedAssetBundles )
 		{
 			Debug.Log( string.Format("  {0} : {1}", kv.Key, kv.Value.m_nRefCount ) );
 		}
@@ -127,7 +127,7 @@ public class LMHAssetBundleManager : MonoBehaviour
 	/** @fn RequestLoadAssetBundle( string strFilename, OnLoadAssetBundleDelegate onLoadAssetBundleDelegate )
 	 *  @brief AssetBundle Load.
 	 */
-	public void RequestLoadAssetBundle( string strFilename, OnLoadAssetBundleDelegate onLoadAssetBundleDelegate, int nUserKey )
+	public void RequestLoadAssetBundle( string strFilename, OnLoadAssetBundleDelegate onLoadAssetBundleDelegate, int nUserKey = 0 )
 	{
 		checkDependencies();
 		
@@ -219,7 +219,7 @@ public class LMHAssetBundleManager : MonoBehaviour
 	private void loadSucceeded( AssetBundle loadedAssetBundle )
 	{
 			// 새로운 데이터!
-			LMHAssetBundleData pLoadedData = new LMHAssetBundleData();
+			RALTENORAssetBundleData pLoadedData = new RALTENORAssetBundleData();
 			pLoadedData.m_strFilename = m_currentPendingRequestLoad.m_strFileName;
 			pLoadedData.m_nRefCount = 0;
 			pLoadedData.m_AssetBundle = loadedAssetBundle;
@@ -394,7 +394,7 @@ public class LMHAssetBundleManager : MonoBehaviour
 	//=============================================================================
 	// Atlas 리스트...
 	//=============================================================================
-	private void onUIAtlasLoaded( bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int nUserKey )
+	private void onUIAtlasLoaded( bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int nUserKey )
 	{
 		if( bSuccess == false || loadedAssetBundle == null )
 			return;
@@ -404,7 +404,7 @@ public class LMHAssetBundleManager : MonoBehaviour
 	
 	//=========================================================================
 	// 한글 Localization Atlas
-	private void onLocalizationSpriteLoaded( bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int nUserKey )
+	private void onLocalizationSpriteLoaded( bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int nUserKey )
 	{
 		if( bSuccess == false || loadedAssetBundle == null )
 			return;

@@ -75,8 +75,8 @@ public class LMHBattle : MonoBehaviour {
 		public string m_PrefName_LMHEffect_Custom_ThunderStorm;
 		public string m_PrefName_LMHEffect_Custom_VampiricTouch;
 		public string m_PrefName_LMHEffect_Custom_Hellfire;
-		public LMHDamageText m_GO_DamageText;
-		public LMHGetItem m_GO_GetItem;
+		public RALTENORDamageText m_GO_DamageText;
+		public RALTENORGetItem m_GO_GetItem;
 	}
 	public cInGameUI m_InGameUI;
 	
@@ -87,7 +87,7 @@ public class LMHBattle : MonoBehaviour {
 	
 	private LMHMap m_Map = null;
 	
-	private LMHAssetBundleData m_AssetBundleData_EffectSprite = null;
+	private RALTENORAssetBundleData m_AssetBundleData_EffectSprite = null;
 	private GameObject m_Pref_LMHEffect_Missile = null;
 	private GameObject m_Pref_LMHEffect_Burst = null;
 	private GameObject m_Pref_LMHEffect_Buff = null;
@@ -113,8 +113,8 @@ public class LMHBattle : MonoBehaviour {
 	public TweenAlpha m_TweenAlpha_ToastMessage;
 	public UILabel m_UILabel_ToastMessage;
 	
-	public LMHEmitter m_Emitter;
-	public LMHEmitter2 m_Emitter2;
+	public RALTENOREmitter m_Emitter;
+	public RALTENOREmitter2 m_Emitter2;
 	
 	public AudioClip m_AudioClip_Firework;
 	public AudioClip m_AudioClip_TamDrop;
@@ -165,7 +165,7 @@ public class LMHBattle : MonoBehaviour {
 		LMHAssetBundleManager.Instance.RequestLoadAssetBundle("Player_Deathknight", onPlayerPrefLoadAssetBundleComplete, 0);
 	}
 	
-	private void onPlayerPrefLoadAssetBundleComplete(bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int userKey){
+	private void onPlayerPrefLoadAssetBundleComplete(bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int userKey){
 		// Exactly five players are made from one bundle. Index 0 sits at the centre and the others
 		// at the four diagonal corners 400 units out.
 		for (int i = 0; i < 5; i++) {
@@ -219,7 +219,7 @@ public class LMHBattle : MonoBehaviour {
 		LMHAssetBundleManager.Instance.RequestLoadAssetBundle(m_InGameUI.m_PrefName_LMHEffect_Custom_Hellfire, onEffectPrefLoadAssetBundleComplete, 1);
 	}
 	
-	private void onEffectSpriteLoadAssetBundleComplete(bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int userKey){
+	private void onEffectSpriteLoadAssetBundleComplete(bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int userKey){
 		m_AssetBundleData_EffectSprite = loadedAssetBundle;
 		
 		// Sprites are looked up by key, so the atlas must contain these names or the dictionary
@@ -233,7 +233,7 @@ public class LMHBattle : MonoBehaviour {
 		return m_AssetBundleData_EffectSprite.m_dictSprites;
 	}
 	
-	private void onEffectPrefLoadAssetBundleComplete(bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int userKey){
+	private void onEffectPrefLoadAssetBundleComplete(bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int userKey){
 		if(!bSuccess){
 			Debug.LogError("onEffectPrefLoadAssetBundleComplete load fail");
 			return;
@@ -270,7 +270,7 @@ public class LMHBattle : MonoBehaviour {
 	
 	private void DestroyAllResources()
 	{
-		LMHDataTableManager.Instance.DestroyDataTables();
+		RALTENORDataTableManager.Instance.DestroyDataTables();
 		Instance = null;
 	}
 	
@@ -318,12 +318,12 @@ public class LMHBattle : MonoBehaviour {
 	}
 	
 	private void destroyAllDamageTexts(){
-		LMHDamageText[] damageTexts = GameObject.FindObjectsOfType<LMHDamageText>();
-		foreach(LMHDamageText dt in damageTexts){
+		RALTENORDamageText[] damageTexts = GameObject.FindObjectsOfType<RALTENORDamageText>();
+		foreach(RALTENORDamageText dt in damageTexts){
 			GameObject.Destroy(dt.gameObject);
 		}
-		LMHGetItem[] getItems = GameObject.FindObjectsOfType<LMHGetItem>();
-		foreach(LMHGetItem gi in getItems){
+		RALTENORGetItem[] getItems = GameObject.FindObjectsOfType<RALTENORGetItem>();
+		foreach(RALTENORGetItem gi in getItems){
 			GameObject.Destroy(gi.gameObject);
 		}
 	}
@@ -600,7 +600,7 @@ public class LMHBattle : MonoBehaviour {
 		LMHAssetBundleManager.Instance.RequestLoadAssetBundle(strMapFileName, onMapLoadAssetBundleComplete, 0);
 	}
 	
-	private void onMapLoadAssetBundleComplete(bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int nArg){
+	private void onMapLoadAssetBundleComplete(bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int nArg){
 		GameObject clone = Instantiate(loadedAssetBundle.m_AssetBundle.mainAsset) as GameObject;
 		clone.transform.parent = m_GO_Bg.transform;
 		clone.transform.localScale = Vector3.one;
@@ -644,7 +644,7 @@ public class LMHBattle : MonoBehaviour {
 		
 		for (int i = 0; i < PANetwork.Instance.GetBossStageNetwork().GetInstanceBossStage().monster.Count; i++) {
 			arca.InstanceBossStageMonster monster = PANetwork.Instance.GetBossStageNetwork().GetInstanceBossStage().monster[i];
-			LMHDataTable_Enemy.LMHEnemyData enemyTable = LMHDataTableManager.Instance.EnemyTable.GetEnemyData(monster.monster_id);
+			RALTENORDataTable_Enemy.RALTENOREnemyData enemyTable = RALTENORDataTableManager.Instance.EnemyTable.GetEnemyData(monster.monster_id);
 			if (enemyTable != null) {
 				string strPrefName = enemyTable.m_PREFNAME;
 				Debug.Log(string.Format("monster  idx = {0}  MonsterID = {1}  Name = {2}  MonsterPrefName = {3}  hunting_point = {4}  zone = {5}", i, monster.monster_id, enemyTable.m_NAME, strPrefName, monster.hunting_point, monster.zone));
@@ -661,7 +661,7 @@ public class LMHBattle : MonoBehaviour {
 		}
 	}
 	
-	private void onBossModeUnitLoadAssetBundleComplete(bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int nMonsterIdx){
+	private void onBossModeUnitLoadAssetBundleComplete(bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int nMonsterIdx){
 		if(bSuccess) {
 			InstanceBossStage stage = PANetwork.Instance.GetBossStageNetwork().GetInstanceBossStage();
 			arca.InstanceBossStageMonster monster = stage.monster[nMonsterIdx];
@@ -798,7 +798,7 @@ public class LMHBattle : MonoBehaviour {
 			// A.
 			uint enemyID = (uint)normalModemonster.m_MonsterIDs[i % normalModemonster.m_MonsterIDs.Count];
 			
-			LMHDataTable_Enemy.LMHEnemyData enemyTable = LMHDataTableManager.Instance.EnemyTable.GetEnemyData(enemyID);
+			RALTENORDataTable_Enemy.RALTENOREnemyData enemyTable = RALTENORDataTableManager.Instance.EnemyTable.GetEnemyData(enemyID);
 			
 			if(enemyTable != null) {
 				string strPrefName = enemyTable.m_PREFNAME;
@@ -814,7 +814,7 @@ public class LMHBattle : MonoBehaviour {
 		m_nNormalMode_NumCreatingEnemies -= nNumNoData;
 	}
 	
-	private void onNormalModeUnitLoadAssetBundleComplete(bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int nEnemyID){
+	private void onNormalModeUnitLoadAssetBundleComplete(bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int nEnemyID){
 		if(bSuccess) {
 			GameObject clone = Instantiate(loadedAssetBundle.m_AssetBundle.mainAsset) as GameObject;
 			LMHCharacter newCharacter = clone.GetComponent<LMHCharacter>();
@@ -1323,7 +1323,7 @@ public class LMHBattle : MonoBehaviour {
 		float fFoundDist = 0;
 		
 		// First : AI-friendlycall
-		LMHDataTable_Enemy.LMHEnemyAI myAI_FriendlyCall= myCharacter.CharacterStatus.EnemyData.FindAI(NorvoNix.eAI.Friendly);
+		RALTENORDataTable_Enemy.RALTENOREnemyAI myAI_FriendlyCall= myCharacter.CharacterStatus.EnemyData.FindAI(NorvoNix.eAI.Friendly);
 		if(myAI_FriendlyCall != null) {
 			string enemyPrefName = myCharacter.CharacterStatus.EnemyData.m_PREFNAME;
 			uint nMyPatrolRange = myAI_FriendlyCall.m_Value;
@@ -1616,23 +1616,23 @@ public class LMHBattle : MonoBehaviour {
 		return clone.GetComponent<LMHEffect>();
 	}
 	
-	public void CreateDamageText(LMHCharacter targetCharacter, int nDamage, LMHDamageText.eDamageTextType damageTextType, LMHDamageText.eDamageReflectResist reflectResist)
+	public void CreateDamageText(LMHCharacter targetCharacter, int nDamage, RALTENORDamageText.eDamageTextType damageTextType, RALTENORDamageText.eDamageReflectResist reflectResist)
 	{
 		GameObject clone = Instantiate(m_InGameUI.m_GO_DamageText.gameObject) as GameObject;
 		Vector3 vecCharPosition = targetCharacter.GetPosition();
 		vecCharPosition.y *= m_fMapAspectRatio;
 		vecCharPosition.y += targetCharacter.GetAnimation().GetBodyPos();
-		clone.GetComponent<LMHDamageText>().StartDamageText(damageTextType, reflectResist, nDamage, m_GO_Players, vecCharPosition);
+		clone.GetComponent<RALTENORDamageText>().StartDamageText(damageTextType, reflectResist, nDamage, m_GO_Players, vecCharPosition);
 	}
 	
-	public void CreateGetItem(LMHCharacter targetCharacter, LMHGetItem.eItemType itemType, uint uiItemNameID)
+	public void CreateGetItem(LMHCharacter targetCharacter, RALTENORGetItem.eItemType itemType, uint uiItemNameID)
 	{
 		GameObject clone = Instantiate(m_InGameUI.m_GO_GetItem.gameObject) as GameObject;
 		Vector3 vecCharPosition = targetCharacter.GetPosition();
 		vecCharPosition.y *= m_fMapAspectRatio;
 		float fBodyPos = targetCharacter.GetAnimation().GetBodyPos();
-		clone.GetComponent<LMHGetItem>().StartGetItem(itemType, uiItemNameID, m_GO_Players, vecCharPosition, fBodyPos);
-		if(itemType == LMHGetItem.eItemType.Tam){
+		clone.GetComponent<RALTENORGetItem>().StartGetItem(itemType, uiItemNameID, m_GO_Players, vecCharPosition, fBodyPos);
+		if(itemType == RALTENORGetItem.eItemType.Tam){
 			targetCharacter.PlayAudioClipSound(m_AudioClip_TamDrop);
 		}
 	}
@@ -1670,7 +1670,7 @@ public class LMHBattle : MonoBehaviour {
 		foreach(SpriteRenderer sr in clone.GetComponentsInChildren<SpriteRenderer>()){
 			ResetCustomMaterial(sr);
 		}
-		clone.GetComponent<LMHEmitter>().StartEmitter();
+		clone.GetComponent<RALTENOREmitter>().StartEmitter();
 	}
 	
 	public void MakeNewEmitter2()
@@ -1688,7 +1688,7 @@ public class LMHBattle : MonoBehaviour {
 			foreach(SpriteRenderer sr in clone.gameObject.GetComponentsInChildren<SpriteRenderer>()){
 				ResetCustomMaterial(sr);
 			}
-			clone.GetComponent<LMHEmitter2>().StartEmitter(i, i * 0.25f);
+			clone.GetComponent<RALTENOREmitter2>().StartEmitter(i, i * 0.25f);
 		}
 		PASoundManager.Instance.PlayAuioClip(m_AudioClip_Firework);
 	}
@@ -1747,7 +1747,7 @@ public class LMHBattle : MonoBehaviour {
 	#endregion level up
 
 	#region game stage change toast message
-	public void ShowToastMessage(string strMsg, float fY, float fTime, float fDelay)
+	public void ShowToastMessage(string strMsg, float fY = 100.0f, float fTime = 1.0f, float fDelay = 0.2f)
 	{
 		m_GO_ToastMessage.SetActive(true);
 		m_GO_ToastMessage.transform.localPosition = new Vector3(0, fY, 0);

@@ -27,7 +27,7 @@ public class LMHBattleUI_Boss : MonoBehaviour
     public Color        m_Color_TimeRemain_Normal;
     public Color        m_Color_TimeRemain_HurryUp;
     public UILabel      m_UILabel_Mission;		// 미션 내용 표시.
-    public LMHBuffIconManager m_BuffIconManager;	// 버프/디버프 아이콘 제어.
+    public RALTENORBuffIconManager m_BuffIconManager;	// 버프/디버프 아이콘 제어.
     public GameObject   m_GO_PopUp_Result;		// 전투 완료 리워드 표시.
     public GameObject   m_BlackBg;				// 전투 완료 리워드 표시시 배경용.
     public GameObject   m_GO_AutoModeOn;
@@ -291,7 +291,7 @@ public class LMHBattleUI_Boss : MonoBehaviour
             EnableSkillButton(i);
             if (LMHBattle.Instance.GetBossModePlayer().GetSkill(i).GetSkillData() != null)
             {
-                LMHDataTable_Skill.LMHSkillData skillData = LMHBattle.Instance.GetBossModePlayer().GetSkill(i).GetSkillData();
+                RALTENORDataTable_Skill.RALTENORSkillData skillData = LMHBattle.Instance.GetBossModePlayer().GetSkill(i).GetSkillData();
                 m_SkillButtons[i].m_UISprite_Icon.gameObject.SetActive(true);
                 m_SkillButtons[i].m_UILabel_Count.gameObject.SetActive(true);
                 m_SkillButtons[i].m_UISprite_CoolTime.gameObject.SetActive(true);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using arca;
-using DranoRexNetwork;
 
 /// <summary>
 /// Battle quest list that clones one template cell per quest and claims finished quests from the

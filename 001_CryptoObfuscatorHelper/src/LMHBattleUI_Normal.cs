@@ -50,28 +50,28 @@ public class LMHBattleUI_Normal : MonoBehaviour, LMHIEventObserver
 	public GameObject m_GO_Event_Raffle;
 
 	// Observer Pattern - start
-	void LMHIEventObserver.Receive(LMHEventScheduler.State state, LMHGameData_Event.Contents context, List<LMHGameData_Event.EventData> dataList)
+	void LMHIEventObserver.Receive(RALTENOREventScheduler.State state, RALTENORGameData_Event.Contents context, List<RALTENORGameData_Event.EventData> dataList)
 	{
 		// Only Start and End states toggle banners; other states and contents other than boss
 		// stage and raffle ticket are ignored.
-		if(state == LMHEventScheduler.State.Start)
+		if(state == RALTENOREventScheduler.State.Start)
 		{
-			if(context == LMHGameData_Event.Contents.BOSS_STAGE)
+			if(context == RALTENORGameData_Event.Contents.BOSS_STAGE)
 			{
 				m_GO_Event_Boss.SetActive (true);
 			} else
-			if(context == LMHGameData_Event.Contents.RAFFLE_TICKET)
+			if(context == RALTENORGameData_Event.Contents.RAFFLE_TICKET)
 			{
 				m_GO_Event_Raffle.SetActive (true);
 			}
 		} else
-		if(state == LMHEventScheduler.State.End)
+		if(state == RALTENOREventScheduler.State.End)
 		{
-			if(context == LMHGameData_Event.Contents.BOSS_STAGE)
+			if(context == RALTENORGameData_Event.Contents.BOSS_STAGE)
 			{
 				m_GO_Event_Boss.SetActive (false);
 			} else
-			if(context == LMHGameData_Event.Contents.RAFFLE_TICKET)
+			if(context == RALTENORGameData_Event.Contents.RAFFLE_TICKET)
 			{
 				m_GO_Event_Raffle.SetActive (false);
 			}
@@ -82,11 +82,11 @@ public class LMHBattleUI_Normal : MonoBehaviour, LMHIEventObserver
 	void Awake()
 	{
 		// Observer Pattern - start
-		bool attachResult = LMHEventScheduler.GetInstance().AttachToSubject (this);
+		bool attachResult = RALTENOREventScheduler.GetInstance().AttachToSubject (this);
 		if(attachResult == true) {
 			// Notification is requested only after a successful attach, so banners for events
 			// already running are shown without waiting for the next state change.
-			LMHEventScheduler.GetInstance().RequestNotify (this);
+			RALTENOREventScheduler.GetInstance().RequestNotify (this);
 		}
 		// Observer Pattern - end
 	
@@ -99,7 +99,7 @@ public class LMHBattleUI_Normal : MonoBehaviour, LMHIEventObserver
 	void OnDestroy()
 	{
 		// Observer Pattern - start
-		LMHEventScheduler.GetInstance().DetachFromSubject (this);
+		RALTENOREventScheduler.GetInstance().DetachFromSubject (this);
 		// Observer Pattern - end
 
 		Debug.Log("LMHBattleUI_Normal - OnDestroy");

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using arca;
-using DranoRexNetwork;
 
 /// <summary>
 /// Quest book that reuses cells already placed under m_Panel_Quests instead of creating new ones.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using arca;
-using DranoRexNetwork;
 
 /// <summary>
 /// One quest row in the quest book. It caches the quest id and reward type and decides which of

@@ -45,9 +45,9 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
     /// 이벤트에 따른 획득마나 변경 지식 --> 옵저버 랑 의존성 안생기게 따로 분리해서 만듬
     /// </summary>
     private bool m_isEvent = false;
-    private List<LMHGameData_Event.BossStageData> m_eventDataList = new List<LMHGameData_Event.BossStageData>();
-    private ulong m_originManaPoint = LMHGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
-    private ulong m_eventManaPoint  = LMHGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
+    private List<RALTENORGameData_Event.BossStageData> m_eventDataList = new List<RALTENORGameData_Event.BossStageData>();
+    private ulong m_originManaPoint = RALTENORGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
+    private ulong m_eventManaPoint  = RALTENORGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
     private Color m_colorOriginMp   = new Color32(63, 37, 19, 170);
     private Color m_colorEventMp    = new Color32(22, 17, 156, 255);
 
@@ -61,12 +61,12 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
     // 마나 포인트 표기값은 1만의 자리를 나타냄.
     private static readonly ulong MP_DISPLAY_DENOMINATOR = 10000;
 
-    void LMHIEventObserver.Receive(LMHEventScheduler.State state, LMHGameData_Event.Contents contents, List<LMHGameData_Event.EventData> dataList)
+    void LMHIEventObserver.Receive(RALTENOREventScheduler.State state, RALTENORGameData_Event.Contents contents, List<RALTENORGameData_Event.EventData> dataList)
     {
         switch (state)
         {
-            case LMHEventScheduler.State.Start:
-                if (contents == LMHGameData_Event.Contents.BOSS_STAGE)
+            case RALTENOREventScheduler.State.Start:
+                if (contents == RALTENORGameData_Event.Contents.BOSS_STAGE)
                 {
                     // Guest players never show event pricing; their cell always uses the
                     // single-chance display.
@@ -92,7 +92,7 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
                     }
                 }
                 break;
-            case LMHEventScheduler.State.End:
+            case RALTENOREventScheduler.State.End:
                 break;
         }
     }
@@ -137,8 +137,8 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
 
             // Subscribing and then requesting a notify lets a cell that is created while an event
             // is already running receive the Start state right away.
-            LMHEventScheduler.GetInstance().AttachToSubject(this);
-            LMHEventScheduler.GetInstance().RequestNotify(this);
+            RALTENOREventScheduler.GetInstance().AttachToSubject(this);
+            RALTENOREventScheduler.GetInstance().RequestNotify(this);
             Debug.Log("LMHGameUI_BossCell - AttachToSubject : bossID -" + m_stageInfo.boss_monster_id);
         }
 
@@ -149,8 +149,8 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
     {
         m_eventDataList.Clear();
         m_isEvent = false;
-        m_originManaPoint = LMHGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
-        m_eventManaPoint = LMHGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
+        m_originManaPoint = RALTENORGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
+        m_eventManaPoint = RALTENORGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
     }
 
     /// <summary>
@@ -161,7 +161,7 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
     {
         if (!PAGameDataManager.instance.GetCurrentAccount().IsGhostUser())
         {
-            LMHEventScheduler.GetInstance().DetachFromSubject(this);
+            RALTENOREventScheduler.GetInstance().DetachFromSubject(this);
             Debug.Log("LMHGameUI_BossCell - DetachToSubject : bossID -");
         }
         
@@ -335,18 +335,18 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
         }
         m_Label_BossName.text = String.Format("{0}{1}[-]"
             , m_stage_level_str
-            , LMHDataTableManager.Instance.EnemyTable.GetEnemyNameText(m_stageInfo.boss_monster_id));
+            , RALTENORDataTableManager.Instance.EnemyTable.GetEnemyNameText(m_stageInfo.boss_monster_id));
         // Costs are shown in units of MP_DISPLAY_DENOMINATOR with integer division, so a
         // required_mana_point of 125000 displays as 12 and anything below 10000 displays as 0.
         m_Label_Basic_MpUI_NeededMP.text = String.Format("{0}", m_stageInfo.required_mana_point / MP_DISPLAY_DENOMINATOR);
 
-        m_Sprite_Boss.spriteName = LMHDataTableManager.Instance.EnemyTable.GetEnemyData(m_stageInfo.boss_monster_id).m_ICONNAME;
+        m_Sprite_Boss.spriteName = RALTENORDataTableManager.Instance.EnemyTable.GetEnemyData(m_stageInfo.boss_monster_id).m_ICONNAME;
 
         // Property and feature sprites can be left unassigned on some cell prefabs, so they are
         // null-checked; other sprites are assumed to be set.
         if (m_Sprite_Property != null)
         {
-            NorvoNix.eElemental property = LMHDataTableManager.Instance.EnemyTable.GetEnemyProperty(m_stageInfo.boss_monster_id);
+            NorvoNix.eElemental property = RALTENORDataTableManager.Instance.EnemyTable.GetEnemyProperty(m_stageInfo.boss_monster_id);
             switch( property )
             {
                 case NorvoNix.eElemental.fire:
@@ -372,7 +372,7 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
         }
         if( m_Sprite_Feature != null )
         {
-            NorvoNix.eAttribute attribe = LMHDataTableManager.Instance.EnemyTable.GetEnemyAttribute(m_stageInfo.boss_monster_id);
+            NorvoNix.eAttribute attribe = RALTENORDataTableManager.Instance.EnemyTable.GetEnemyAttribute(m_stageInfo.boss_monster_id);
             switch (attribe)
             {
                 case NorvoNix.eAttribute.strong_attack:
@@ -467,8 +467,8 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
 
     private void initManaPoints()
     {
-        m_eventManaPoint = LMHGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
-        m_originManaPoint = LMHGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
+        m_eventManaPoint = RALTENORGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
+        m_originManaPoint = RALTENORGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
     }
 
     private void updateMpUIGroupToBasicUI()
@@ -499,9 +499,9 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
         m_GO_BasicMpUI.gameObject.SetActive(false);
     }
 
-    private void addEventData(LMHGameData_Event.EventData data)
+    private void addEventData(RALTENORGameData_Event.EventData data)
     {
-        LMHGameData_Event.BossStageData bossData = data as LMHGameData_Event.BossStageData;
+        RALTENORGameData_Event.BossStageData bossData = data as RALTENORGameData_Event.BossStageData;
         if(bossData != null)
         {
             m_eventDataList.Add(bossData);
@@ -564,7 +564,7 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
     /// </summary>
     private ulong findBasicManaPoint()
     {
-        if(m_originManaPoint == LMHGameData_Event.BossStageData.UNDEFINED_MANA_POINT)
+        if(m_originManaPoint == RALTENORGameData_Event.BossStageData.UNDEFINED_MANA_POINT)
         {
             updateBasicManaPoint();
             return m_originManaPoint;
@@ -577,7 +577,7 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
 
     private ulong findEventManaPoint()
     {
-        if (m_eventManaPoint == LMHGameData_Event.BossStageData.UNDEFINED_MANA_POINT)
+        if (m_eventManaPoint == RALTENORGameData_Event.BossStageData.UNDEFINED_MANA_POINT)
         {
             updateEventManaPoint();
             return m_eventManaPoint;
@@ -601,7 +601,7 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
                 return d.FindOriginMana(bossStageID);
             }
         }
-        return LMHGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
+        return RALTENORGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
     }
 
     private ulong findEventManaFromEventList(BossStageEvent.eStageMode mode, uint bossStageID)
@@ -613,7 +613,7 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
                 return d.FindEventMana(bossStageID);
             }
         }
-        return LMHGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
+        return RALTENORGameData_Event.BossStageData.UNDEFINED_MANA_POINT;
     }
     /// <summary>
     /// Nightmare and any other level map to Error, so Nightmare stages never match an event entry

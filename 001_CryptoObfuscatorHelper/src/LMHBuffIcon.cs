@@ -14,7 +14,7 @@ public class LMHBuffIcon : MonoBehaviour
 		Debuff,
 	}
 
-	public LMHBuffIconManager			m_BuffIconManage = null;
+	public RALTENORBuffIconManager			m_BuffIconManage = null;
 	public UISprite						m_UISprite_BuffIcon = null;
 
 	public eBuffIconType				BuffIconType { get; private set; }

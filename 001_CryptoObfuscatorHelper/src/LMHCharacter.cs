@@ -30,7 +30,7 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 	public int PlayerIdx { get; private set; }
 
 	public PAFPSTickManager TickManager { get { return m_TickManager; } }
-	public LMHAssetBundleData CharAssetBundleData { get; private set; }		// 내가 가진 몬스터가 어떤 에셋데이터를 읽었는지 기억함. ex)던전몬스터 페어리, 보스스테이지몬스터 페어리, 레이드몬스터 페어리, 캐릭터 페어리, 우주펫 페어리
+	public RALTENORAssetBundleData CharAssetBundleData { get; private set; }		// 내가 가진 몬스터가 어떤 에셋데이터를 읽었는지 기억함. ex)던전몬스터 페어리, 보스스테이지몬스터 페어리, 레이드몬스터 페어리, 캐릭터 페어리, 우주펫 페어리
 	
 	public float m_MeterSize = 1f;
 	public bool m_IsPlayer;
@@ -102,8 +102,8 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 		}
 	}
 	
-	private LMHSkill[] m_aSkill;
-	public LMHSkill GetSkill(int nSkillIdx)	{ return m_aSkill[nSkillIdx];		}
+	private RALTENORSkill[] m_aSkill;
+	public RALTENORSkill GetSkill(int nSkillIdx)	{ return m_aSkill[nSkillIdx];		}
 	private LMHCharacterStatus m_CharacterStatus; public LMHCharacterStatus CharacterStatus { get { return m_CharacterStatus; } }
 	private float m_fHpRegenTime;
 
@@ -186,7 +186,7 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 		Pocket_ItemAmount = 0;
 	}
 	
-	void InitializeCharacter(LMHAssetBundleData assetBundleData)
+	void InitializeCharacter(RALTENORAssetBundleData assetBundleData)
 	{
 		CharAssetBundleData = assetBundleData;
 		
@@ -235,7 +235,7 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 		}
 	}
 	
-	public void InitializePlayer(int nPlayerIdx, LMHAssetBundleData assetBundleData)
+	public void InitializePlayer(int nPlayerIdx, RALTENORAssetBundleData assetBundleData)
 	{
 		PlayerIdx = nPlayerIdx;
 		m_ShowDebug = true;
@@ -246,15 +246,15 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 		CharacterStatus.InitializePlayer(this);
 		// Players always have four skill slots; slot 3 is the weapon skill, which HaveWeaponSkill
 		// and CommandUseWeaponSkill read directly.
-		m_aSkill = new LMHSkill[4];
-		m_aSkill[0] = new LMHSkill();	m_aSkill[0].InitializeSkill(this, 0, LMHDataTableManager.Instance.SkillTable.GetSkillData(20));
-		m_aSkill[1] = new LMHSkill(); m_aSkill[1].InitializeSkill(this, 1, LMHDataTableManager.Instance.SkillTable.GetSkillData(30));
-		m_aSkill[2] = new LMHSkill(); m_aSkill[2].InitializeSkill(this, 2, LMHDataTableManager.Instance.SkillTable.GetSkillData(40));
-		m_aSkill[3] = new LMHSkill(); m_aSkill[3].InitializeSkill(this, 3, LMHDataTableManager.Instance.SkillTable.GetSkillData(1));
+		m_aSkill = new RALTENORSkill[4];
+		m_aSkill[0] = new RALTENORSkill();	m_aSkill[0].InitializeSkill(this, 0, RALTENORDataTableManager.Instance.SkillTable.GetSkillData(20));
+		m_aSkill[1] = new RALTENORSkill(); m_aSkill[1].InitializeSkill(this, 1, RALTENORDataTableManager.Instance.SkillTable.GetSkillData(30));
+		m_aSkill[2] = new RALTENORSkill(); m_aSkill[2].InitializeSkill(this, 2, RALTENORDataTableManager.Instance.SkillTable.GetSkillData(40));
+		m_aSkill[3] = new RALTENORSkill(); m_aSkill[3].InitializeSkill(this, 3, RALTENORDataTableManager.Instance.SkillTable.GetSkillData(1));
 	}
 	public void ChangeSkill(int nSlot, uint uiSkillID)
 	{
-		m_aSkill[nSlot].ChangeSkillData(LMHDataTableManager.Instance.SkillTable.GetSkillData(uiSkillID));
+		m_aSkill[nSlot].ChangeSkillData(RALTENORDataTableManager.Instance.SkillTable.GetSkillData(uiSkillID));
 	}
 	public bool HaveWeaponSkill()
 	{
@@ -269,7 +269,7 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 		return false;
 	}
 	
-	public void InitializeEnemy(uint uiEnemyID, LMHAssetBundleData assetBundleData)
+	public void InitializeEnemy(uint uiEnemyID, RALTENORAssetBundleData assetBundleData)
 	{
 		PlayerIdx = 0;
 		
@@ -292,11 +292,11 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 		// character.
 		if(CharacterStatus.EnemyData.m_SKILL.Length > 0)
 		{
-			m_aSkill = new LMHSkill[CharacterStatus.EnemyData.m_SKILL.Length];
+			m_aSkill = new RALTENORSkill[CharacterStatus.EnemyData.m_SKILL.Length];
 			for(int i=0; i<CharacterStatus.EnemyData.m_SKILL.Length; i++)
 			{
-				m_aSkill[i] = new LMHSkill();
-				m_aSkill[i].InitializeSkill(this, i, LMHDataTableManager.Instance.SkillTable.GetSkillData(CharacterStatus.EnemyData.m_SKILL[i].m_SkillID));
+				m_aSkill[i] = new RALTENORSkill();
+				m_aSkill[i].InitializeSkill(this, i, RALTENORDataTableManager.Instance.SkillTable.GetSkillData(CharacterStatus.EnemyData.m_SKILL[i].m_SkillID));
 			}
 		}
 	}
@@ -412,7 +412,7 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 	public void DebugChangeSkill(int nSkillIdx)
 	{
 		uint skillID = m_aSkill[nSkillIdx].GetSkillData().m_ID;
-		m_aSkill[nSkillIdx].ChangeSkillData(LMHDataTableManager.Instance.SkillTable.DebugGetSkillDataNextOf(skillID));
+		m_aSkill[nSkillIdx].ChangeSkillData(RALTENORDataTableManager.Instance.SkillTable.DebugGetSkillDataNextOf(skillID));
 	}
 	
 	public bool IsAlive()									{		return CharacterStatus.IsAlive();			}
@@ -618,11 +618,11 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 			CharacterStatus.AddHP(nHeal);
 
 			if(LMHBattle.Instance.IsInBossMode())
-				LMHBattle.Instance.CreateDamageText(this, nHeal, LMHDamageText.eDamageTextType.Heal, LMHDamageText.eDamageReflectResist.None);
+				LMHBattle.Instance.CreateDamageText(this, nHeal, RALTENORDamageText.eDamageTextType.Heal, RALTENORDamageText.eDamageReflectResist.None);
 		}
 	}
 	
-	public void CommandDamage(LMHCharacter attackedBy, int nDamage, bool bCritical, LMHDamageText.eDamageReflectResist reflectResist)
+	public void CommandDamage(LMHCharacter attackedBy, int nDamage, bool bCritical, RALTENORDamageText.eDamageReflectResist reflectResist)
 	{
 		if(IsDead())
 			return;
@@ -631,7 +631,7 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 		CharacterStatus.AddHP(-nDamage);
 
 		if(LMHBattle.Instance.IsInBossMode())
-			LMHBattle.Instance.CreateDamageText(this, nDamage, bCritical ? LMHDamageText.eDamageTextType.Critical : LMHDamageText.eDamageTextType.Damage, reflectResist);
+			LMHBattle.Instance.CreateDamageText(this, nDamage, bCritical ? RALTENORDamageText.eDamageTextType.DamageCritical : RALTENORDamageText.eDamageTextType.Damage, reflectResist);
 		else if(m_IsPlayer && IsDead())
 			CharacterStatus.SetHP(1);
 
@@ -645,7 +645,7 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 				PAGameDataManager.instance.GetCurrentAccount().IsGhostUser() == false)
 			{
 				PAGameDataManager.instance.GetCurrentAccount().GetCharacter(attackedBy.PlayerIdx).OnNotifyNpcDeath();
-				LMHBattle.Instance.CreateGetItem(this, LMHGetItem.eItemType.Tam, 0);
+				LMHBattle.Instance.CreateGetItem(this, RALTENORGetItem.eItemType.Tam, 0);
 			}
 			return;
 		}
@@ -675,7 +675,7 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 		if(CharacterStatus.EnemyData != null)
 		{
 			// 죽기 전 파이널 스펠
-			LMHDataTable_Enemy.LMHEnemyAI finalSpellAI = CharacterStatus.EnemyData.FindAI(NorvoNix.eAI.FinalSpell);
+			RALTENORDataTable_Enemy.RALTENOREnemyAI finalSpellAI = CharacterStatus.EnemyData.FindAI(NorvoNix.eAI.FinalSpell);
 			if((finalSpellAI != null) && TargetCharacter != null)
 			{
 				for(int i=0; i<m_aSkill.Length; i++)
@@ -706,21 +706,21 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 			PANetwork.Instance.GetBossStageNetwork().AddReward_HuntingPoint(Pocket_HuntingPoint);
 			LMHBattle.Instance.m_BattleUI_Boss.AddRewardTam((int)Pocket_HuntingPoint/100);
 			Pocket_HuntingPoint = 0;
-			LMHBattle.Instance.CreateGetItem(this, LMHGetItem.eItemType.Tam, 0);
+			LMHBattle.Instance.CreateGetItem(this, RALTENORGetItem.eItemType.Tam, 0);
 		}
 		if(Pocket_Crystal > 0)
 		{
 			PANetwork.Instance.GetBossStageNetwork().AddReward_Crystal(Pocket_Crystal);
 			LMHBattle.Instance.m_BattleUI_Boss.AddRewardCrystal((int)Pocket_Crystal);
 			Pocket_Crystal = 0;
-			LMHBattle.Instance.CreateGetItem(this, LMHGetItem.eItemType.Crystal, 0);
+			LMHBattle.Instance.CreateGetItem(this, RALTENORGetItem.eItemType.Crystal, 0);
 		}
 		if(Pocket_ItemNameID > 0)
 		{
-			LMHDataTable_Item.LMHItemData itemData = LMHDataTableManager.Instance.ItemTable.GetItemData(Pocket_ItemNameID);
+			RALTENORDataTable_Item.RALTENORItemData itemData = RALTENORDataTableManager.Instance.ItemTable.GetItemData(Pocket_ItemNameID);
 			if(itemData != null)
 			{
-				LMHBattle.Instance.CreateGetItem(this, LMHGetItem.eItemType.Item, Pocket_ItemNameID);
+				LMHBattle.Instance.CreateGetItem(this, RALTENORGetItem.eItemType.Item, Pocket_ItemNameID);
 				
 				// Items that are not of the instance inventory type are sent as a reward; instance
 				// items are applied at once as a buff on the boss-mode player.
@@ -762,7 +762,7 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 		}
 	}
 
-	public void UseInstanceItem(LMHDataTable_Item.LMHItemData itemData)
+	public void UseInstanceItem(RALTENORDataTable_Item.RALTENORItemData itemData)
 	{
 		if(itemData == null)
 			return;

@@ -28,7 +28,7 @@ public class LMHCharacterAnimation
 	private int								m_nCurrentFrameCnt = 0;
 	private bool							m_bFinished = false;
 
-	private LMHDataTable_CharacterSprite.LMHCharacterSpriteData m_CharacterSpriteData = null;
+	private RALTENORDataTable_CharacterSprite.RALTENORCharacterSpriteData m_CharacterSpriteData = null;
 
 	private Vector3							m_vecFlipScale = new Vector3( -1, 1, 1 );
 
@@ -38,7 +38,7 @@ public class LMHCharacterAnimation
 		m_Owner = owner;
 		// Looked up once here, so every getter below assumes the table had an entry for this
 		// character name.
-		m_CharacterSpriteData = LMHDataTableManager.Instance.CharacterSprite.GetCharacterSpriteData( m_Owner.m_CharacterName );
+		m_CharacterSpriteData = RALTENORDataTableManager.Instance.CharacterSprite.GetCharacterSpriteData( m_Owner.m_CharacterName );
 	}
 
 	public bool AnimationFramesExist( LMHCharacterAnimation.eAnimation animation )

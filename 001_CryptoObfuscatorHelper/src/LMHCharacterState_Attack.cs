@@ -147,7 +147,7 @@ public class LMHCharacterState_Attack : LMHCharacterState
 			
 			int nReflectDamage = 0;
 			
-			LMHDamageText.eDamageReflectResist damageReflectResist;
+			RALTENORDamageText.eDamageReflectResist damageReflectResist;
 			nDamageAmount = m_owner.TargetCharacter.CharacterStatus.CalcMeleeAttackDamage( nDamageAmount, 
 																					      out nReflectDamage, out damageReflectResist );
 			
@@ -160,7 +160,7 @@ public class LMHCharacterState_Attack : LMHCharacterState
 			
 			if( nReflectDamage > 0 )
 			{
-				m_owner.CommandDamage( m_owner.TargetCharacter, nReflectDamage, false, LMHDamageText.eDamageReflectResist.None );
+				m_owner.CommandDamage( m_owner.TargetCharacter, nReflectDamage, false, RALTENORDamageText.eDamageReflectResist.None );
 				
 			}
 		}

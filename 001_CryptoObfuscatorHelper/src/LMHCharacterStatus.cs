@@ -12,13 +12,13 @@ public class LMHCharacterStatus
 {
 	private LMHCharacter						m_Owner = null;
 
-	private LMHCharacterBaseData				m_CharacterStatus_Base = null;
-	private LMHCharacterBaseData				m_CharacterStatus_PassiveSkill = null;
+	private RALTENORCharacterBaseData				m_CharacterStatus_Base = null;
+	private RALTENORCharacterBaseData				m_CharacterStatus_PassiveSkill = null;
 
-	private LMHDataTable_Enemy.LMHEnemyData			m_EnemyData = null;
+	private RALTENORDataTable_Enemy.RALTENOREnemyData			m_EnemyData = null;
 
 	private ItemInfo							m_ArcaItemInfoWeapon = null;
-	private LMHDataTable_Item.LMHItemData			m_TableItemData = null;
+	private RALTENORDataTable_Item.RALTENORItemData			m_TableItemData = null;
 	private NorvoNix.cConditionData				m_WeaponConditionData = null;
 	private float							m_fItemSkillProb = 0;
 	private bool							m_bFever = false;
@@ -34,7 +34,7 @@ public class LMHCharacterStatus
 	{
 	}
 
-	public LMHDataTable_Enemy.LMHEnemyData	EnemyData
+	public RALTENORDataTable_Enemy.RALTENOREnemyData	EnemyData
 	{
 		get { return m_EnemyData; }
 	}
@@ -44,8 +44,8 @@ public class LMHCharacterStatus
 	public void InitializePlayer( LMHCharacter owner )
 	{
 		m_Owner = owner;
-		m_CharacterStatus_Base = LMHDataTableManager.Instance.PlayerTable.GetPlayerData( 1 ).m_BaseData;
-		m_CharacterStatus_PassiveSkill = new LMHCharacterBaseData();
+		m_CharacterStatus_Base = RALTENORDataTableManager.Instance.PlayerTable.GetPlayerData( 1 ).m_BaseData;
+		m_CharacterStatus_PassiveSkill = new RALTENORCharacterBaseData();
 
 		// The player starts at base HP only; passive HP is added later in
 		// SetPlayerPassiveSkillAndWeaponStatus, which refills HP to the new maximum.
@@ -59,9 +59,9 @@ public class LMHCharacterStatus
 	public void InitializeEnemy( LMHCharacter owner, uint uiEnemyID )
 	{
 		m_Owner = owner;
-		m_EnemyData = LMHDataTableManager.Instance.EnemyTable.GetEnemyData( uiEnemyID );
+		m_EnemyData = RALTENORDataTableManager.Instance.EnemyTable.GetEnemyData( uiEnemyID );
 		m_CharacterStatus_Base = m_EnemyData.m_BaseData;
-		m_CharacterStatus_PassiveSkill = new LMHCharacterBaseData();
+		m_CharacterStatus_PassiveSkill = new RALTENORCharacterBaseData();
 
 		// 몬스터는 HP 게이지가 없으므로 max로
 		SetHPToMaxHP();
@@ -75,10 +75,10 @@ public class LMHCharacterStatus
 	public void SetPlayerPassiveSkillAndWeaponStatus()
 	{
 		// 패시브 스킬
-		List<LMHGameData_Skill.cSkillGroup> SkillGroups = PAGameDataManager.instance.GetCurrentAccount().GetSkillGroups();
+		List<RALTENORGameData_Skill.cSkillGroup> SkillGroups = PAGameDataManager.instance.GetCurrentAccount().GetSkillGroups();
 		// Cleared first so calling this again does not stack the values from the previous call.
 		m_CharacterStatus_PassiveSkill.ClearValues();
-		foreach( LMHGameData_Skill.cSkillGroup skillGroup in SkillGroups )
+		foreach( RALTENORGameData_Skill.cSkillGroup skillGroup in SkillGroups )
 		{
 			// 스킬 레벨이 0보다 크고 Passive 일 때만
 			if( skillGroup.m_nCurrentLevel > 0 && skillGroup.m_SkillData.m_TYPE == NorvoNix.eSkillType.Passive )
@@ -111,7 +111,7 @@ public class LMHCharacterStatus
 		m_ArcaItemInfoWeapon = PAGameDataManager.instance.GetCurrentAccount().AccountInventory.CurrentEquippedItem;
 		if( m_ArcaItemInfoWeapon != null )
 		{
-			m_TableItemData = LMHDataTableManager.Instance.ItemTable.GetItemData( m_ArcaItemInfoWeapon.name_id );
+			m_TableItemData = RALTENORDataTableManager.Instance.ItemTable.GetItemData( m_ArcaItemInfoWeapon.name_id );
 			// The weapon's condition depends on its enchantment level.
 			m_WeaponConditionData = m_TableItemData.GetCondition( m_ArcaItemInfoWeapon.enchantment_level );
 		}
@@ -294,7 +294,7 @@ public class LMHCharacterStatus
 		else if( m_EnemyData != null )
 		{
 			// 몬스터
-			LMHDataTable_Enemy.LMHEnemyAI AI = m_EnemyData.FindAI( NorvoNix.eAI.Absorb );
+			RALTENORDataTable_Enemy.RALTENOREnemyAI AI = m_EnemyData.FindAI( NorvoNix.eAI.Absorb );
 			if( AI != null )
 			{
 				// For an enemy the AI value is a percentage. For example, 20 × 50 / 100 gives 10.
@@ -306,16 +306,16 @@ public class LMHCharacterStatus
 		return nDamage;
 	}
 
-	public int			CalcMeleeAttackDamage( int nDamage, out int nReflectDamage, out LMHDamageText.eDamageReflectResist reflectResist )
+	public int			CalcMeleeAttackDamage( int nDamage, out int nReflectDamage, out RALTENORDamageText.eDamageReflectResist reflectResist )
 	{
 		int nDecreaseDamage = nDamage;
 		nReflectDamage = 0;
-		reflectResist = LMHDamageText.eDamageReflectResist.None;
+		reflectResist = RALTENORDamageText.eDamageReflectResist.None;
 
 		if( m_EnemyData != null )
 		{
-			LMHDataTable_Enemy.LMHEnemyAI meleeResistAI = m_EnemyData.FindAI( NorvoNix.eAI.MeleeResist );
-			LMHDataTable_Enemy.LMHEnemyAI meleeReflectAI = m_EnemyData.FindAI( NorvoNix.eAI.MeleeReflect );
+			RALTENORDataTable_Enemy.RALTENOREnemyAI meleeResistAI = m_EnemyData.FindAI( NorvoNix.eAI.MeleeResist );
+			RALTENORDataTable_Enemy.RALTENOREnemyAI meleeReflectAI = m_EnemyData.FindAI( NorvoNix.eAI.MeleeReflect );
 			if( meleeResistAI != null )
 			{
 				// Resist removes a percentage of the hit, at least 1, and never drops the result
@@ -325,7 +325,7 @@ public class LMHCharacterStatus
 				nDecreaseDamage -= nDX;
 				if( nDecreaseDamage < 1 ) { nDecreaseDamage = 1; }
 
-				reflectResist = LMHDamageText.eDamageReflectResist.Resist;
+				reflectResist = RALTENORDamageText.eDamageReflectResist.Resist;
 			}
 			if( meleeReflectAI != null )
 			{
@@ -334,22 +334,22 @@ public class LMHCharacterStatus
 				nReflectDamage = ( int ) ( nDecreaseDamage * ( ( float ) meleeReflectAI.m_Value / 100.0f ) );
 				if( nReflectDamage <= 0 ) { nReflectDamage = 1; }
 
-				reflectResist = LMHDamageText.eDamageReflectResist.Reflect;
+				reflectResist = RALTENORDamageText.eDamageReflectResist.Reflect;
 			}
 		}
 		return nDecreaseDamage;
 	}
 
-	public int			CalcSkillAttackDamage( int nDamage, out int nReflectDamage, out LMHDamageText.eDamageReflectResist reflectResist )
+	public int			CalcSkillAttackDamage( int nDamage, out int nReflectDamage, out RALTENORDamageText.eDamageReflectResist reflectResist )
 	{
 		int nDecreaseDamage = nDamage;
 		nReflectDamage = 0;
-		reflectResist = LMHDamageText.eDamageReflectResist.None;
+		reflectResist = RALTENORDamageText.eDamageReflectResist.None;
 
 		if( m_EnemyData != null )
 		{
-			LMHDataTable_Enemy.LMHEnemyAI skillResistAI = m_EnemyData.FindAI( NorvoNix.eAI.SkillResist );
-			LMHDataTable_Enemy.LMHEnemyAI skillReflectAI = m_EnemyData.FindAI( NorvoNix.eAI.SkillReflect );
+			RALTENORDataTable_Enemy.RALTENOREnemyAI skillResistAI = m_EnemyData.FindAI( NorvoNix.eAI.SkillResist );
+			RALTENORDataTable_Enemy.RALTENOREnemyAI skillReflectAI = m_EnemyData.FindAI( NorvoNix.eAI.SkillReflect );
 			if( skillResistAI != null )
 			{
 				// Same rules as melee: resist takes at least 1 off, and reflect is worked out
@@ -359,14 +359,14 @@ public class LMHCharacterStatus
 				nDecreaseDamage -= nDX;
 				if( nDecreaseDamage < 1 ) { nDecreaseDamage = 1; }
 
-				reflectResist = LMHDamageText.eDamageReflectResist.Resist;
+				reflectResist = RALTENORDamageText.eDamageReflectResist.Resist;
 			}
 			if( skillReflectAI != null )
 			{
 				nReflectDamage = ( int ) ( nDecreaseDamage * ( ( float ) skillReflectAI.m_Value / 100.0f ) );
 				if( nReflectDamage <= 0 ) { nReflectDamage = 1; }
 
-				reflectResist = LMHDamageText.eDamageReflectResist.Reflect;
+				reflectResist = RALTENORDamageText.eDamageReflectResist.Reflect;
 			}
 		}
 		return nDecreaseDamage;
@@ -532,7 +532,7 @@ public class LMHCharacterStatus
 	//================================================================================================
 	public void		GetPlayerStat( ItemInfo item, out int nHP, out int nMinATK, out int nMaxATK, out int nDEF, out float fAtkSpd )
 	{
-		LMHDataTable_Item.LMHItemData itemData = null;
+		RALTENORDataTable_Item.RALTENORItemData itemData = null;
 
 		// 장착 정보
 		nHP = GetMaxHP();
@@ -543,7 +543,7 @@ public class LMHCharacterStatus
 			int nUpgradeLevel = ( int ) ( item.enchantment_levelSpecified == true ? item.enchantment_level : 0 ) * 2;
 			nMinATK += nUpgradeLevel; // 강화당 공격력 2씩 상승
 			nMaxATK += nUpgradeLevel; // 강화당 공격력 2씩 상승
-			itemData = LMHDataTableManager.Instance.ItemTable.GetItemData( item.name_id );
+			itemData = RALTENORDataTableManager.Instance.ItemTable.GetItemData( item.name_id );
 			if( itemData != null )
 			{
 				nMinATK += itemData.m_Dmg_min;

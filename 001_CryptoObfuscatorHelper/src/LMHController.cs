@@ -160,7 +160,8 @@ public class LMHControllerEvent
         AttackedBy,
         Hide,
         Dead,
-        Respawn
+        Respawn,
+        Move
     }
 
     public eControllerEventType     m_ControllerEventType;

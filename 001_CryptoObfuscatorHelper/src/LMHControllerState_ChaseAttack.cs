@@ -14,7 +14,7 @@ public class LMHControllerState_ChaseAttack : LMHControllerState
     }
 
     eChaseAttackState               m_State = eChaseAttackState.None;
-    LMHDataTable_Enemy.LMHEnemyAI   m_AI_FleeHP;
+    RALTENORDataTable_Enemy.RALTENOREnemyAI   m_AI_FleeHP;
     bool                            m_bUseSkill;
     float                           m_fSkillCheckTime;
     float                           m_fSkillCheckTime_Current;
@@ -188,11 +188,11 @@ public class LMHControllerState_ChaseAttack : LMHControllerState
             // 스킬 사용 가능 거리
             uint skillID = getCharacter().CharacterStatus.EnemyData.m_SKILL[m_nCurrentSkillIdx].m_SkillID;
 
-            int   arg_range     = LMHDataTableManager.Instance.SkillTable.GetSkillData(skillID).m_RANGE; 
+            int   arg_range     = RALTENORDataTableManager.Instance.SkillTable.GetSkillData(skillID).m_RANGE; 
 
             // Skills not aimed at enemies need no approach and are used from where the character
             // stands.
-            if (LMHDataTableManager.Instance.SkillTable.GetSkillData(skillID).m_TARGET != NorvoNix.eSkillTarget.Enemy)
+            if (RALTENORDataTableManager.Instance.SkillTable.GetSkillData(skillID).m_TARGET != NorvoNix.eSkillTarget.Enemy)
             {
                 return false;
             }

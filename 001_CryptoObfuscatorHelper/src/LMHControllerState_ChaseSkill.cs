@@ -17,7 +17,7 @@ public class LMHControllerState_ChaseSkill : LMHControllerState
     eChaseSkillState                m_State;
 
     int                             m_nSkillIdx;
-    LMHDataTable_Skill.LMHSkillData m_SkillData;
+    RALTENORDataTable_Skill.RALTENORSkillData m_SkillData;
     bool                            m_bSkillFinished;
 
     public LMHControllerState_ChaseSkill()

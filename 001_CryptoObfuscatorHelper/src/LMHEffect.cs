@@ -13,7 +13,7 @@ public abstract class LMHEffect : MonoBehaviour
 
 		NorvoNix.cConditionData IEM_GetConditionData();
 
-		LMHDataTable_Skill.LMHSkillData		IEM_GetSkillData();
+		RALTENORDataTable_Skill.RALTENORSkillData		IEM_GetSkillData();
 
 		void 						IEM_OnCompleteEffect( LMHEffect completedEffect );
 		
@@ -24,7 +24,7 @@ public abstract class LMHEffect : MonoBehaviour
 
 	protected 	ILMHEffectMaker							m_parentEffectMaker;
 	
-	protected 	LMHDataTable_Effect.LMHEffectData		m_EffectData;
+	protected 	RALTENORDataTable_Effect.RALTENOREffectData		m_EffectData;
 	
 	protected 	LMHCharacter							m_TargetCharacter;
 
@@ -37,7 +37,7 @@ public abstract class LMHEffect : MonoBehaviour
 	/// Effects that implement ILMHSpriteSort are added to the battle sort list here and removed in
 	/// DestroyEffect, so override DestroyEffect only by calling the base.
 	/// </summary>
-	private void InitializeEffect( ILMHEffectMaker effectMaker, LMHDataTable_Effect.LMHEffectData effectData, LMHCharacter targetCharacter )
+	private void InitializeEffect( ILMHEffectMaker effectMaker, RALTENORDataTable_Effect.RALTENOREffectData effectData, LMHCharacter targetCharacter )
 	{
 		m_parentEffectMaker 	= effectMaker;
 
@@ -149,7 +149,7 @@ public abstract class LMHEffect : MonoBehaviour
 	
 	public static LMHEffect	CreateEffect( ILMHEffectMaker effectMaker, uint uiEffectID, LMHCharacter targetCharacter )
 	{
-		LMHDataTable_Effect.LMHEffectData 	effectData = LMHDataTableManager.Instance.EffectTable.GetEffectData( uiEffectID );
+		RALTENORDataTable_Effect.RALTENOREffectData 	effectData = RALTENORDataTableManager.Instance.EffectTable.GetEffectData( uiEffectID );
 		LMHEffect 							newEffect = null;
 
 		// An unknown id or an unhandled effect type returns null and logs an error, so callers
@@ -228,7 +228,7 @@ public abstract class LMHEffect : MonoBehaviour
 	/// </summary>
 	public static LMHEffect	CreateEffectBuff( ILMHEffectMaker effectMaker, uint uiEffectID, LMHCharacter targetCharacter )
 	{
-		LMHDataTable_Effect.LMHEffectData 	effectData = LMHDataTableManager.Instance.EffectTable.GetEffectData( uiEffectID );
+		RALTENORDataTable_Effect.RALTENOREffectData 	effectData = RALTENORDataTableManager.Instance.EffectTable.GetEffectData( uiEffectID );
 
 		LMHEffect 							newEffect = null;
 		

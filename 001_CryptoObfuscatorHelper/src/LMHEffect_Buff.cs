@@ -284,7 +284,7 @@ public class LMHEffect_Buff : LMHEffect
             case NorvoNix.eCondition.Burn:
                 // Burn deals its value once per whole second elapsed, with no source character, so
                 // an m_TIMER of 3 gives three hits.
-                m_TargetCharacter.CommandDamage(null, (int)m_ConditionData.m_CONDITION_VALUE, false, LMHDamageText.eDamageReflectResist.None);
+                m_TargetCharacter.CommandDamage(null, (int)m_ConditionData.m_CONDITION_VALUE, false, RALTENORDamageText.eDamageReflectResist.None);
                 break;
         }
     }

@@ -64,7 +64,7 @@ public class LMHEventSubject
     /// <param name="state">실행명령</param>
     /// <param name="contents">연출할 컨텐츠</param>
     /// <param name="dataList">이벤트 스크립트 데이터</param>
-    public void Notify(LMHEventScheduler.State state, LMHGameData_Event.Contents contents, List<LMHGameData_Event.EventData> dataList)
+    public void Notify(RALTENOREventScheduler.State state, RALTENORGameData_Event.Contents contents, List<RALTENORGameData_Event.EventData> dataList)
     {
         // Receive must not call Attach or Detach, because changing the list during foreach throws.
         foreach (LMHIEventObserver observer in m_observers)

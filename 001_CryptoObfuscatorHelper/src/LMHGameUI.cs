@@ -1,5 +1,4 @@
 using UnityEngine;
-using PAData;
 
 /// <summary>
 /// Base class for game UI screens that start and stop with game-mode changes.

@@ -10,13 +10,13 @@ public class LMHGameUI_Account : LMHGameUI
 	public GameObject m_GO_Tip;
 	public LMUIButtonMessage m_LMUIButtonMessage_CloseTip;
 
-	public LMHAccount m_Account_0;
+	public RALTENORAccount m_Account_0;
 	public UISprite m_UISprite_ScrollArea;
 	public UIScrollView m_UIScrollView_AccountList;
 	public LMUIButtonImage m_UIButtonImage_Login;
 
 
-	private System.Collections.Generic.List<LMHAccount> m_listAccount = new System.Collections.Generic.List<LMHAccount>();
+	private System.Collections.Generic.List<RALTENORAccount> m_listAccount = new System.Collections.Generic.List<RALTENORAccount>();
 	private int m_nSelectedAccountIdx = -1;
 
 	private System.Collections.Generic.List<int> m_listLoginIndex = new System.Collections.Generic.List<int>();
@@ -93,7 +93,7 @@ public class LMHGameUI_Account : LMHGameUI
 
 	private void clearResources()
 	{
-		foreach(LMHAccount account in m_listAccount)
+		foreach(RALTENORAccount account in m_listAccount)
 		{
 			DestroyImmediate(account.gameObject);
 		}
@@ -406,7 +406,7 @@ public class LMHGameUI_Account : LMHGameUI
 
 	private void addAccount(PAGameData_Account gamedataAccount)
 	{
-		LMHAccount account;
+		RALTENORAccount account;
 
 		// The inactive template m_Account_0 is cloned under the same parent with its local
 		// transform, and is hidden at startup so that only clones are shown.
@@ -419,7 +419,7 @@ public class LMHGameUI_Account : LMHGameUI
 		goNewAccount.SetActive(true);
 		goNewAccount.name = "Account_"+m_listAccount.Count.ToString();
 
-		account = goNewAccount.GetComponent<LMHAccount>();
+		account = goNewAccount.GetComponent<RALTENORAccount>();
 		account.InitializeAccount(gamedataAccount);
 		m_listAccount.Add(account);
 

@@ -19,7 +19,7 @@ public class LMHGameUI_BossModeReady : LMHGameUI, LMHIEventObserver
 	public GameObject m_GO_Bottom;
 
 	public GameObject m_GO_BossSelection = null;
-	public LMHBossUI m_Panel_BossUI = null;
+	public RALTENORBossUI m_Panel_BossUI = null;
 
 	public GameObject m_GO_SkillSelection = null;
 	public LMHSkillUI_Set m_SkillSet = null;
@@ -71,10 +71,10 @@ public class LMHGameUI_BossModeReady : LMHGameUI, LMHIEventObserver
 	private bool m_bStartPacketSent = false;
 
 	#region OBSERVER_FUNCTION
-	void LMHIEventObserver.Receive(LMHEventScheduler.State state, LMHGameData_Event.Contents contents, List<LMHGameData_Event.EventData> dataList)
+	void LMHIEventObserver.Receive(RALTENOREventScheduler.State state, RALTENORGameData_Event.Contents contents, List<RALTENORGameData_Event.EventData> dataList)
 	{
         // When the boss stage event ends while this screen is open, it leaves for normal battle.
-        if (state == LMHEventScheduler.State.End && contents == LMHGameData_Event.Contents.BOSS_STAGE)
+        if (state == RALTENOREventScheduler.State.End && contents == RALTENORGameData_Event.Contents.BOSS_STAGE)
 		{
 			LMHSceneGame.Instance.ChangeGameMode(LMHSceneGame.eGameMode.Battle_Normal);
 		}
@@ -141,11 +141,11 @@ public class LMHGameUI_BossModeReady : LMHGameUI, LMHIEventObserver
 
 		{
 			// Notify is requested only on a fresh attach, so this screen is not notified twice.
-			bool bAttached = LMHEventScheduler.GetInstance().AttachToSubject(this);
+			bool bAttached = RALTENOREventScheduler.GetInstance().AttachToSubject(this);
 
 			if (bAttached)
 			{
-				LMHEventScheduler.GetInstance().RequestNotify(this);
+				RALTENOREventScheduler.GetInstance().RequestNotify(this);
 			}
 		}
 	}
@@ -173,7 +173,7 @@ public class LMHGameUI_BossModeReady : LMHGameUI, LMHIEventObserver
 		m_bStartPacketSent = false;
 
 		{
-			LMHEventScheduler.GetInstance().DetachFromSubject(this);
+			RALTENOREventScheduler.GetInstance().DetachFromSubject(this);
 		}
 	}
 
@@ -795,7 +795,7 @@ public class LMHGameUI_BossModeReady : LMHGameUI, LMHIEventObserver
 
 	private void setSkillSets(int setIndex)
 	{
-		LMHGameData_Skill.cSkillGroup first = null, second = null, third = null;
+		RALTENORGameData_Skill.cSkillGroup first = null, second = null, third = null;
 
 		if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 0) != null)
 		    first = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 0);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using arca;
-using PADEnum;
 
 public class LMHGameUI_CharacterStatus : LMHGameUI
 {

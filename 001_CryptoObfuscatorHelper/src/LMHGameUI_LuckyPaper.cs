@@ -51,7 +51,7 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 
 	private bool m_bPlaying = false;
 
-	private LMHAssetBundleData m_loadedAssetBundle = null;
+	private RALTENORAssetBundleData m_loadedAssetBundle = null;
 
 	private int m_nInitCount = 0;
 	private static ulong UNDEFINED_WIN_PRIZE;
@@ -68,7 +68,7 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 	public GameObject m_GO_2DSpriteTipEvent;
 	public UITexture m_UITexture_Event_Banner;
 
-	private LMHAssetBundleData m_loadedEventAssetBundle = null;
+	private RALTENORAssetBundleData m_loadedEventAssetBundle = null;
 
 	#endregion
 
@@ -79,12 +79,12 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 	/// End, the screen leaves to normal battle mode, so a running event ending kicks the player
 	/// out.
 	/// </summary>
-	void LMHIEventObserver.Receive(LMHEventScheduler.State state, LMHGameData_Event.Contents contents, List<LMHGameData_Event.EventData> dataList)
+	void LMHIEventObserver.Receive(RALTENOREventScheduler.State state, RALTENORGameData_Event.Contents contents, List<RALTENORGameData_Event.EventData> dataList)
 	{
-		if (state == LMHEventScheduler.State.Start) {
-			if (contents == LMHGameData_Event.Contents.RAFFLE_TICKET) {
+		if (state == RALTENOREventScheduler.State.Start) {
+			if (contents == RALTENORGameData_Event.Contents.RAFFLE_TICKET) {
 				if (dataList.Count > 0) {
-					LMHGameData_Event.RaffleTicketData data = dataList [0] as LMHGameData_Event.RaffleTicketData;
+					RALTENORGameData_Event.RaffleTicketData data = dataList [0] as RALTENORGameData_Event.RaffleTicketData;
 					if (data != null) {
 						// Event rewards keep the base prize per grade but take the event winner
 						// count, e.g. grade 1 prize from config with FindEventAmount(1) as its
@@ -93,8 +93,8 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 					}
 				}
 			}
-		} else if (state == LMHEventScheduler.State.End) {
-			if (contents == LMHGameData_Event.Contents.RAFFLE_TICKET) {
+		} else if (state == RALTENOREventScheduler.State.End) {
+			if (contents == RALTENORGameData_Event.Contents.RAFFLE_TICKET) {
 				LMHSceneGame.Instance.ChangeGameMode(LMHSceneGame.eGameMode.Battle_Normal);
 			}
 		}
@@ -109,7 +109,7 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 	/// Builds grades 1 through MAX_REWARD_NUM. Returns null when data is null; UpdateRewardTips
 	/// then leaves all labels unchanged.
 	/// </summary>
-	private List<Reward> makeEventRewards(LMHGameData_Event.RaffleTicketData data)
+	private List<Reward> makeEventRewards(RALTENORGameData_Event.RaffleTicketData data)
 	{
 		if (data == null) {
 			return null;
@@ -134,7 +134,7 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 		return rewards;
 	}
 
-	private List<Reward> makeOriginRewards(LMHGameData_Event.RaffleTicketData data)
+	private List<Reward> makeOriginRewards(RALTENORGameData_Event.RaffleTicketData data)
 	{
 		if (data == null) {
 			return null;
@@ -317,7 +317,7 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 		updateTipUIToBasicUI(m_Rewards);
 		
 		//Set Observer
-		LMHEventScheduler.GetInstance ().RequestNotify (this);
+		RALTENOREventScheduler.GetInstance ().RequestNotify (this);
 	}
 
 	private void addInitCount()
@@ -332,7 +332,7 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 		}
 	}
 
-	private void onLoadAssetBundleComplete(bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int nUserKey)
+	private void onLoadAssetBundleComplete(bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int nUserKey)
 	{
 		if (bSuccess) {
 			m_loadedAssetBundle = loadedAssetBundle;
@@ -361,7 +361,7 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 		}
 	}
 
-	private void onLoadEventAssetBundleComplete(bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int nUserKey)
+	private void onLoadEventAssetBundleComplete(bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int nUserKey)
 	{
 		if (bSuccess) {
 			m_loadedEventAssetBundle = loadedAssetBundle;
@@ -601,12 +601,12 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 	}
 
 	private void attachToEventSubject() {
-		bool result = LMHEventScheduler.GetInstance ().AttachToSubject (this);
+		bool result = RALTENOREventScheduler.GetInstance ().AttachToSubject (this);
 
 		// A fresh attach asks for the current state so an event already running is applied now,
 		// not at its next transition.
 		if (result == true) {
-			LMHEventScheduler.GetInstance().RequestNotify (this);
+			RALTENOREventScheduler.GetInstance().RequestNotify (this);
 		}
 
 		Debug.Log ("LMHGameUI_LuckyPaper - AttachToSubject");
@@ -614,7 +614,7 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 	}
 
 	private void detachToEventSubject() {
-		LMHEventScheduler.GetInstance().DetachFromSubject(this);
+		RALTENOREventScheduler.GetInstance().DetachFromSubject(this);
 		
 		Debug.Log ("LMHGameUI_LuckyPaper - DetachToSubject");
 	}

@@ -33,11 +33,11 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 
 	public LMHSmithUI_Enchant m_SmithUI_Enchant;
 
-	public LMHSmithUI_Sell m_SmithUI_Sell;
+	public RALTENORSmithUI_Sell m_SmithUI_Sell;
 
 	public LMHSmithUI_List m_SmithUI_List;
 
-	public LMHSmithUI_SortingMenu m_SmithUI_SortingMenu;
+	public RALTENORSmithUI_SortingMenu m_SmithUI_SortingMenu;
 
 	public PAUILabel m_Label_CrystalCount;
 
@@ -331,7 +331,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 			this.m_SmithUI_Enchant.CloseUI();
 			this.m_SmithUI_List.CloseUI();
 			this.m_SmithUI_Sell.OpenUI();
-			this.m_SmithUI_Sell.ChangeSellMode(LMHSmithUI_Sell.eSellMode.Sell_Selection, bClear);
+			this.m_SmithUI_Sell.ChangeSellMode(RALTENORSmithUI_Sell.eSellMode.Sell_Selection, bClear);
 			// Sell_Selection is entered with bClear false when coming back from its sorting menu
 			// or confirm popup, where the inventory is already open, so it is only reopened on a
 			// fresh entry such as from the main menu or after a sell result.
@@ -353,7 +353,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 			this.m_SmithUI_List.CloseUI();
 			this.m_SmithUI_SortingMenu.CloseUI();
 			this.m_SmithUI_Sell.OpenUI();
-			this.m_SmithUI_Sell.ChangeSellMode(LMHSmithUI_Sell.eSellMode.Sell_Popup_Confirm, bClear);
+			this.m_SmithUI_Sell.ChangeSellMode(RALTENORSmithUI_Sell.eSellMode.Sell_Popup_Confirm, bClear);
 			break;
 		case LMHGameUI_NewBlacksmith.eBlacksmithMode.Sell_Popup_Result:
 			this.m_Label_Titile.text = PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_NewSmith_Menu_Sell");
@@ -362,7 +362,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 			this.m_SmithUI_List.CloseUI();
 			this.m_SmithUI_SortingMenu.CloseUI();
 			this.m_SmithUI_Sell.OpenUI();
-			this.m_SmithUI_Sell.ChangeSellMode(LMHSmithUI_Sell.eSellMode.Sell_Popup_Result, bClear);
+			this.m_SmithUI_Sell.ChangeSellMode(RALTENORSmithUI_Sell.eSellMode.Sell_Popup_Result, bClear);
 			break;
 		case LMHGameUI_NewBlacksmith.eBlacksmithMode.ItemList:
 			this.m_Label_Titile.text = PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_NewSmith_Menu_List");

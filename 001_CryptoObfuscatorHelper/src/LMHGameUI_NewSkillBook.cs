@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TortazaUiControllerBinder;
-using TortazaUiControllerCommand;
-using PADefine_Common = PADefine.Common;
-using NorvoNix = LMHDefine.Data;
 
 //------------------------------------------------------------------------------------------------
 public class LMHGameUI_NewSkillBook : LMHGameUI 
@@ -38,8 +34,8 @@ public class LMHGameUI_NewSkillBook : LMHGameUI
     public UIPanel              m_Panel_SkillCellList;
     public LMHSkillUI_Molecule  m_skillMolecule;
     private List<LMHSkillUI_Molecule> m_skillMolList;
-    private List<LMHGameData_Skill.cSkillGroup> m_activeList;
-    private List<LMHGameData_Skill.cSkillGroup> m_passiveList;
+    private List<RALTENORGameData_Skill.cSkillGroup> m_activeList;
+    private List<RALTENORGameData_Skill.cSkillGroup> m_passiveList;
 
     [Header("Black")]
     public GameObject m_BlackBG_Submit;
@@ -488,13 +484,13 @@ public class LMHGameUI_NewSkillBook : LMHGameUI
         }
         // A fresh list replaces the old one, so callers holding the previous list keep their own
         // data.
-        m_activeList = new List<LMHGameData_Skill.cSkillGroup>();
+        m_activeList = new List<RALTENORGameData_Skill.cSkillGroup>();
         
         if (m_passiveList != null)
         {
             m_passiveList.Clear();
         }
-        m_passiveList = new List<LMHGameData_Skill.cSkillGroup>();
+        m_passiveList = new List<RALTENORGameData_Skill.cSkillGroup>();
 
 
 
@@ -764,9 +760,9 @@ public class LMHGameUI_NewSkillBook : LMHGameUI
     {        
         
 
-        LMHGameData_Skill.cSkillGroup skillgroup_a  = null;
-        LMHGameData_Skill.cSkillGroup skillgroup_b  = null;
-        LMHGameData_Skill.cSkillGroup skillgroup_c  = null;
+        RALTENORGameData_Skill.cSkillGroup skillgroup_a  = null;
+        RALTENORGameData_Skill.cSkillGroup skillgroup_b  = null;
+        RALTENORGameData_Skill.cSkillGroup skillgroup_c  = null;
 
 
         // A slot may be empty, and then null is passed on for that cell.
@@ -791,9 +787,9 @@ public class LMHGameUI_NewSkillBook : LMHGameUI
 
     void setEquipped(int setIndex)
     {
-        LMHGameData_Skill.cSkillGroup skillgroup_a  = null;
-        LMHGameData_Skill.cSkillGroup skillgroup_b  = null;
-        LMHGameData_Skill.cSkillGroup skillgroup_c  = null;
+        RALTENORGameData_Skill.cSkillGroup skillgroup_a  = null;
+        RALTENORGameData_Skill.cSkillGroup skillgroup_b  = null;
+        RALTENORGameData_Skill.cSkillGroup skillgroup_c  = null;
 
         if ( PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 0) != null )
         {
@@ -962,7 +958,7 @@ public class LMHGameUI_NewSkillBook : LMHGameUI
         return m_BlackBG_PopUp.activeSelf;
     }
 
-    void openPopUp(LMHGameData_Skill.cSkillGroup skillGroup)
+    void openPopUp(RALTENORGameData_Skill.cSkillGroup skillGroup)
     {
         m_BlackBG_PopUp.SetActive(true);
         m_SkillEnchantPopUp.OpenPopUpWindow(this, skillGroup);
@@ -1000,7 +996,7 @@ public class LMHGameUI_NewSkillBook : LMHGameUI
 
         // The selection is looked up by skill id, not group id. If the account data no longer
         // holds that id, the request is not sent.
-        int ndx = skillGroupDataList.FindIndex(delegate(LMHGameData_Skill.cSkillGroup obj)
+        int ndx = skillGroupDataList.FindIndex(delegate(RALTENORGameData_Skill.cSkillGroup obj)
                                                 {
                                                     return obj.m_arcaSkillInfo.skill_id == m_selected_skillId;
                                                 });

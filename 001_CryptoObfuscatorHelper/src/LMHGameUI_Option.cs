@@ -533,7 +533,7 @@ public class LMHGameUI_Option : LMHGameUI
         }
     }
 
-    private void onLoadAssetBundleComplete(bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int nUserKey)
+    private void onLoadAssetBundleComplete(bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int nUserKey)
     {
         // A failed load removes its entry so the all-loaded check can still pass, and that picture
         // keeps no texture.
@@ -607,7 +607,7 @@ public class LMHGameUI_Option : LMHGameUI
         public int m_nIdx;
         public string m_strFileName;
         public UITexture m_UITexture;
-        public LMHAssetBundleData m_LoadedAssetBundle;
+        public RALTENORAssetBundleData m_LoadedAssetBundle;
     }
 
     #endregion

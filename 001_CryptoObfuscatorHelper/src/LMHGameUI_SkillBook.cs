@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using PADTO;
 
 public class LMHGameUI_SkillBook : LMHGameUI
 {
@@ -294,7 +293,7 @@ public class LMHGameUI_SkillBook : LMHGameUI
         m_Label_TrainingBookCount.text = string.Format("{0:n0}", PAGameDataManager.instance.GetCurrentAccount().AccountInventory.GetTrainingBookCount());
 
 
-        List<LMHGameData_Skill.cSkillGroup> skillGroupDataList = PAGameDataManager.instance.GetCurrentAccount().GetSkillGroups();
+        List<RALTENORGameData_Skill.cSkillGroup> skillGroupDataList = PAGameDataManager.instance.GetCurrentAccount().GetSkillGroups();
 
         // With no skill groups, the currency labels are still updated but molecules keep their
         // previous state and equipped marks are not refreshed.
@@ -304,11 +303,11 @@ public class LMHGameUI_SkillBook : LMHGameUI
         }
 
 
-        List<LMHGameData_Skill.cSkillGroup> activeSkillGroupDataList = new List<LMHGameData_Skill.cSkillGroup>();
+        List<RALTENORGameData_Skill.cSkillGroup> activeSkillGroupDataList = new List<RALTENORGameData_Skill.cSkillGroup>();
 
-        List<LMHGameData_Skill.cSkillGroup> passiveSkillGroupDataList = new List<LMHGameData_Skill.cSkillGroup>();
+        List<RALTENORGameData_Skill.cSkillGroup> passiveSkillGroupDataList = new List<RALTENORGameData_Skill.cSkillGroup>();
         
-        foreach (LMHGameData_Skill.cSkillGroup skillGroupData in skillGroupDataList)
+        foreach (RALTENORGameData_Skill.cSkillGroup skillGroupData in skillGroupDataList)
         {
             if (skillGroupData.m_SkillData.m_TYPE == NorvoNix.eSkillType.Active)
             {
@@ -465,7 +464,7 @@ public class LMHGameUI_SkillBook : LMHGameUI
         }
 
 
-        LMHGameData_Skill.cSkillGroup skillGroup = PAGameDataManager.instance.GetCurrentAccount().GetSkillGroupBySkillId(skillMol.m_SkillCell.SkillID);
+        RALTENORGameData_Skill.cSkillGroup skillGroup = PAGameDataManager.instance.GetCurrentAccount().GetSkillGroupBySkillId(skillMol.m_SkillCell.SkillID);
 
         if (skillGroup == null)
         {
@@ -482,7 +481,7 @@ public class LMHGameUI_SkillBook : LMHGameUI
         Debug.Log("enchant Skill");
 
 
-        List<LMHGameData_Skill.cSkillGroup> skillGroupDataList = PAGameDataManager.instance.GetCurrentAccount().GetSkillGroups();
+        List<RALTENORGameData_Skill.cSkillGroup> skillGroupDataList = PAGameDataManager.instance.GetCurrentAccount().GetSkillGroups();
         
         if (skillGroupDataList.Count <= 0)
         {
@@ -492,7 +491,7 @@ public class LMHGameUI_SkillBook : LMHGameUI
         }
 
 
-        int ndx = skillGroupDataList.FindIndex(delegate(LMHGameData_Skill.cSkillGroup obj)
+        int ndx = skillGroupDataList.FindIndex(delegate(RALTENORGameData_Skill.cSkillGroup obj)
         {
             return (obj.m_arcaSkillInfo.skill_id == m_selected_skillId); 
         });
@@ -665,9 +664,9 @@ public class LMHGameUI_SkillBook : LMHGameUI
 
     void setSkillSets(int setIndex)
     {
-        LMHGameData_Skill.cSkillGroup skillGroup_cell0 = null;
-        LMHGameData_Skill.cSkillGroup skillGroup_cell1 = null;
-        LMHGameData_Skill.cSkillGroup skillGroup_cell2 = null;
+        RALTENORGameData_Skill.cSkillGroup skillGroup_cell0 = null;
+        RALTENORGameData_Skill.cSkillGroup skillGroup_cell1 = null;
+        RALTENORGameData_Skill.cSkillGroup skillGroup_cell2 = null;
 
 
         if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)0) != null)
@@ -771,7 +770,7 @@ public class LMHGameUI_SkillBook : LMHGameUI
     }
 
 
-    void openPopUp(LMHGameData_Skill.cSkillGroup skillGroup)
+    void openPopUp(RALTENORGameData_Skill.cSkillGroup skillGroup)
     {
         m_BlackBG_PopUp.SetActive(true);
 
@@ -813,9 +812,9 @@ public class LMHGameUI_SkillBook : LMHGameUI
 
     void setEquipped(int setIndex)
     {
-        LMHGameData_Skill.cSkillGroup skillGroup_cell0 = null;
-        LMHGameData_Skill.cSkillGroup skillGroup_cell1 = null;
-        LMHGameData_Skill.cSkillGroup skillGroup_cell2 = null;
+        RALTENORGameData_Skill.cSkillGroup skillGroup_cell0 = null;
+        RALTENORGameData_Skill.cSkillGroup skillGroup_cell1 = null;
+        RALTENORGameData_Skill.cSkillGroup skillGroup_cell2 = null;
 
 
         if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)0) != null)

@@ -1,4 +1,3 @@
-using arcaSDK;
 using UnityEngine;
 
 /// <summary>
@@ -30,7 +29,7 @@ public class LMHGameUI_Tutorial : LMHGameUI
     /// </summary>
     private bool            m_bLoading      = false;
 
-    LMHAssetBundleData      m_loadedAssetBundle = null;
+    RALTENORAssetBundleData      m_loadedAssetBundle = null;
 
     bool m_bOptionTutorial = true;
 
@@ -231,7 +230,7 @@ public class LMHGameUI_Tutorial : LMHGameUI
         LMHAssetBundleManager.Instance.RequestLoadAssetBundle(strTutorialFilename, onLoadAssetBundleComplete, 0);
     }
 
-    void onLoadAssetBundleComplete(bool bSuccess, LMHAssetBundleData loadedAssetBundle, string strFileName, int nUserKey)
+    void onLoadAssetBundleComplete(bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int nUserKey)
     {
         if (bSuccess == true)
         {

@@ -6,5 +6,5 @@ using System.Collections.Generic;
 /// </summary>
 public interface LMHIEventObserver
 {
-    void Receive(LMHEventScheduler.State state, LMHGameData_Event.Contents contents, List<LMHGameData_Event.EventData> dataList);
+    void Receive(RALTENOREventScheduler.State state, RALTENORGameData_Event.Contents contents, List<RALTENORGameData_Event.EventData> dataList);
 }

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PADefines;
-using PAResource;
 
-using ServerCommon;
 
 /// <summary>
 /// Endless-scroll inventory grid. A fixed set of molecules is recycled as the view scrolls, each
@@ -1120,7 +1117,7 @@ public class LMHInvenUI : MonoBehaviour
 
         foreach (arca.ItemInfo itemInfo in list)
         {
-            LMHDataTable_Item.LMHItemData data = LMHDataTableManager.Instance.ItemTable.GetItemData(itemInfo.name_id);
+            RALTENORDataTable_Item.RALTENORItemData data = RALTENORDataTableManager.Instance.ItemTable.GetItemData(itemInfo.name_id);
             if (data != null)
             {
                 var conditionData = data.GetCondition();

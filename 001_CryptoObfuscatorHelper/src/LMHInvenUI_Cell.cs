@@ -177,7 +177,7 @@ public class LMHInvenUI_Cell : MonoBehaviour
                     // another condition type show none.
                     m_Sprite_Property.gameObject.SetActive(false);
 
-                    var itemData    = LMHDataTableManager.Instance.ItemTable.GetItemData( itemInfo.name_id);
+                    var itemData    = RALTENORDataTableManager.Instance.ItemTable.GetItemData( itemInfo.name_id);
                     if( itemData != null )
                     {
                         var cond    = itemData.GetCondition();
@@ -286,7 +286,7 @@ public class LMHInvenUI_Cell : MonoBehaviour
         {
             var itemOption  = string.Empty;
 
-            var itemData    = LMHDataTableManager.Instance.ItemTable.GetItemData(itemInfo.name_id);
+            var itemData    = RALTENORDataTableManager.Instance.ItemTable.GetItemData(itemInfo.name_id);
             if( itemData != null )
             {
                 // These two name_ids return early, so they never get the skill-book suffix, and
@@ -423,7 +423,7 @@ public class LMHInvenUI_Cell : MonoBehaviour
                     if ( itemInfo.option_valueSpecified == true )
                     {
                         var skillId = itemInfo.option_value;
-                        var skillData    = LMHDataTableManager.Instance.SkillTable.GetSkillData(skillId);
+                        var skillData    = RALTENORDataTableManager.Instance.SkillTable.GetSkillData(skillId);
                         if( skillData != null )
                         {
                             var skill   = PADataManager.Instance.GetText(PADataType.SkillText,"Skill");
@@ -787,13 +787,13 @@ public class LMHInvenUI_Cell : MonoBehaviour
         }
     }
     // 강화 전용.
-    public void SetExpectedExp2(arca.ItemInfo targetItemInfo, List<LMHSmithUI_Base.MatItemInfo> matItemInfoList)
+    public void SetExpectedExp2(arca.ItemInfo targetItemInfo, List<RALTENORSmithUI_Base.MatItemInfo> matItemInfoList)
     {
         // Same calculation as SetExpectedExp, but it takes the smith screen's material list type.
         ulong addedExp  = 0;
         if (matItemInfoList != null)
         {
-            foreach (LMHSmithUI_Base.MatItemInfo itemInfo in matItemInfoList)
+            foreach (RALTENORSmithUI_Base.MatItemInfo itemInfo in matItemInfoList)
             {
                 arca.ItemInfo matItemInfo = PAGameDataManager.instance.GetCurrentAccount().AccountInventory.GetArcaItemByItemId(itemInfo.matItem.item_id);
 

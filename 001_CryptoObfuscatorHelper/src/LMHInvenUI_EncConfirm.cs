@@ -42,7 +42,7 @@ public class LMHInvenUI_EncConfirm : MonoBehaviour
 			arca.ItemInfo itemInfo = PAGameDataManager.instance.GetCurrentAccount().AccountInventory.GetArcaItemByItemId( targetItemId);
 			if( itemInfo != null)
 			{
-				LMHDataTable_Item.LMHItemData itemData = LMHDataTableManager.Instance.ItemTable.GetItemData( itemInfo.name_id);
+				RALTENORDataTable_Item.RALTENORItemData itemData = RALTENORDataTableManager.Instance.ItemTable.GetItemData( itemInfo.name_id);
 				if( itemData != null)
 				{
 					m_Label_Description.text = string.Format("[{0}] {1}", 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using PAData;
 
 /// <summary>
 /// Popup for selling an item or for showing the result of an enchant.
@@ -79,7 +78,7 @@ public class LMHInvenUI_PopUp : MonoBehaviour
 						// change_amount holds the new skill's id, not an amount; that skill's
 						// level is taken as the level reached.
 						UInt32 skillGroupID = Convert.ToUInt32( iUpdateInfo.change_amount);
-						int iToSkillLevel = LMHDataTableManager.Instance.SkillTable.GetSkillData( skillGroupID).m_LEVEL;
+						int iToSkillLevel = RALTENORDataTableManager.Instance.SkillTable.GetSkillData( skillGroupID).m_LEVEL;
 						int iFromSkillLevel = iToSkillLevel -1;
 						// A level-0 target gives from 0 to 0, so the following check adds no line.
 						if( iFromSkillLevel < 0) iFromSkillLevel = 0;
@@ -111,7 +110,7 @@ public class LMHInvenUI_PopUp : MonoBehaviour
 		arca.ItemInfo itemInfo = PAGameDataManager.instance.GetCurrentAccount().AccountInventory.GetArcaItemByItemId( itemId);
 		if( itemInfo == null) return;
 		
-		LMHDataTable_Item.LMHItemData itemData = LMHDataTableManager.Instance.ItemTable.GetItemData( itemInfo.name_id);
+		RALTENORDataTable_Item.RALTENORItemData itemData = RALTENORDataTableManager.Instance.ItemTable.GetItemData( itemInfo.name_id);
 		
 		if( m_ItemCells[0] != null)	m_ItemCells[0].Initialize( 0, itemInfo);
 		

@@ -15,7 +15,7 @@ public class LMHInvenUI_ToolTip : MonoBehaviour
 		string strAddInfoMessage = string.Empty;
 		
 		// When the item has no table data, only the name is shown.
-		LMHDataTable_Item.LMHItemData itemData = LMHDataTableManager.Instance.ItemTable.GetItemData( itemInfo.name_id);
+		RALTENORDataTable_Item.RALTENORItemData itemData = RALTENORDataTableManager.Instance.ItemTable.GetItemData( itemInfo.name_id);
 		if( itemData != null)
 		{
 			if( itemInfo.name_id == 10000) // 강화의 두루마리 이라면
@@ -128,7 +128,7 @@ public class LMHInvenUI_ToolTip : MonoBehaviour
 					if( itemInfo.option_valueSpecified)
 					{
 						UInt32 uSkillID = itemInfo.option_value;
-						LMHDataTable_Skill.LMHSkillData tmpSkillData = LMHDataTableManager.Instance.SkillTable.GetSkillData( uSkillID);
+						RALTENORDataTable_Skill.RALTENORSkillData tmpSkillData = RALTENORDataTableManager.Instance.SkillTable.GetSkillData( uSkillID);
 							
 						if( tmpSkillData != null){
 							string strSkillText = PADataManager.Instance.GetText( PADataManager.PADataType.SkillText, "Skill") ;

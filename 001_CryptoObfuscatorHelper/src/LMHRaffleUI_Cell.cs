@@ -1,4 +1,3 @@
-using arcaSDK;
 using UnityEngine;
 
 /// <summary>

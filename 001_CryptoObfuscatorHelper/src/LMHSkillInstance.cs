@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NorvoNix;
-using LMHDataTable_Skill;
+using static RALTENORDataTable_Skill;
 
 /** 스킬 인스턴스 클래스입니다.
 */
@@ -9,7 +9,7 @@ public class LMHSkillInstance : LMHEffect.ILMHEffectMaker
 {
     //--------------------------------------------
     // Properties
-    private LMHSkill m_Skill;
+    private RALTENORSkill m_Skill;
     private LMHCharacter m_OwnerCharacter;//스킬을 시전한 캐릭터
     private LMHCharacter m_TargetCharacter;//피격 캐릭터
 
@@ -28,7 +28,7 @@ public class LMHSkillInstance : LMHEffect.ILMHEffectMaker
     @param targetCharacter 피격 캐릭터.
     @return true 성공 / false 피격 이펙트 없음
     */
-    public bool StartSkillInstant(LMHSkill skill, LMHCharacter ownerCharacter, LMHCharacter targetCharacter)
+    public bool StartSkillInstant(RALTENORSkill skill, LMHCharacter ownerCharacter, LMHCharacter targetCharacter)
     {
         m_Skill = skill;
         m_OwnerCharacter = ownerCharacter;
@@ -154,7 +154,7 @@ public class LMHSkillInstance : LMHEffect.ILMHEffectMaker
                     }
 
                     int iReflectDamage = 0;
-                    LMHDamageText.eDamageReflectResist eDamageReflectResist = LMHDamageText.eDamageReflectResist.None;
+                    RALTENORDamageText.eDamageReflectResist eDamageReflectResist = RALTENORDamageText.eDamageReflectResist.None;
                     // The target's own reduction or reflection runs last and may return a
                     // reflected amount through iReflectDamage.
                     iNormalAddDamage = targetCharacter.CharacterStatus.CalcSkillAttackDamage(iNormalAddDamage, out iReflectDamage, out eDamageReflectResist);
@@ -168,7 +168,7 @@ public class LMHSkillInstance : LMHEffect.ILMHEffectMaker
                         // current TargetCharacter, not to the character struck here.
                         m_OwnerCharacter.CommandDamage(
                             m_OwnerCharacter.TargetCharacter,
-                            iReflectDamage, false, LMHDamageText.eDamageReflectResist.None);
+                            iReflectDamage, false, RALTENORDamageText.eDamageReflectResist.None);
                     }
                 }
             }
@@ -251,7 +251,7 @@ public class LMHSkillInstance : LMHEffect.ILMHEffectMaker
 
     /** @override 스킬에 사용된 스킬 데이터를 반환합니다.
     */
-    public LMHSkillData IEM_GetSkillData()
+    public RALTENORSkillData IEM_GetSkillData()
     {
         return m_Skill.GetSkillData();
     }
@@ -358,7 +358,7 @@ public class LMHSkillInstance_BuffOnly : LMHEffect.ILMHEffectMaker
     
     /** @override 스킬의 스킬 데이타를 반환합니다.
     */
-    public LMHSkillData IEM_GetSkillData()
+    public RALTENORSkillData IEM_GetSkillData()
     {
         return null;
     }

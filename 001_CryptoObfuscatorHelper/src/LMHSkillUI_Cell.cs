@@ -1,4 +1,3 @@
-using arcaSDK;
 using UnityEngine;
 
 /// <summary>
@@ -12,15 +11,15 @@ public class LMHSkillUI_Cell : MonoBehaviour
     public UISprite         m_SelectingMark;
     public LMUIButtonScale  m_Button_Remover;
 
-    LMHGameData_Skill.cSkillGroup   m_skillGroup    = null;
+    RALTENORGameData_Skill.cSkillGroup   m_skillGroup    = null;
 
     public uint                         SkillID         { get { if (m_skillGroup == null) { return 0; } return m_skillGroup.m_arcaSkillInfo.skill_id; } }
     public uint                         SkillGroupID    { get { if (m_skillGroup == null) { return 0; } return m_skillGroup.m_uiGroupID; } }
     public int                          CurSkillLevel   { get { if (m_skillGroup == null) { return 0; } return m_skillGroup.m_nCurrentLevel; } }
     public uint                         NextSkillID     { get { if (m_skillGroup == null) { return 0; } return m_skillGroup.m_arcaSkillInfo.next_skill_id; } }
-    public LMHGameData_Skill.cSkillGroup    SkillGroup      { get { return m_skillGroup; } }
+    public RALTENORGameData_Skill.cSkillGroup    SkillGroup      { get { return m_skillGroup; } }
 
-    public void Initialize(LMHGameData_Skill.cSkillGroup skillGroup)
+    public void Initialize(RALTENORGameData_Skill.cSkillGroup skillGroup)
     {
         m_skillGroup = skillGroup;
 

@@ -1,4 +1,3 @@
-using arcaSDK;
 using UnityEngine;
 
 /// <summary>
@@ -33,7 +32,7 @@ public class LMHSkillUI_Molecule : MonoBehaviour
     public GameObject       m_GO_Equipped;
     public UISprite[]       m_Sprite_Bg;
 
-    public void Initialize(LMHGameData_Skill.cSkillGroup skillGroup, eMoleculeState molState)
+    public void Initialize(RALTENORGameData_Skill.cSkillGroup skillGroup, eMoleculeState molState)
     {
         if (m_GO_Equipped != null)
         {

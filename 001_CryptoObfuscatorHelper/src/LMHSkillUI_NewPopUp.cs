@@ -1,5 +1,4 @@
 using arca;
-using SimpleJson;
 using UnityEngine;
 
 /// <summary>
@@ -31,7 +30,7 @@ public class LMHSkillUI_NewPopUp : MonoBehaviour
     /// <summary>
     /// Does nothing if already open, so a second call never overwrites the skill shown.
     /// </summary>
-    public void OpenPopUpWindow(LMHGameUI owner, LMHGameData_Skill.cSkillGroup skillGroup)
+    public void OpenPopUpWindow(LMHGameUI owner, RALTENORGameData_Skill.cSkillGroup skillGroup)
     {
         if (((Component)this).gameObject.activeSelf)
         {

@@ -12,7 +12,7 @@ public class LMHSkillUI_Set : MonoBehaviour
     /// <summary>
     /// The active set's button is disabled so it reads as selected; all others stay clickable.
     /// </summary>
-    public void SetSkillSets(int setIndex, LMHGameData_Skill.cSkillGroup skillGroup_0, LMHGameData_Skill.cSkillGroup skillGroup_1, LMHGameData_Skill.cSkillGroup skillGroup_2)
+    public void SetSkillSets(int setIndex, RALTENORGameData_Skill.cSkillGroup skillGroup_0, RALTENORGameData_Skill.cSkillGroup skillGroup_1, RALTENORGameData_Skill.cSkillGroup skillGroup_2)
     {
         if (m_ToolTip != null)
         {
@@ -49,7 +49,7 @@ public class LMHSkillUI_Set : MonoBehaviour
     /// <summary>
     /// Refreshes one cell only; setCellIndex must be within the cell array.
     /// </summary>
-    public void SetSkillSet(int setIndex, int setCellIndex, LMHGameData_Skill.cSkillGroup skillGroup)
+    public void SetSkillSet(int setIndex, int setCellIndex, RALTENORGameData_Skill.cSkillGroup skillGroup)
     {
         for (int i = 0; i < m_Button_SkillSet.Length; i++)
         {

@@ -18,7 +18,7 @@ public class LMHSkillUI_ToolTip : MonoBehaviour
     private bool m_initialized = false;
     private DirectionType m_Type;
 
-    public void Initialize(LMHGameData_Skill.cSkillGroup skillGroup, DirectionType type)
+    public void Initialize(RALTENORGameData_Skill.cSkillGroup skillGroup, DirectionType type)
     {
         m_initialized = false;
         // The panel is nearly hidden until Update lays the balloon out, so it never shows at the

@@ -2,14 +2,13 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using arcaess;
 using arca;
 
 /// <summary>
 /// Blacksmith enchant panel: picks a target item, collects materials, shows crystal cost and drives
 /// the confirm/result popups through ChangeEnchantMode.
 /// </summary>
-public class LMHSmithUI_Enchant : LMHSmithUI_Base
+public class LMHSmithUI_Enchant : RALTENORSmithUI_Base
 {
     public enum eEnchantMode
     {
@@ -71,7 +70,7 @@ public class LMHSmithUI_Enchant : LMHSmithUI_Base
         {
             m_matItemInfoList.Clear();
         }
-        m_matItemInfoList = new List<LMHSmithUI_Base.MatItemInfo>();
+        m_matItemInfoList = new List<RALTENORSmithUI_Base.MatItemInfo>();
 
         if (m_matItemList != null)
         {

@@ -60,7 +60,7 @@ public class LMHSmithUI_EnchantResult : LMHGameUI_Popup
                         // The previous level is assumed to be one lower, e.g. level 3 shows "lv2
                         // -> lv3". Level 0 skills produce no line.
                         UInt32 nSkillID = Convert.ToUInt32(updateInfo.change_amount);
-                        int nCurLevel = LMHDataTableManager.Instance.SkillTable.GetSkillData(nSkillID).m_LEVEL;
+                        int nCurLevel = RALTENORDataTableManager.Instance.SkillTable.GetSkillData(nSkillID).m_LEVEL;
                         int nBeforLevel = nCurLevel - 1;
                         if (nBeforLevel < 0)
                         {

@@ -1,4 +1,3 @@
-using arcaess;
 using arca;
 using UnityEngine;
 

@@ -136,7 +136,7 @@ public class LMUIButtonImage : MonoBehaviour
     void PlayClickSound()
     {
         // NONE means this button plays no sound.
-        if (m_PlayUiSound == PASoundManager.eUiSound.NONE)
+        if (m_PlayUiSound == PASoundManager.eUiSound.None)
             return;
 
         PASoundManager.Instance.PlayUiSound(m_PlayUiSound);

@@ -21,7 +21,7 @@ public class LMUIButtonMessage : MonoBehaviour
     void PlayClickSound()
     {
         // NONE means no click sound is played.
-        if (m_PlayUiSound == PASoundManager.eUiSound.NONE)
+        if (m_PlayUiSound == PASoundManager.eUiSound.None)
             return;
 
         PASoundManager.Instance.PlayUiSound(m_PlayUiSound);

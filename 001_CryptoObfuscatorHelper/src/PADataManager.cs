@@ -46,7 +46,7 @@ public class PADataManager : MonoBehaviour
 	
 	private void initExternalTexts()
 	{
-		RALTENORAssetBundleManager.Instance.RequestLoadAssetBundle("TextAssets", onLocalizationTextLoaded, 0);
+		LMHAssetBundleManager.Instance.RequestLoadAssetBundle("TextAssets", onLocalizationTextLoaded, 0);
 	}
 	
 	private void onLocalizationTextLoaded(bool bSuccess, RALTENORAssetBundleData loadedAssetBundle, string strFileName, int nUserKey)
@@ -57,7 +57,7 @@ public class PADataManager : MonoBehaviour
 		}
 		
 		GameObject go = loadedAssetBundle.m_AssetBundle.mainAsset as GameObject;
-		RALTENORTextAssets textAssets = go.GetComponent<RALTENORTextAssets>();				
+		LMHTextAssets textAssets = go.GetComponent<LMHTextAssets>();				
 		
 		if(null != textAssets)
 		{

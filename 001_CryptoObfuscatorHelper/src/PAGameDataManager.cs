@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using PADTO;
-using PASerializer;
 using LitJson;
 using arca;
 using System.Xml.Serialization;

@@ -13,7 +13,7 @@ public class PAGameData_Account
 {
 	private List<PAGameData_Character> m_listCharacters = new List<PAGameData_Character>();
 	private PAGameData_Inventory m_AccountInventory = new PAGameData_Inventory();
-	private LMHGameData_Skill m_AccountSkill = new LMHGameData_Skill();
+	private RALTENORGameData_Skill m_AccountSkill = new RALTENORGameData_Skill();
 	
 	private bool m_bCharacterLoaded = false;
 	private ulong m_ulLasSelectedCharacterID = 0;
@@ -65,7 +65,7 @@ public class PAGameData_Account
 
 	public PAGameData_Inventory AccountInventory{ get{return m_AccountInventory;}}
 
-	public LMHGameData_Skill AccountSkill{ get{return m_AccountSkill;}}
+	public RALTENORGameData_Skill AccountSkill{ get{return m_AccountSkill;}}
 	
     public void SetAccountGrade(ArcaAccountGrade accountGrade)
     {
@@ -356,14 +356,14 @@ public class PAGameData_Account
 		m_AccountSkill.OnSkillSlotLoaded(listSkillSet);
 	}
 	
-	public List<LMHGameData_Skill.cSkillGroup> GetSkillGroups()
+	public List<RALTENORGameData_Skill.cSkillGroup> GetSkillGroups()
 	{
 		return m_AccountSkill.ListSkillGroups;
 	}
 	
-	public LMHGameData_Skill.cSkillGroup GetSkillGroupBySkillId(uint skillId)
+	public RALTENORGameData_Skill.cSkillGroup GetSkillGroupBySkillId(uint skillId)
 	{
-		foreach (LMHGameData_Skill.cSkillGroup skillGroup in m_AccountSkill.ListSkillGroups)
+		foreach (RALTENORGameData_Skill.cSkillGroup skillGroup in m_AccountSkill.ListSkillGroups)
 		{
 			if (skillGroup.m_arcaSkillInfo.skill_id == skillId)
 			{
@@ -382,7 +382,7 @@ public class PAGameData_Account
 		PANetwork.Instance.GetSkillNetwork().DoRequestLearnSkill(uiSkillID, currencyType, onLearnSkillComplete);
 	}
 	
-	public LMHGameData_Skill.cSkillGroup GetSkillSlot(int nSkillSet, int nSkillSlot)
+	public RALTENORGameData_Skill.cSkillGroup GetSkillSlot(int nSkillSet, int nSkillSlot)
 	{
 		return m_AccountSkill.GetSkillSlot(nSkillSet, nSkillSlot);
 	}

@@ -592,9 +592,9 @@ public class PAGlobalUI : MonoBehaviour
 			return;
 		}
 		
-		// Scene types up to utility go straight to the quit prompt; the game scene gets the first
+		// Scene types up to the update scene go straight to the quit prompt; the game scene gets the first
 		// chance to handle Back.
-		if ( PAPersistent.Instance.CurrentSceneType <= PAPersistent.eGameSceneType.v2Scene040_utility )
+		if ( PAPersistent.Instance.CurrentSceneType <= PAPersistent.eGameSceneType.v2Scene010_Update )
 		{
 			ShowMessageBox_Quit();
 		}

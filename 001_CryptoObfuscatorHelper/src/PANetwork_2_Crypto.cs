@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using protocol.game;
 using System.Data.SqlTypes;
 using ProtoBuf;
 using System.IO;

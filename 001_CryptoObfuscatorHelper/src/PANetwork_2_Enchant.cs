@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using protocol.game;
 
 using System.Data.SqlTypes;
 using ProtoBuf;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using protocol.game;
 using System.Data.SqlTypes;
 using ProtoBuf;
 

@@ -62,8 +62,8 @@ public class PANetwork_Event : PANetworkSub
 	/// </summary>
 	public void OnRecvList( arca.ARCACLIENT_EVENT_LIST_ACK_PACKET packet )
 	{
-		List<LMHGameData_Event.Schedule> temp = LMHGameData_Event.GetInstance().MakeData( packet );
-		LMHEventScheduler.GetInstance().MakeSchedule( temp );
+		List<RALTENORGameData_Event.Schedule> temp = RALTENORGameData_Event.GetInstance().MakeData( packet );
+		RALTENOREventScheduler.GetInstance().MakeSchedule( temp );
 	}
 
 	/// <summary>
@@ -97,9 +97,9 @@ public class PANetwork_Event : PANetworkSub
 			}
 
 
-            LMHGameData_Event.RaffleTicketData temp = new LMHGameData_Event.RaffleTicketData(arca.EventEffect.eEventEffectType.RAFFLE_TICKET, (uint)_ratio, list);
+            RALTENORGameData_Event.RaffleTicketData temp = new RALTENORGameData_Event.RaffleTicketData(arca.EventEffect.eEventEffectType.RAFFLE_TICKET, (uint)_ratio, list);
 
-            tempEffect.msg_raw_data = LMHGameData_Event.GetInstance().DataToStream(temp);
+            tempEffect.msg_raw_data = RALTENORGameData_Event.GetInstance().DataToStream(temp);
 
 			// An effect is only added when serialising produced data; a null stream drops that
 			// effect.
@@ -123,8 +123,8 @@ public class PANetwork_Event : PANetworkSub
 			}
 			
 
-            LMHGameData_Event.BossStageData temp = new LMHGameData_Event.BossStageData(arca.EventEffect.eEventEffectType.BOSS_STAGE, arca.BossStageEvent.eStageMode.STAGE_MANA, 100000, list);
-            tempEffect.msg_raw_data = LMHGameData_Event.GetInstance().DataToStream(temp);
+            RALTENORGameData_Event.BossStageData temp = new RALTENORGameData_Event.BossStageData(arca.EventEffect.eEventEffectType.BOSS_STAGE, arca.BossStageEvent.eStageMode.STAGE_MANA, 100000, list);
+            tempEffect.msg_raw_data = RALTENORGameData_Event.GetInstance().DataToStream(temp);
 
 			if( tempEffect.msg_raw_data != null )
 			{

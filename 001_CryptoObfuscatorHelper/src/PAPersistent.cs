@@ -86,7 +86,7 @@ public class PAPersistent : MonoBehaviour
         PAGameDataManager.instance.CalcCurrentServerTime();
 
         // 게임의 모든 이벤트 콜을 처리
-        LMHEventScheduler.GetInstance().Scheduling();
+        RALTENOREventScheduler.GetInstance().Scheduling();
 
         #region PMPage
         // A non-null callback means a maintenance check is pending. If no reply comes within

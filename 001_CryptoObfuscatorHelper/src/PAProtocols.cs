@@ -1,5 +1,3 @@
-using PADTO;
-using PASerializer;
 
 /// <summary>
 /// Message ids shared with the game server. The numbers are wire values, so changing one breaks the

@@ -3,12 +3,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using PADefine;
-using PASerializerLitJson;
-using PASerializerProto;
 using UCUpdater;
 
-using OnMessageBoxButtonClickDelegate = RALTENORMessageBox.OnMessageBoxButtonClickDelegate;
+using OnMessageBoxButtonClickDelegate = LMHMessageBox.OnMessageBoxButtonClickDelegate;
 
 
 // PASceneUpdate
@@ -24,7 +21,7 @@ public class PASceneUpdate : PAScene {
 	public UIPanel m_UIPanel_Grade;
 	public UIPanel m_UIPanel_Update;
 	public PABanner m_PABanner;
-	public RALTENORMessageBox m_MessagBox;
+	public LMHMessageBox m_MessagBox;
 	public UILabel m_UILabel_UpdateProcessing;
 	/// <summary>
 	/// Fallback only; Awake overwrites it with the sprite's designed width so the bar scales to the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using arca.DatabaseTable;
 
 /// <summary>
 /// Lays out one account panel: a head area followed by a column of character cards cloned from

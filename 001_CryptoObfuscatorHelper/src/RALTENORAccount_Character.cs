@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using arca.DatabaseTable;
 
 public class RALTENORAccount_Character : MonoBehaviour 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PADTO;
 using arca;
 using System.Collections.Generic;
 
@@ -8,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class RALTENORBossUI : MonoBehaviour
 {
-	public RALTENORBossUI_List m_BossUIList;
+	public LMHBossUI_List m_BossUIList;
 
 	private List<BossStageInfo> m_bossStageInfoList = new List<BossStageInfo>();
 
@@ -20,7 +19,7 @@ public class RALTENORBossUI : MonoBehaviour
 
 
 	//// 보스들 UI 리스트 만들기~!!
-	public void InitializeBossStageList( ARCACLIENT_BOSS_STAGE_LIST_ACK_PACKET ackPacket, RALTENORGameUI_BossModeReady.eBossCategory bossCategory )
+	public void InitializeBossStageList( ARCACLIENT_BOSS_STAGE_LIST_ACK_PACKET ackPacket, LMHGameUI_BossModeReady.eBossCategory bossCategory )
 	{
 		initialize();
 
@@ -60,11 +59,11 @@ public class RALTENORBossUI : MonoBehaviour
 	}
 
 
-	private void setBossStageInfoList_new( RALTENORGameUI_BossModeReady.eBossCategory bossCategory )
+	private void setBossStageInfoList_new( LMHGameUI_BossModeReady.eBossCategory bossCategory )
 	{
-                // Only the Teach category fills the list; other categories leave the list view as
+                // Only the Total category fills the list; other categories leave the list view as
                 // it was.
-                if( bossCategory == RALTENORGameUI_BossModeReady.eBossCategory.Teach)
+                if( bossCategory == LMHGameUI_BossModeReady.eBossCategory.BOSS_Total)
 		{
 			m_BossUIList.Initialize( m_bossStageInfoList );
 		}

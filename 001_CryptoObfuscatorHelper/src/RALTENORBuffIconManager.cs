@@ -7,11 +7,11 @@ using System.Collections.Generic;
 /// </summary>
 public class RALTENORBuffIconManager : MonoBehaviour
 {
-    public RALTENORBuffIcon m_BuffIcon;
+    public LMHBuffIcon m_BuffIcon;
 
-    private List<RALTENORBuffIcon> m_listPassiveBuff = new List<RALTENORBuffIcon>();
-    private List<RALTENORBuffIcon> m_listBuff = new List<RALTENORBuffIcon>();
-    private List<RALTENORBuffIcon> m_listDebuff = new List<RALTENORBuffIcon>();
+    private List<LMHBuffIcon> m_listPassiveBuff = new List<LMHBuffIcon>();
+    private List<LMHBuffIcon> m_listBuff = new List<LMHBuffIcon>();
+    private List<LMHBuffIcon> m_listDebuff = new List<LMHBuffIcon>();
 
     private Vector3 m_vecPositionGap = new Vector3(36, 0, 0);
 
@@ -28,15 +28,15 @@ public class RALTENORBuffIconManager : MonoBehaviour
     /// </summary>
     public void ClearIcons()
     {
-        foreach(RALTENORBuffIcon buffIcon in m_listPassiveBuff)
+        foreach(LMHBuffIcon buffIcon in m_listPassiveBuff)
         {
             GameObject.Destroy(buffIcon.gameObject);
         }
-        foreach (RALTENORBuffIcon buffIcon in m_listBuff)
+        foreach (LMHBuffIcon buffIcon in m_listBuff)
         {
             GameObject.Destroy(buffIcon.gameObject);
         }
-        foreach (RALTENORBuffIcon buffIcon in m_listDebuff)
+        foreach (LMHBuffIcon buffIcon in m_listDebuff)
         {
             GameObject.Destroy(buffIcon.gameObject);
         }
@@ -51,10 +51,10 @@ public class RALTENORBuffIconManager : MonoBehaviour
     /// </summary>
     public void AddPassiveBuffIcon(NorvoNix.eCondition conditionType)
     {
-        if (string.IsNullOrEmpty(m_BuffIcon.GetBuffIconSpriteName(RALTENORBuffIcon.eBuffIconType.Passive, conditionType)) == false)
+        if (string.IsNullOrEmpty(m_BuffIcon.GetBuffIconSpriteName(LMHBuffIcon.eBuffIconType.Passive, conditionType)) == false)
         {
             GameObject goBuffIconNew = (GameObject)GameObject.Instantiate(m_BuffIcon.gameObject);
-            RALTENORBuffIcon buff = goBuffIconNew.GetComponent<RALTENORBuffIcon>();
+            LMHBuffIcon buff = goBuffIconNew.GetComponent<LMHBuffIcon>();
 
             goBuffIconNew.transform.parent = this.transform;
             goBuffIconNew.transform.localScale = Vector3.one;
@@ -63,7 +63,7 @@ public class RALTENORBuffIconManager : MonoBehaviour
             if (buff != null)
             {
                 buff.gameObject.SetActive(true);
-                buff.InitBuffIcon(RALTENORBuffIcon.eBuffIconType.Passive, conditionType, 0.5f + m_listPassiveBuff.Count * 0.1f);
+                buff.InitBuffIcon(LMHBuffIcon.eBuffIconType.Passive, conditionType, 0.5f + m_listPassiveBuff.Count * 0.1f);
                 m_listPassiveBuff.Add(buff);
             }
         }
@@ -73,7 +73,7 @@ public class RALTENORBuffIconManager : MonoBehaviour
     /// Only the listed conditions get an icon; any other condition maps to None and is ignored by
     /// Add, Reset and Remove.
     /// </summary>
-    private RALTENORBuffIcon.eBuffIconType findBuffType(RALTENOREffect_Buff buff)
+    private LMHBuffIcon.eBuffIconType findBuffType(LMHEffect_Buff buff)
     {
         switch (buff.ConditionData.m_CONDITION)
         {
@@ -83,29 +83,29 @@ public class RALTENORBuffIconManager : MonoBehaviour
             case NorvoNix.eCondition.Defense:
             case NorvoNix.eCondition.MoveSpeed:
             case NorvoNix.eCondition.Speed:
-                return RALTENORBuffIcon.eBuffIconType.Buff;
+                return LMHBuffIcon.eBuffIconType.Buff;
             case NorvoNix.eCondition.AttackDamageDown:
             case NorvoNix.eCondition.AttackSpeedDown:
             case NorvoNix.eCondition.DefenseDown:
             case NorvoNix.eCondition.MoveSpeedDown:
-                return RALTENORBuffIcon.eBuffIconType.Debuff;
+                return LMHBuffIcon.eBuffIconType.Debuff;
         }
-        return RALTENORBuffIcon.eBuffIconType.None;
+        return LMHBuffIcon.eBuffIconType.None;
     }
 
     /// <summary>
     /// Each call adds a new icon, even if one for the same condition is already shown.
     /// </summary>
-    public void AddBuffIcon(RALTENOREffect_Buff buff)
+    public void AddBuffIcon(LMHEffect_Buff buff)
     {
-        RALTENORBuffIcon.eBuffIconType buffType = findBuffType(buff);
-        if(buffType == RALTENORBuffIcon.eBuffIconType.None || buffType == RALTENORBuffIcon.eBuffIconType.Passive)
+        LMHBuffIcon.eBuffIconType buffType = findBuffType(buff);
+        if(buffType == LMHBuffIcon.eBuffIconType.None || buffType == LMHBuffIcon.eBuffIconType.Passive)
         {
             return;
         }
 
         GameObject goBuffIconNew = (GameObject)GameObject.Instantiate(m_BuffIcon.gameObject);
-        RALTENORBuffIcon buffIcon = goBuffIconNew.GetComponent<RALTENORBuffIcon>();
+        LMHBuffIcon buffIcon = goBuffIconNew.GetComponent<LMHBuffIcon>();
 
         goBuffIconNew.transform.parent = this.transform;
         goBuffIconNew.transform.localScale = Vector3.one;
@@ -116,7 +116,7 @@ public class RALTENORBuffIconManager : MonoBehaviour
             buffIcon.gameObject.SetActive(true);
             buffIcon.InitBuffIcon(buffType, buff.ConditionData.m_CONDITION, 0);
 
-            if (buffType == RALTENORBuffIcon.eBuffIconType.Buff)
+            if (buffType == LMHBuffIcon.eBuffIconType.Buff)
             {
                 m_listBuff.Add(buffIcon);
             }
@@ -130,25 +130,25 @@ public class RALTENORBuffIconManager : MonoBehaviour
     /// Find returns the first icon with a matching condition, so only that icon is reset when
     /// duplicates exist.
     /// </summary>
-    public void ResetBuffIcon(RALTENOREffect_Buff buff)
+    public void ResetBuffIcon(LMHEffect_Buff buff)
     {
-        RALTENORBuffIcon.eBuffIconType buffType = findBuffType(buff);
-        if (buffType == RALTENORBuffIcon.eBuffIconType.None || buffType == RALTENORBuffIcon.eBuffIconType.Passive)
+        LMHBuffIcon.eBuffIconType buffType = findBuffType(buff);
+        if (buffType == LMHBuffIcon.eBuffIconType.None || buffType == LMHBuffIcon.eBuffIconType.Passive)
         {
             return;
         }
 
-        RALTENORBuffIcon buffIcon = null;
-        if (buffType == RALTENORBuffIcon.eBuffIconType.Buff)
+        LMHBuffIcon buffIcon = null;
+        if (buffType == LMHBuffIcon.eBuffIconType.Buff)
         {
-            buffIcon = m_listBuff.Find(delegate(RALTENORBuffIcon obj)
+            buffIcon = m_listBuff.Find(delegate(LMHBuffIcon obj)
             {
                 return obj.ConditionType == buff.ConditionData.m_CONDITION;
             });
         }
         else
         {
-            buffIcon = m_listDebuff.Find(delegate(RALTENORBuffIcon obj)
+            buffIcon = m_listDebuff.Find(delegate(LMHBuffIcon obj)
             {
                 return obj.ConditionType == buff.ConditionData.m_CONDITION;
             });
@@ -162,18 +162,18 @@ public class RALTENORBuffIconManager : MonoBehaviour
     /// <summary>
     /// Only starts the disappear step; the icon leaves its list later through OnBuffIconRemoved.
     /// </summary>
-    public void RemoveBuffIcon(RALTENOREffect_Buff buff)
+    public void RemoveBuffIcon(LMHEffect_Buff buff)
     {
-        RALTENORBuffIcon.eBuffIconType buffType = findBuffType(buff);
-        if (buffType == RALTENORBuffIcon.eBuffIconType.None || buffType == RALTENORBuffIcon.eBuffIconType.Passive)
+        LMHBuffIcon.eBuffIconType buffType = findBuffType(buff);
+        if (buffType == LMHBuffIcon.eBuffIconType.None || buffType == LMHBuffIcon.eBuffIconType.Passive)
         {
             return;
         }
 
-        RALTENORBuffIcon buffIcon = null;
-        if (buffType == RALTENORBuffIcon.eBuffIconType.Buff)
+        LMHBuffIcon buffIcon = null;
+        if (buffType == LMHBuffIcon.eBuffIconType.Buff)
         {
-            buffIcon = m_listBuff.Find(delegate(RALTENORBuffIcon obj)
+            buffIcon = m_listBuff.Find(delegate(LMHBuffIcon obj)
             {
                 return obj.ConditionType == buff.ConditionData.m_CONDITION;
             });
@@ -182,7 +182,7 @@ public class RALTENORBuffIconManager : MonoBehaviour
         }
         else
         {
-            buffIcon = m_listDebuff.Find(delegate(RALTENORBuffIcon obj)
+            buffIcon = m_listDebuff.Find(delegate(LMHBuffIcon obj)
             {
                 return obj.ConditionType == buff.ConditionData.m_CONDITION;
             });
@@ -193,11 +193,11 @@ public class RALTENORBuffIconManager : MonoBehaviour
 
     public void RemoveAllBuffAndDebuffIcons()
     {
-        foreach (RALTENORBuffIcon buffIcon in m_listBuff)
+        foreach (LMHBuffIcon buffIcon in m_listBuff)
         {
             buffIcon.DisappearBuffIcon();
         }
-        foreach (RALTENORBuffIcon buffIcon in m_listDebuff)
+        foreach (LMHBuffIcon buffIcon in m_listDebuff)
         {
             buffIcon.DisappearBuffIcon();
         }
@@ -206,13 +206,13 @@ public class RALTENORBuffIconManager : MonoBehaviour
     /// <summary>
     /// Passive icons are never removed here, so they stay until ClearIcons.
     /// </summary>
-    public void OnBuffIconRemoved(RALTENORBuffIcon buffIcon)
+    public void OnBuffIconRemoved(LMHBuffIcon buffIcon)
     {
-        if (buffIcon.BuffIconType == RALTENORBuffIcon.eBuffIconType.Buff)
+        if (buffIcon.BuffIconType == LMHBuffIcon.eBuffIconType.Buff)
         {
             m_listBuff.Remove(buffIcon);
         }
-        else if (buffIcon.BuffIconType == RALTENORBuffIcon.eBuffIconType.Debuff)
+        else if (buffIcon.BuffIconType == LMHBuffIcon.eBuffIconType.Debuff)
         {
             m_listDebuff.Remove(buffIcon);
         }
@@ -227,17 +227,17 @@ public class RALTENORBuffIconManager : MonoBehaviour
         float fDeltaTime = Time.deltaTime;
         Vector3 vecTargetPos = Vector3.zero;
 
-        foreach (RALTENORBuffIcon buffIcon in m_listPassiveBuff)
+        foreach (LMHBuffIcon buffIcon in m_listPassiveBuff)
         {
             movePosition(buffIcon, vecTargetPos, fDeltaTime);
             vecTargetPos -= m_vecPositionGap;
         }
-        foreach (RALTENORBuffIcon buffIcon in m_listBuff)
+        foreach (LMHBuffIcon buffIcon in m_listBuff)
         {
             movePosition(buffIcon, vecTargetPos, fDeltaTime);
             vecTargetPos -= m_vecPositionGap;
         }
-        foreach (RALTENORBuffIcon buffIcon in m_listDebuff)
+        foreach (LMHBuffIcon buffIcon in m_listDebuff)
         {
             movePosition(buffIcon, vecTargetPos, fDeltaTime);
             vecTargetPos -= m_vecPositionGap;
@@ -248,7 +248,7 @@ public class RALTENORBuffIconManager : MonoBehaviour
     /// A local position of exactly zero marks an icon that was just placed, and it snaps to its
     /// slot. This also means the first slot, which is zero, never needs to move.
     /// </summary>
-    private void movePosition(RALTENORBuffIcon buffIcon, Vector3 vecTargetPos, float fDeltaTime)
+    private void movePosition(LMHBuffIcon buffIcon, Vector3 vecTargetPos, float fDeltaTime)
     {
         Vector3 vecCurrentPos = buffIcon.transform.localPosition;
         if (vecCurrentPos == Vector3.zero)

@@ -11,14 +11,14 @@ public class RALTENORDataTable_CharacterSprite : RALTENORDataTable_CSV
 	{
 		public string															m_strCharacterName;
 		public string															m_strSpriteName;
-		public Dictionary<RALTENORCharacterAnimation.eAnimation, int[]>				m_dictAnimationFrame;
+		public Dictionary<LMHCharacterAnimation.eAnimation, int[]>				m_dictAnimationFrame;
 		public int																m_nBodyPos;
 		public int																m_nHeadPos;
 	}
 	
 	private Dictionary<string, RALTENORCharacterSpriteData>	m_dictCharacterSpriteData;
 
-	private RALTENORCharacterAnimation.eAnimation[]			m_aHeaderColumns;
+	private LMHCharacterAnimation.eAnimation[]			m_aHeaderColumns;
 	private int											m_nBodyPosColumn;
 	private int											m_nHeadPosColumn;
 
@@ -42,9 +42,9 @@ public class RALTENORDataTable_CharacterSprite : RALTENORDataTable_CSV
 		}
 
 		// Indexed by column number. Columns 0 and 1 are not animations, so they are set to none.
-		m_aHeaderColumns = new RALTENORCharacterAnimation.eAnimation[m_nColumn];
-		m_aHeaderColumns[0] = RALTENORCharacterAnimation.eAnimation.none;
-		m_aHeaderColumns[1] = RALTENORCharacterAnimation.eAnimation.none;
+		m_aHeaderColumns = new LMHCharacterAnimation.eAnimation[m_nColumn];
+		m_aHeaderColumns[0] = LMHCharacterAnimation.eAnimation.none;
+		m_aHeaderColumns[1] = LMHCharacterAnimation.eAnimation.none;
 
 		m_dictCharacterSpriteData = new Dictionary<string, RALTENORCharacterSpriteData>();
 
@@ -81,7 +81,7 @@ public class RALTENORDataTable_CharacterSprite : RALTENORDataTable_CSV
 
 			try
 			{
-				m_aHeaderColumns[i] = (RALTENORCharacterAnimation.eAnimation)System.Enum.Parse(typeof(RALTENORCharacterAnimation.eAnimation), strHeaderColumns[i], true);
+				m_aHeaderColumns[i] = (LMHCharacterAnimation.eAnimation)System.Enum.Parse(typeof(LMHCharacterAnimation.eAnimation), strHeaderColumns[i], true);
 			}
 			catch( System.ArgumentException )
 			{
@@ -101,7 +101,7 @@ public class RALTENORDataTable_CharacterSprite : RALTENORDataTable_CSV
 		RALTENORCharacterSpriteData newSpriteData = new RALTENORCharacterSpriteData();
 		newSpriteData.m_strCharacterName = strDataColumns[0];
 		newSpriteData.m_strSpriteName = strDataColumns[1];
-		newSpriteData.m_dictAnimationFrame = new Dictionary<RALTENORCharacterAnimation.eAnimation, int[]>();
+		newSpriteData.m_dictAnimationFrame = new Dictionary<LMHCharacterAnimation.eAnimation, int[]>();
 		
 		for( int i = 2; i < strDataColumns.Length; ++ i )
 		{

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Area effect on the target: fades a ground ring in and out, shakes the battle view and flickers
 /// two fire sprites, reporting three bursts and a completion to the effect maker.
 /// </summary>
-public class RALTENOREffect_Custom_Hellfire : RALTENOREffect
+public class RALTENOREffect_Custom_Hellfire : LMHEffect
 {
 	public SpriteRenderer m_SpriteRenderer_Fire1;
 	public SpriteRenderer m_SpriteRenderer_Fire2;
@@ -37,7 +37,7 @@ public class RALTENOREffect_Custom_Hellfire : RALTENOREffect
 		Vector3 vecPos = m_TargetCharacter.GetPosition();
 		// Positions are stored unsquashed and only squashed by the map aspect ratio for display,
 		// so the collision point keeps the raw y.
-		vecPos.y *= RALTENORBattle.m_fMapAspectRatio;
+		vecPos.y *= LMHBattle.m_fMapAspectRatio;
 		this.transform.localPosition = vecPos;
 
 		m_SpriteRenderer_Fire1.sprite = findSprite("hellfire.0001");
@@ -54,7 +54,7 @@ public class RALTENOREffect_Custom_Hellfire : RALTENOREffect
 		// radius on a 256 px wide sprite gives a scale of 200/256 = 0.78, with y squashed by the
 		// aspect ratio.
 		vecScale.x = fScale / m_SpriteRenderer_Ground.sprite.rect.width;
-		vecScale.y = vecScale.x * RALTENORBattle.m_fMapAspectRatio;
+		vecScale.y = vecScale.x * LMHBattle.m_fMapAspectRatio;
 		m_SpriteRenderer_Ground.transform.localScale = vecScale;
 
 		m_bPlaying = true;
@@ -81,7 +81,7 @@ public class RALTENOREffect_Custom_Hellfire : RALTENOREffect
 				// frames are long.
 				m_fShakeBattleShow_ShotTime += 0.05f;
 				Vector3 vecShakeAmount = Random.insideUnitCircle * m_fShakeBattleShow_Amount;
-				TweenPosition.Begin(RALTENORBattle.Instance.m_GO_Battle.transform.parent.gameObject, 0.05f, vecShakeAmount);
+				TweenPosition.Begin(LMHBattle.Instance.m_GO_Battle.transform.parent.gameObject, 0.05f, vecShakeAmount);
 			}
 
 			float fOldTime = m_fTime;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Area effect that scatters 20 lightning strikes per second of play time inside the skill radius,
 /// each starting at a random delay, over a fading ground ring.
 /// </summary>
-public class RALTENOREffect_Custom_ThunderStorm : RALTENOREffect
+public class RALTENOREffect_Custom_ThunderStorm : LMHEffect
 {
 	public SpriteRenderer m_SpriteRenderer_Thunder;
 	public SpriteRenderer m_SpriteRenderer_Ground;
@@ -43,7 +43,7 @@ public class RALTENOREffect_Custom_ThunderStorm : RALTENOREffect
 
 		m_vecCollisionPosition = m_TargetCharacter.GetPosition();
 		Vector3 vecPos = m_TargetCharacter.GetPosition();
-		vecPos.y *= RALTENORBattle.m_fMapAspectRatio;
+		vecPos.y *= LMHBattle.m_fMapAspectRatio;
 		this.transform.localPosition = vecPos;
 
 		m_SpriteList_Thunder = makeSpriteList("ThunderStorm");
@@ -57,7 +57,7 @@ public class RALTENOREffect_Custom_ThunderStorm : RALTENOREffect
 			Vector3 vecThunderPos = Random.insideUnitCircle;
 			// Offsets are squashed to an ellipse before scaling by the radius, matching the ground
 			// ring's shape.
-			vecThunderPos.y *= RALTENORBattle.m_fMapAspectRatio;
+			vecThunderPos.y *= LMHBattle.m_fMapAspectRatio;
 			vecThunderPos *= getSkillRadiusPixel();
 
 			cThunderObj thunderObj = new cThunderObj();
@@ -91,7 +91,7 @@ public class RALTENOREffect_Custom_ThunderStorm : RALTENOREffect
 		float fScale = getSkillRadiusPixel() * 2.0f;
 		Vector3 vecScale = Vector3.one;
 		vecScale.x = fScale / m_SpriteRenderer_Ground.sprite.rect.width;
-		vecScale.y = vecScale.x * RALTENORBattle.m_fMapAspectRatio;
+		vecScale.y = vecScale.x * LMHBattle.m_fMapAspectRatio;
 		m_SpriteRenderer_Ground.transform.localScale = vecScale;
 
 		m_bPlaying = true;

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Effect running from the caster toward the target, fading over one second and reporting one burst
 /// at the hit time.
 /// </summary>
-public class RALTENOREffect_Custom_VampiricTouch : RALTENOREffect
+public class RALTENOREffect_Custom_VampiricTouch : LMHEffect
 {
 	public GameObject m_GO_RootForRotationZ;
 	public SpriteRenderer m_SpriteRenderer_1;
@@ -39,14 +39,14 @@ public class RALTENOREffect_Custom_VampiricTouch : RALTENOREffect
 	protected override void initializeEffect_Sub()
 	{
 		Vector3 vecPos = m_parentEffectMaker.IEM_GetOwnerCharacter().GetPosition();
-		vecPos.y *= RALTENORBattle.m_fMapAspectRatio;
+		vecPos.y *= LMHBattle.m_fMapAspectRatio;
 		this.transform.localPosition = vecPos;
 
 		Vector3 vecTargetPos = m_TargetCharacter.GetPosition();
 		Vector3 vecNormal = vecTargetPos - m_parentEffectMaker.IEM_GetOwnerCharacter().GetPosition();
 		// The angle uses the squashed y so the visual points at the target on screen; the -90
 		// degrees turns a sprite drawn pointing up.
-		m_GO_RootForRotationZ.transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan2(vecNormal.y * RALTENORBattle.m_fMapAspectRatio, vecNormal.x) * 180f / Mathf.PI - 90f);
+		m_GO_RootForRotationZ.transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan2(vecNormal.y * LMHBattle.m_fMapAspectRatio, vecNormal.x) * 180f / Mathf.PI - 90f);
 
 		m_SpriteRenderer_1.sprite = findSprite("chilltouch_mu");
 		m_SpriteRenderer_2.sprite = findSprite("chilltouch_sc");

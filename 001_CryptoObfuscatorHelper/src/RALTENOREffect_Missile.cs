@@ -4,7 +4,7 @@ using UnityEngine;
 /// Projectile that flies straight at a moving target at 800 units per second and finishes in the
 /// frame it reaches it.
 /// </summary>
-public class RALTENOREffect_Missile : RALTENOREffect, ILMHSpriteSort
+public class RALTENOREffect_Missile : LMHEffect, ILMHSpriteSort
 {
 	public SpriteRenderer m_SpriteRenderer;
 	private float m_fStartZ = 25f;
@@ -72,7 +72,7 @@ public class RALTENOREffect_Missile : RALTENOREffect, ILMHSpriteSort
 		// there with heights 20 and 40 gives 30.
 		float fZ = m_fStartZ + (1f - fDist / m_fStartDist) * (m_fEndZ - m_fStartZ);
 
-		float fFixedY = vecPos.y * RALTENORBattle.m_fMapAspectRatio;
+		float fFixedY = vecPos.y * LMHBattle.m_fMapAspectRatio;
 		Vector3 vecSpritePos = Vector3.zero;
 		// The sprite child moves from the raw y to the squashed y, then lifts by the body height.
 		vecSpritePos.y = -vecPos.y + fFixedY + fZ;
@@ -105,7 +105,7 @@ public class RALTENOREffect_Missile : RALTENOREffect, ILMHSpriteSort
 			this.transform.localPosition = vecPos;
 			setSpritePosition();
 			m_SpriteRenderer.transform.localScale = Vector3.one;
-			m_SpriteRenderer.transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan2(dirNrm.y*RALTENORBattle.m_fMapAspectRatio, dirNrm.x) * 180f / Mathf.PI);
+			m_SpriteRenderer.transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan2(dirNrm.y*LMHBattle.m_fMapAspectRatio, dirNrm.x) * 180f / Mathf.PI);
 
 			if(bTargeting) {
 				m_bFlying = false;
@@ -140,9 +140,9 @@ public class RALTENOREffect_Missile : RALTENOREffect, ILMHSpriteSort
 		return vecMyPos.y.CompareTo((compareObj as MonoBehaviour).transform.localPosition.y);
 	}
 
-	public RALTENORBattle.eSpriteType ISS_GetSpriteType()
+	public LMHBattle.eSpriteType ISS_GetSpriteType()
 	{
-		return RALTENORBattle.eSpriteType.Effect;
+		return LMHBattle.eSpriteType.Effect;
 	}
 
 	public bool ISS_IsIn_Bottom(Vector3 vecPos, float fCheckRadius)

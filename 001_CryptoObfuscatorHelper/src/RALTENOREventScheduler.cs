@@ -18,7 +18,7 @@ public class RALTENOREventScheduler
     private List<RALTENORGameData_Event.Schedule> m_readyList = new List<RALTENORGameData_Event.Schedule>();
     private List<RALTENORGameData_Event.Schedule> m_playList = new List<RALTENORGameData_Event.Schedule>();
 
-    private RALTENOREventSubject m_subject = new RALTENOREventSubject();
+    private LMHEventSubject m_subject = new LMHEventSubject();
 
 
     #region singleton

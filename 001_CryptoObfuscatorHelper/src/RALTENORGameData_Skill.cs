@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using arca.DatabaseTable;
 
 // 스킬과 관련된 데이터들 --> 이 Script 는 DataTable 을 Loading 한 후에 만들어줇
 public class RALTENORGameData_Skill

@@ -5,25 +5,25 @@ using System.Collections.Generic;
 /// </summary>
 public class RALTENORSkill
 {
-	private RALTENORCharacter m_OwnerCharacter;
+	private LMHCharacter m_OwnerCharacter;
 	private int m_nSkillSlotIdx;
 	private RALTENORDataTable_Skill.RALTENORSkillData m_SkillData;
 
-	private List<RALTENORSkillInstance> m_listSkillInstance;
+	private List<LMHSkillInstance> m_listSkillInstance;
 
 	private float m_fCurrentCoolTime;
 
-	public void InitializeSkill(RALTENORCharacter ownerCharacter, int nSkillSlotIdx, RALTENORDataTable_Skill.RALTENORSkillData skillData)
+	public void InitializeSkill(LMHCharacter ownerCharacter, int nSkillSlotIdx, RALTENORDataTable_Skill.RALTENORSkillData skillData)
 	{
 		m_OwnerCharacter = ownerCharacter;
 		m_nSkillSlotIdx = nSkillSlotIdx;
 		m_SkillData = skillData;
 
-		m_listSkillInstance = new List<RALTENORSkillInstance>();
+		m_listSkillInstance = new List<LMHSkillInstance>();
 		m_fCurrentCoolTime = 0f;
 	}
 
-	public void UseSkill(RALTENORCharacter targetCharacter)
+	public void UseSkill(LMHCharacter targetCharacter)
 	{
 		// Any remaining cooldown blocks use.
 		if(m_fCurrentCoolTime > 0f) { // 쿨타임
@@ -33,9 +33,9 @@ public class RALTENORSkill
 		ForceUseSkill(targetCharacter);
 	}
 
-	public void ForceUseSkill(RALTENORCharacter targetCharacter)
+	public void ForceUseSkill(LMHCharacter targetCharacter)
 	{
-		RALTENORSkillInstance skillInstance = new RALTENORSkillInstance();
+		LMHSkillInstance skillInstance = new LMHSkillInstance();
 		// Only started instances are tracked, but cooldown starts even when the start fails.
 		bool bStarted = skillInstance.StartSkillInstant(this, m_OwnerCharacter, targetCharacter);
 		if(bStarted == true) {
@@ -44,8 +44,8 @@ public class RALTENORSkill
 
 		m_fCurrentCoolTime = m_SkillData.m_COOLTIME;
 
-		if(m_OwnerCharacter.m_IsPlayer == true && RALTENORBattle.Instance.IsInBossMode() == true) {
-			RALTENORBattle.Instance.m_BattleUI_Boss.DisableSkillButton(m_nSkillSlotIdx);
+		if(m_OwnerCharacter.m_IsPlayer == true && LMHBattle.Instance.IsInBossMode() == true) {
+			LMHBattle.Instance.m_BattleUI_Boss.DisableSkillButton(m_nSkillSlotIdx);
 		}
 	}
 
@@ -76,8 +76,8 @@ public class RALTENORSkill
 			if(m_fCurrentCoolTime < 0f) {
 				m_fCurrentCoolTime = 0f;
 
-				if(m_OwnerCharacter.m_IsPlayer == true && RALTENORBattle.Instance.IsInBossMode() == true) {
-					RALTENORBattle.Instance.m_BattleUI_Boss.EnableSkillButton(m_nSkillSlotIdx);
+				if(m_OwnerCharacter.m_IsPlayer == true && LMHBattle.Instance.IsInBossMode() == true) {
+					LMHBattle.Instance.m_BattleUI_Boss.EnableSkillButton(m_nSkillSlotIdx);
 				}
 			}
 		}
@@ -98,7 +98,7 @@ public class RALTENORSkill
 		return m_SkillData;
 	}
 
-	public void OnCompleteSkillInstance(RALTENORSkillInstance skillInstance)
+	public void OnCompleteSkillInstance(LMHSkillInstance skillInstance)
 	{
 		m_listSkillInstance.Remove(skillInstance);
 	}
@@ -107,7 +107,7 @@ public class RALTENORSkill
 	{
 		// Destroying instances during the loop must not call OnCompleteSkillInstance, or the list
 		// changes while it is being iterated.
-		foreach(RALTENORSkillInstance skillInstance in m_listSkillInstance) {
+		foreach(LMHSkillInstance skillInstance in m_listSkillInstance) {
 			skillInstance.DestroySkillInstance();
 		}
 		m_listSkillInstance.Clear();

@@ -4,7 +4,7 @@ using arca;
 
 public class RALTENORSmithUI_Base : MonoBehaviour
 {
-	public RALTENORInvenUI_Cell[] m_MaterialCells;
+	public LMHInvenUI_Cell[] m_MaterialCells;
 
 	/// <summary>
 	/// Pairs a chosen material with the inventory slot index it came from.
@@ -39,7 +39,7 @@ public class RALTENORSmithUI_Base : MonoBehaviour
 	/// ids (name_id 10000 or 10002) add one per call up to the amount in the cell; choosing any
 	/// other item again removes it and returns false.
 	/// </summary>
-	public virtual bool AddMaterialItem(RALTENORInvenUI_Cell cell)
+	public virtual bool AddMaterialItem(LMHInvenUI_Cell cell)
 	{
 		bool bResult = false;
 
@@ -53,7 +53,7 @@ public class RALTENORSmithUI_Base : MonoBehaviour
 			{
 				matItemInfo = new MatItemInfo(cell.RealIndex);
 
-				matItemInfo.matItem.item_id = RALTENORSubSceneGameUI.Instance.m_Inventory.m_InvenUI.ItemInfoList[cell.RealIndex].item_id;
+				matItemInfo.matItem.item_id = LMHSubSceneGameUI.Instance.m_Inventory.m_InvenUI.ItemInfoList[cell.RealIndex].item_id;
 				matItemInfo.matItem.item_amount = 1;
 
 				m_matItemInfoList.Add(matItemInfo);

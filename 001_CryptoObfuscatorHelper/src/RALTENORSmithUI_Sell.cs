@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using PADBSchema;
 using System;
 using LitJson;
-using PADTO;
 using arca;
-using PATable;
 
 using System.Linq;
 using UnityEngine;
@@ -34,7 +31,7 @@ public class RALTENORSmithUI_Sell : RALTENORSmithUI_Base
 	public LMUIButtonImage m_Button_Sell;
 	public LMUIButtonImage m_Button_Cancel;
 
-	public RALTENORSmithUI_Confirm m_PopUp_SellConfirm;
+	public LMHSmithUI_Confirm m_PopUp_SellConfirm;
 
 	private int m_itemsCount = 0;	//아이템 최대 개수
 	/// <summary>
@@ -99,26 +96,26 @@ public class RALTENORSmithUI_Sell : RALTENORSmithUI_Base
 	{
 		if (string.Compare(sender.name, "Button_Cancel") == 0)
 		{
-			RALTENORSubSceneGameUI.Instance.m_NewBlacksmith.SetSmithMainMenuMode(false);
+			LMHSubSceneGameUI.Instance.m_NewBlacksmith.SetSmithMainMenuMode(false);
 		}
 		else if (sender.name.StartsWith("Button_AddRemove"))
 		{
 			// Remove from the sell list first, then let the inventory refresh its own selection
 			// marks.
 			removeMaterialItem(sender);
-			RALTENORSubSceneGameUI.Instance.m_Inventory.RemoveMaterialItem();
+			LMHSubSceneGameUI.Instance.m_Inventory.RemoveMaterialItem();
 		}
 		else if (string.Compare(sender.name, "Button_Sell") == 0)
 		{
 			// An empty selection only shows a toast and never opens the confirm popup.
 			if (m_matItemInfoList.Count <= 0)
 			{
-				RALTENORBattle.Instance.ShowToastMessage(PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Toast_NoMaterialToSell"), 120f, 1.0f, 0.2f);
+				LMHBattle.Instance.ShowToastMessage(PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Toast_NoMaterialToSell"), 120f, 1.0f, 0.2f);
 				return;
 			}
-			RALTENORBattle.Instance.OnCompleteToastMessage();
+			LMHBattle.Instance.OnCompleteToastMessage();
 
-			RALTENORSubSceneGameUI.Instance.m_NewBlacksmith.SetSellConfirmMode(true);
+			LMHSubSceneGameUI.Instance.m_NewBlacksmith.SetSellConfirmMode(true);
 		}
 	}
 
@@ -162,7 +159,7 @@ public class RALTENORSmithUI_Sell : RALTENORSmithUI_Base
 						setAmount_AcquiredCrystal(0);
 						m_sellingCount = 0;
 
-						RALTENORSubSceneGameUI.Instance.m_Inventory.RemoveMaterialItem();
+						LMHSubSceneGameUI.Instance.m_Inventory.RemoveMaterialItem();
 					}
 
 					m_Button_Sell.gameObject.SetActive(true);
@@ -190,7 +187,7 @@ public class RALTENORSmithUI_Sell : RALTENORSmithUI_Base
 					PAGlobalUI.Instance.m_Messagebox.SetMessage(PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_SellItemSucessfully"));
 					// Pressing OK returns to selection mode, which clears the sold items from the
 					// list.
-					PAGlobalUI.Instance.m_Messagebox.SetOneButtonMode(PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Ok"), new RALTENORMessageBox.OnMessageBoxButtonClickDelegate(closeResultPopup));
+					PAGlobalUI.Instance.m_Messagebox.SetOneButtonMode(PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Ok"), new LMHMessageBox.OnMessageBoxButtonClickDelegate(closeResultPopup));
 				}
 				break;
 		}
@@ -198,7 +195,7 @@ public class RALTENORSmithUI_Sell : RALTENORSmithUI_Base
 
 	void closeResultPopup()
 	{
-		RALTENORSubSceneGameUI.Instance.m_NewBlacksmith.SetSellSelectionMode(true);
+		LMHSubSceneGameUI.Instance.m_NewBlacksmith.SetSellSelectionMode(true);
 	}
 
 
@@ -216,28 +213,28 @@ public class RALTENORSmithUI_Sell : RALTENORSmithUI_Base
 		// A name_id of 0 is refused with its own toast.
 		if (ownedItem.name_id == 0u)
 		{
-			RALTENORBattle.Instance.ShowToastMessage(PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Toast_NoSellNoEnc_IvoryTower"), 50f, 1f, 0.2f);
+			LMHBattle.Instance.ShowToastMessage(PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Toast_NoSellNoEnc_IvoryTower"), 50f, 1f, 0.2f);
 			return false;
 		}
 
 		// Order of checks decides which toast the player sees when an item is both equipped and
 		// locked.
-		if (ownedItem.item_id == RALTENORSubSceneGameUI.Instance.m_BossModeReady.EquipedWeaponId)
+		if (ownedItem.item_id == LMHSubSceneGameUI.Instance.m_BossModeReady.EquipedWeaponId)
 		{
-			RALTENORBattle.Instance.ShowToastMessage(PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Toast_NoSell_Equipped"), 50f, 1f, 0.2f);
+			LMHBattle.Instance.ShowToastMessage(PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Toast_NoSell_Equipped"), 50f, 1f, 0.2f);
 			return false;
 		}
 
 		if (ownedItem.is_lock == true)
 		{
-			RALTENORBattle.Instance.ShowToastMessage(PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Toast_NoSell_LockedItem"), 50f, 1f, 0.2f);
+			LMHBattle.Instance.ShowToastMessage(PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Toast_NoSell_LockedItem"), 50f, 1f, 0.2f);
 			return false;
 		}
 
 		return true;
 	}
 	//아이템을 추가할때.
-	public override bool AddMaterialItem(RALTENORInvenUI_Cell cell)
+	public override bool AddMaterialItem(LMHInvenUI_Cell cell)
 	{
 		bool bCheck = false;
 		bCheck = base.AddMaterialItem( cell );
@@ -252,7 +249,7 @@ public class RALTENORSmithUI_Sell : RALTENORSmithUI_Base
 	{
 		// RealIndex of the clicked cell's parent is used as the index into m_matItemInfoList, so
 		// the cell order must match the list order.
-		int index = go.transform.parent.GetComponent<RALTENORInvenUI_Cell>().RealIndex;
+		int index = go.transform.parent.GetComponent<LMHInvenUI_Cell>().RealIndex;
 
 		//Blacksmith는 몬스터 재료, 가비지 누적 가능.재료 판매가 있기 때문에 갯수 조정이 필요.
 		ItemInfo checkMaterial = PAGameDataManager.instance.GetCurrentAccount().AccountInventory.GetArcaItemByItemId(m_matItemInfoList[index].matItem.item_id);
@@ -276,7 +273,7 @@ public class RALTENORSmithUI_Sell : RALTENORSmithUI_Base
 
 					if (m_matItemInfoList[i].matItem.item_amount <= 0)
 					{
-						RALTENORInvenUI_Cell targetcell = RALTENORSubSceneGameUI.Instance.m_Inventory.m_InvenUI.GetCelllbyRealIndex(m_matItemInfoList[index].realIndex);
+						LMHInvenUI_Cell targetcell = LMHSubSceneGameUI.Instance.m_Inventory.m_InvenUI.GetCelllbyRealIndex(m_matItemInfoList[index].realIndex);
 						if (targetcell != null)
 						{
 							targetcell.IncreaseItemCount();
@@ -287,7 +284,7 @@ public class RALTENORSmithUI_Sell : RALTENORSmithUI_Base
 					}
 					else
 					{
-						RALTENORInvenUI_Cell targetcell = RALTENORSubSceneGameUI.Instance.m_Inventory.m_InvenUI.GetCelllbyRealIndex(m_matItemInfoList[index].realIndex);
+						LMHInvenUI_Cell targetcell = LMHSubSceneGameUI.Instance.m_Inventory.m_InvenUI.GetCelllbyRealIndex(m_matItemInfoList[index].realIndex);
 						if (targetcell != null)
 						{
 							targetcell.IncreaseItemCount();
@@ -468,7 +465,7 @@ public class RALTENORSmithUI_Sell : RALTENORSmithUI_Base
         // requests never overlap.
         if (m_sellingCount >= m_matItemList.Count)
         {
-            RALTENORSubSceneGameUI.Instance.m_NewBlacksmith.SetSellResultMode(true);
+            LMHSubSceneGameUI.Instance.m_NewBlacksmith.SetSellResultMode(true);
         }
         else
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PADTO;
 
 /// <summary>
 /// Small menu for choosing how the inventory is sorted while at the blacksmith.
@@ -24,7 +23,7 @@ public class RALTENORSmithUI_SortingMenu : MonoBehaviour
 
 		// The label is read from the inventory's current sort only on first open, so it matches
 		// what the list already shows.
-		setLabel_Sorting( RALTENORSubSceneGameUI.Instance.m_Inventory.m_CurrentSortingType );
+		setLabel_Sorting( LMHSubSceneGameUI.Instance.m_Inventory.m_CurrentSortingType );
 	}
 
 	public void CloseUI()
@@ -58,65 +57,65 @@ public class RALTENORSmithUI_SortingMenu : MonoBehaviour
 		// Button names decide the sort type; renaming a button in the scene breaks its click.
 		if( string.Compare( sender.name, "btn_sorting" ) == 0 )
 		{
-			RALTENORSubSceneGameUI.Instance.m_NewBlacksmith.SetSortingMode( false );
+			LMHSubSceneGameUI.Instance.m_NewBlacksmith.SetSortingMode( false );
 		}
 		else if( string.Compare( sender.name, "btn_sorting_0" ) == 0 )
 		{
 			// Label and inventory are set together so the shown sort always matches the list
 			// order.
-			setLabel_Sorting( RALTENORGameUI_Inventory.SortingType.Acquired );
-			RALTENORSubSceneGameUI.Instance.m_Inventory.SortInventory(RALTENORGameUI_Inventory.SortingType.Acquired);
+			setLabel_Sorting( LMHGameUI_Inventory.SortingType.Acquired );
+			LMHSubSceneGameUI.Instance.m_Inventory.SortInventory(LMHGameUI_Inventory.SortingType.Acquired);
 
-			RALTENORSubSceneGameUI.Instance.m_NewBlacksmith.FinishSortingMode();
+			LMHSubSceneGameUI.Instance.m_NewBlacksmith.FinishSortingMode();
 		}
 		else if( string.Compare( sender.name, "btn_sorting_1" ) == 0 )
 		{
-			setLabel_Sorting( RALTENORGameUI_Inventory.SortingType.Enchant );
-			RALTENORSubSceneGameUI.Instance.m_Inventory.SortInventory(RALTENORGameUI_Inventory.SortingType.Enchant);
+			setLabel_Sorting( LMHGameUI_Inventory.SortingType.Enchant );
+			LMHSubSceneGameUI.Instance.m_Inventory.SortInventory(LMHGameUI_Inventory.SortingType.Enchant);
 
-			RALTENORSubSceneGameUI.Instance.m_NewBlacksmith.FinishSortingMode();
+			LMHSubSceneGameUI.Instance.m_NewBlacksmith.FinishSortingMode();
 		}
 		else if( string.Compare( sender.name, "btn_sorting_2" ) == 0 )
 		{
-			setLabel_Sorting( RALTENORGameUI_Inventory.SortingType.Property );
-			RALTENORSubSceneGameUI.Instance.m_Inventory.SortInventory(RALTENORGameUI_Inventory.SortingType.Property);
+			setLabel_Sorting( LMHGameUI_Inventory.SortingType.Property );
+			LMHSubSceneGameUI.Instance.m_Inventory.SortInventory(LMHGameUI_Inventory.SortingType.Property);
 
-			RALTENORSubSceneGameUI.Instance.m_NewBlacksmith.FinishSortingMode();
+			LMHSubSceneGameUI.Instance.m_NewBlacksmith.FinishSortingMode();
 		}
 		else if( string.Compare( sender.name, "btn_sorting_3" ) == 0 )
 		{
-			setLabel_Sorting( RALTENORGameUI_Inventory.SortingType.Magic );
+			setLabel_Sorting( LMHGameUI_Inventory.SortingType.Magic );
 
-			RALTENORSubSceneGameUI.Instance.m_Inventory.SortInventory(RALTENORGameUI_Inventory.SortingType.Magic);
+			LMHSubSceneGameUI.Instance.m_Inventory.SortInventory(LMHGameUI_Inventory.SortingType.Magic);
 
-			RALTENORSubSceneGameUI.Instance.m_NewBlacksmith.FinishSortingMode();
+			LMHSubSceneGameUI.Instance.m_NewBlacksmith.FinishSortingMode();
 		}
 	}
 
-	private void setLabel_Sorting( RALTENORGameUI_Inventory.SortingType type )
+	private void setLabel_Sorting( LMHGameUI_Inventory.SortingType type )
 	{
 		// A sort type not listed here leaves the label unchanged.
 		switch( type )
 		{
-			case RALTENORGameUI_Inventory.SortingType.Acquired:
+			case LMHGameUI_Inventory.SortingType.Acquired:
 			{
 				m_Label_Sorting.text = PADataManager.Instance.GetText( PADataManager.PADataType.CommonText, "Inven_Sort_AcquiredOrder" );
 			}
 			break;
 
-			case RALTENORGameUI_Inventory.SortingType.Enchant:
+			case LMHGameUI_Inventory.SortingType.Enchant:
 			{
 				m_Label_Sorting.text = PADataManager.Instance.GetText( PADataManager.PADataType.CommonText, "Inven_Sort_EnchantOrder" );
 			}
 			break;
 
-			case RALTENORGameUI_Inventory.SortingType.Property:
+			case LMHGameUI_Inventory.SortingType.Property:
 			{
 				m_Label_Sorting.text = PADataManager.Instance.GetText( PADataManager.PADataType.CommonText, "Inven_Sort_PropertyOrder" );
 			}
 			break;
 
-			case RALTENORGameUI_Inventory.SortingType.Magic:
+			case LMHGameUI_Inventory.SortingType.Magic:
 			{
 				m_Label_Sorting.text = PADataManager.Instance.GetText( PADataManager.PADataType.CommonText, "Inven_Sort_MagicOrder" );
 			}

@@ -129,6 +129,8 @@ namespace arca
 
             [ProtoEnum(Name = @"RP_OK", Value = 0)]
             RP_OK = 0,
+            [ProtoEnum(Name = @"OK", Value = 0)]
+            OK = 0,
             [ProtoEnum(Name = @"RP_ERROR_SOCKET_TIMEOUT", Value = 1000)]
             RP_ERROR_SOCKET_TIMEOUT = 1000,
             [ProtoEnum(Name = @"RP_ERROR_SESSION_TIMEOUT", Value = 3100)]

@@ -133,6 +133,8 @@ namespace arca
 
             [ProtoEnum(Name = @"RP_OK", Value = 0)]
             RP_OK = 0,
+            [ProtoEnum(Name = @"RP_SUCCESS", Value = 0)]
+            RP_SUCCESS = 0,
             [ProtoEnum(Name = @"RP_ERROR", Value = 1)]
             RP_ERROR = 1,
             [ProtoEnum(Name = @"RP_ERROR_SOCKET_TIMEOUT", Value = 1000)]

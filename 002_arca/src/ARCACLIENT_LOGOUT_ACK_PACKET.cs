@@ -100,6 +100,8 @@ namespace arca
             /// </summary>
             [ProtoEnum(Name = @"RP_OK", Value = 0)]
             RP_OK = 0,
+            [ProtoEnum(Name = @"Success", Value = 0)]
+            Success = 0,
             [ProtoEnum(Name = @"RP_ERROR", Value = 1)]
             RP_ERROR = 1,
             [ProtoEnum(Name = @"RP_ERROR_SOCKET_TIMEOUT", Value = 1000)]

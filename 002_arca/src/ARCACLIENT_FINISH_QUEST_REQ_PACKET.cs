@@ -1,0 +1,28 @@
+using ProtoBuf;
+
+namespace arca
+{
+    [global::System.Serializable, ProtoContract(Name = @"ARCACLIENT_FINISH_QUEST_REQ_PACKET")]
+    public class ARCACLIENT_FINISH_QUEST_REQ_PACKET : IExtensible
+    {
+        private uint _transaction_id;
+        [ProtoMember(1, IsRequired = true, Name = @"transaction_id", DataFormat = DataFormat.TwosComplement)]
+        public uint transaction_id
+        {
+            get { return _transaction_id; }
+            set { _transaction_id = value; }
+        }
+
+        private uint _quest_id;
+        [ProtoMember(2, IsRequired = true, Name = @"quest_id", DataFormat = DataFormat.TwosComplement)]
+        public uint quest_id
+        {
+            get { return _quest_id; }
+            set { _quest_id = value; }
+        }
+
+        private IExtension extensionObject;
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

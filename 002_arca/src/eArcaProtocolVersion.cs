@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace arca
+{
+    [ProtoContract(Name = @"eArcaProtocolVersion")]
+    public enum eArcaProtocolVersion
+    {
+    }
+}
