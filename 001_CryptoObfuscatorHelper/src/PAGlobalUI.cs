@@ -582,7 +582,7 @@ public class PAGlobalUI : MonoBehaviour
 		
 		if (m_Messagebox_NetworkRetry.IsShow)
 		{
-			m_Messagebox_Network.CancelMessageBox();
+			m_Messagebox_NetworkRetry.CancelMessageBox();
 			return;
 		}
 		

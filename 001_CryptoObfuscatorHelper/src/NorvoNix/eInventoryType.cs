@@ -6,6 +6,9 @@ namespace NorvoNix
 	public enum eInventoryType
 	{
 		none = 0,
+		weapon,
+		scroll,
+		material,
 		instance
 	}
 }

@@ -1,10 +1,11 @@
 namespace NorvoNix
 {
-	/// <summary>
-	/// Enemy RACE column. The code reads no value of it, so the data uses "none".
-	/// </summary>
 	public enum eRace
 	{
-		none = 0
+		none = 0,
+		humanoid,
+		beast,
+		demon,
+		undead
 	}
 }

@@ -1,0 +1,21 @@
+// Stand-in game server: console entry. Usage: GameServer [port]  (port 0 or none picks a free one)
+using System;
+using System.Threading;
+
+namespace StandInServer
+{
+	public static class Program
+	{
+		public static void Main(string[] args)
+		{
+			GameServer server = new GameServer();
+			int nPort = server.Start(args.Length > 0 ? int.Parse(args[0]) : 0);
+			Console.WriteLine("GameServer listening on 127.0.0.1:" + nPort);
+
+			ManualResetEvent quit = new ManualResetEvent(false);
+			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; quit.Set(); };
+			quit.WaitOne();
+			server.Stop();
+		}
+	}
+}
