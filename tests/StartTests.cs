@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Xunit;
 
-// The program's start through the Player: update scene (download confirmed), notices, global UI,
+// The program's start through the Player: update scene (download confirmed), banner, notices, global UI,
 // managers, game scene, battle start, and with no saved account the Login screen.
 public class StartTests
 {
@@ -17,6 +17,7 @@ public class StartTests
 			bool login = player.RunUntil(() =>
 			{
 				if (player.Screen().Contains("[Button_MessageBox_1] OK")) player.Command("click Button_MessageBox_1");	// a notice
+				if (player.Screen().Contains("[Button_Close]")) player.Command("click Button_Close");	// the banner
 				return LMHSceneGame.Instance != null && LMHSceneGame.Instance.CurrentGameMode == LMHSceneGame.eGameMode.Login;
 			}, 60f);
 			Assert.True(login, player.Screen());

@@ -116,7 +116,7 @@ public class ELVANORGateMessenger : MonoBehaviour
 		string strData = Http.GetResponse(request);
 
 		JsonData jsonData = JsonMapper.ToObject(strData);
-		if(jsonData == null)
+		if(jsonData == null || !jsonData.ContainsKey("session"))
 		{
 			Debug.Log("[ELVANOR] PostSessionsToken - data is null");
 			return string.Empty;
@@ -179,7 +179,7 @@ public class ELVANORGateMessenger : MonoBehaviour
 		string strData = Http.GetResponse(request);
 
 		JsonData jsonData = JsonMapper.ToObject(strData);
-		if(jsonData == null)
+		if(jsonData == null || !jsonData.ContainsKey("authn_token"))
 		{
 			Debug.Log("[ELVANOR] PostSessionsAuthnToken data is null!");
 			return string.Empty;

@@ -53,7 +53,9 @@ public class LMHBattleUI_Normal : MonoBehaviour, LMHIEventObserver
 	void LMHIEventObserver.Receive(RALTENOREventScheduler.State state, RALTENORGameData_Event.Contents context, List<RALTENORGameData_Event.EventData> dataList)
 	{
 		// Only Start and End states toggle banners; other states and contents other than boss
-		// stage and raffle ticket are ignored.
+		// stage and raffle ticket are ignored. Every content is notified, with an empty list
+		// when the event has none of it.
+		if(dataList.Count == 0) return;
 		if(state == RALTENOREventScheduler.State.Start)
 		{
 			if(context == RALTENORGameData_Event.Contents.BOSS_STAGE)

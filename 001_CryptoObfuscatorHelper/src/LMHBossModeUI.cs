@@ -66,7 +66,8 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
         switch (state)
         {
             case RALTENOREventScheduler.State.Start:
-                if (contents == RALTENORGameData_Event.Contents.BOSS_STAGE)
+                // Every content is notified, with an empty list when the event has none of it.
+                if (contents == RALTENORGameData_Event.Contents.BOSS_STAGE && dataList.Count > 0)
                 {
                     // Guest players never show event pricing; their cell always uses the
                     // single-chance display.

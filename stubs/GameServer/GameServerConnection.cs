@@ -158,6 +158,88 @@ namespace StandInServer
 						listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_NOTICE_ACK, ack));
 					break;
 
+				case PAProtocols.ARCACLIENT_LEARN_SKILL_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_LEARN_SKILL_ACK, LearnSkill(body))); break;
+				case PAProtocols.ARCACLIENT_ITEM_LOCK_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_ITEM_LOCK_ACK, ItemLock(body))); break;
+				case PAProtocols.ARCACLIENT_SHOP_ENCHANT_ITEM_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_SHOP_ENCHANT_ITEM_ACK, Enchant(body))); break;
+				case PAProtocols.ARCACLIENT_SHOP_SELLING_ITEM_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_SHOP_SELLING_ITEM_ACK, SellItem(body))); break;
+
+				case PAProtocols.ARCACLIENT_LOGIN_REQ:
+					listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_LOGIN_ACK, Login(Read<ARCACLIENT_LOGIN_REQ_PACKET>(body)))); break;
+				case PAProtocols.ARCACLIENT_GUEST_LOGIN_REQ:
+					listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_LOGIN_ACK, GuestLogin(Read<ARCACLIENT_GUEST_LOGIN_REQ_PACKET>(body)))); break;
+				case PAProtocols.ARCACLIENT_LOGIN_CHECK_REQ:
+					listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_LOGIN_CHECK_ACK, LoginCheck(Read<ARCACLIENT_LOGIN_CHECK_REQ_PACKET>(body)))); break;
+				case PAProtocols.ARCACLIENT_LOGIN_REFRESH_REQ:
+					listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_LOGIN_REFRESH_ACK, LoginRefresh(Read<ARCACLIENT_LOGIN_REFRESH_REQ_PACKET>(body)))); break;
+				case PAProtocols.ARCACLIENT_LOGOUT_REQ:
+					listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_LOGOUT_ACK, Logout(Read<ARCACLIENT_LOGOUT_REQ_PACKET>(body)))); break;
+				case PAProtocols.ARCACLIENT_REGISTER_DEVICE_REQ:
+					listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_REGISTER_DEVICE_ACK, RegisterDevice(Read<ARCACLIENT_REGISTER_DEVICE_REQ_PACKET>(body)))); break;
+				case PAProtocols.ARCACLIENT_UNREGISTER_DEVICE_REQ:
+					listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_UNREGISTER_DEVICE_ACK, UnregisterDevice(Read<ARCACLIENT_UNREGISTER_DEVICE_REQ_PACKET>(body)))); break;
+				case PAProtocols.ARCACLIENT_CHARACTER_LIST_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_CHARACTER_LIST_ACK, CharacterListAck())); break;
+				case PAProtocols.ARCACLIENT_HUNTING_INFO_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_HUNTING_INFO_ACK, HuntingInfoAck())); break;
+				case PAProtocols.ARCACLIENT_TAM_INFO_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_TAM_INFO_ACK, TamInfoAck())); break;
+				case PAProtocols.ARCACLIENT_ACCOUNT_INVENTORY_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_ACCOUNT_INVENTORY_ACK, AccountInventoryAck(Read<ARCACLIENT_ACCOUNT_INVENTORY_REQ_PACKET>(body)))); break;
+				case PAProtocols.ARCACLIENT_ACCOUNT_SKILL_LIST_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_ACCOUNT_SKILL_LIST_ACK, AccountSkillListAck())); break;
+				case PAProtocols.ARCACLIENT_USER_SETTING_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_USER_SETTING_ACK, UserSettingAck())); break;
+				case PAProtocols.ARCACLIENT_SAVE_USER_SETTING_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_SAVE_USER_SETTING_ACK, SaveUserSettingAck(Read<ARCACLIENT_SAVE_USER_SETTING_REQ_PACKET>(body)))); break;
+				case PAProtocols.ARCACLIENT_QUEST_LIST_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_QUEST_LIST_ACK, QuestListAck())); break;
+				case PAProtocols.ARCACLIENT_ACHIEVEMENT_LIST_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_ACHIEVEMENT_LIST_ACK, AchievementListAck())); break;
+				case PAProtocols.ARCACLIENT_EVENT_LIST_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_EVENT_LIST_ACK, EventListAck())); break;
+				case PAProtocols.ARCACLIENT_FINISH_QUEST_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_FINISH_QUEST_ACK, FinishQuest(body))); break;
+				case PAProtocols.ARCACLIENT_BOSS_STAGE_LIST_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_BOSS_STAGE_LIST_ACK, BossStageList())); break;
+				case PAProtocols.ARCACLIENT_ENTER_BOSS_STAGE_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_ENTER_BOSS_STAGE_ACK, EnterBossStage(body))); break;
+				case PAProtocols.ARCACLIENT_GHOST_ENTER_BOSS_STAGE_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_GHOST_ENTER_BOSS_STAGE_ACK, GhostEnterBossStage(body))); break;
+				case PAProtocols.ARCACLIENT_FINISH_BOSS_STAGE_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_FINISH_BOSS_STAGE_ACK, FinishBossStage(body))); break;
+				case PAProtocols.ARCACLIENT_GHOST_FINISH_BOSS_STAGE_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_GHOST_FINISH_BOSS_STAGE_ACK, GhostFinishBossStage(body))); break;
+				case PAProtocols.ARCACLIENT_PLAY_TAM_GAME_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_PLAY_TAM_GAME_ACK, PlayTamGame(body))); break;
+
+				case PAProtocols.ARCACLIENT_RAFFLE_TICKET_BOOK_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_RAFFLE_TICKET_BOOK_ACK, RaffleTicketBook())); break;
+				case PAProtocols.ARCACLIENT_RAFFLE_TICKET_REWARD_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_RAFFLE_TICKET_REWARD_ACK, RaffleTicketReward(body))); break;
+				case PAProtocols.ARCACLIENT_SHOP_GOODS_LIST_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_SHOP_GOODS_LIST_ACK, ShopGoodsList())); break;
+				case PAProtocols.ARCACLIENT_SHOP_BUYING_ITEM_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_SHOP_BUYING_ITEM_ACK, BuyItem(body))); break;
+				case PAProtocols.ARCACLIENT_SHOP_REPAIRING_ITEM_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_SHOP_REPAIRING_ITEM_ACK, RepairItem(body))); break;
+				case PAProtocols.ARCACLIENT_ITEM_USE_TO_TARGET_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_ITEM_USE_TO_TARGET_ACK, ItemUse(body))); break;
+				case PAProtocols.ARCACLIENT_ACHIEVEMENT_COMPLETE_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_ACHIEVEMENT_COMPLETE_ACK, AchievementComplete(body))); break;
+				case PAProtocols.ARCACLIENT_LOGIN_TOKEN_REQ:
+					listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_LOGIN_ACK, TokenLogin(Read<ARCACLIENT_LOGIN_TOKEN_REQ_PACKET>(body)))); break;
+				case PAProtocols.ARCACLIENT_APP_SIGNATURE_REQ:
+					listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_APP_SIGNATURE_ACK, AppSignature(Read<ARCACLIENT_APP_SIGNATURE_REQ_PACKET>(body)))); break;
+				case PAProtocols.ARCACLIENT_AUTHN_TOKEN_REQ:
+					if (LoggedIn(command)) listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_AUTHN_TOKEN_ACK, AuthnToken(Read<ARCACLIENT_AUTHN_TOKEN_REQ_PACKET>(body)))); break;
+
+				case PAProtocols.ARCACLIENT_ALIVE_REQ:
+					listAnswer.Add(LMPacket.Factory(PAProtocols.ARCACLIENT_ALIVE_ACK, Alive())); break;
+
 				default:
 					Console.Error.WriteLine("GameServer: no answer for command " + command);
 					break;

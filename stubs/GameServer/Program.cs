@@ -11,11 +11,14 @@ namespace StandInServer
 			GameServer server = new GameServer();
 			int nPort = server.Start(args.Length > 0 ? int.Parse(args[0]) : 0);
 			Console.WriteLine("GameServer listening on 127.0.0.1:" + nPort);
+			WebServer web = new WebServer(server.State);
+			Console.WriteLine("Web pages on " + web.Start() + " (give it to the Player as WEB_SERVER_ADDR)");
 
 			ManualResetEvent quit = new ManualResetEvent(false);
 			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; quit.Set(); };
 			quit.WaitOne();
 			server.Stop();
+			web.Stop();
 		}
 	}
 }

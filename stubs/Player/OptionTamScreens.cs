@@ -24,9 +24,11 @@ static class OptionTamScreens
 		option.m_GO_ButtonNotiSystem_On = Caption(noty, "NotySystem_On", "ON");
 		option.m_GO_ButtonNotiSystem_Off = Caption(noty, "NotySystem_Off", "OFF");
 		option.m_UILabel_NotifyDesc = Scenes.Add<PAUILabel>(page, "Label_NotifyDesc");
-		// One linked app; a second button without a package name is hidden by the screen.
-		GameObject links = Placeholders.Child(page, "AppLinks");
-		option.m_GO_AppLinkButtons = new[] { AppLink(option, links, "Button_AppLink_1", "com.game-service.example.companion"), AppLink(option, links, "Button_AppLink_2", "") };
+		// One linked app, by its package name.
+		LMUIButtonScale link = Scenes.Button<LMUIButtonScale>(option, Placeholders.Child(page, "AppLinks"), "Button_AppLink_1");
+		link.m_OnClickFunctionName = "OnAppIconClick";
+		link.m_AdditionalDatas = new[] { "com.game-service.example.companion" };
+		option.m_GO_AppLinkButtons = new[] { link.gameObject };
 
 		GameObject credit = option.m_GO_Credit = Placeholders.Child(option.gameObject, "Credits");
 		option.m_LMUIButtonScale_BackCreditButton = Scenes.Button<LMUIButtonScale>(option, credit, "Button_BackCredit");
@@ -48,14 +50,6 @@ static class OptionTamScreens
 		return slider;
 	}
 
-	static GameObject AppLink(LMHGameUI_Option option, GameObject parent, string name, string package)
-	{
-		LMUIButtonScale button = Scenes.Button<LMUIButtonScale>(option, parent, name);
-		button.m_OnClickFunctionName = "OnAppIconClick";
-		button.m_AdditionalDatas = new[] { package };
-		return button.gameObject;
-	}
-
 	static GameObject Caption(GameObject parent, string name, string text)
 	{
 		GameObject go = Placeholders.Child(parent, name);
@@ -63,7 +57,7 @@ static class OptionTamScreens
 		return go;
 	}
 
-	// The page picture, the arrows (each one a button), the page marks, the start button of the last page and Skip.
+	// The page picture, the arrows (each one a button), the start button of the last page and Skip.
 	public static void BuildTutorial(LMHGameUI_Tutorial tutorial)
 	{
 		GameObject go = tutorial.gameObject;
@@ -77,9 +71,6 @@ static class OptionTamScreens
 		LMUIButtonMessage start = Scenes.Button<LMUIButtonMessage>(tutorial, tutorial.m_TweenScale_Start.gameObject, "Button_Right");
 		start.functionName = "OnButtonPress";
 		start.GetComponentInChildren<UILabel>().text = "Start";
-		tutorial.m_TweenAlpha_Arrows = Scenes.Add<TweenAlpha>(go, "Arrows");
-		tutorial.m_GO_Pages = Placeholders.Child(go, "Pages");
-		tutorial.m_GO_CurrentPageMark = Placeholders.Child(tutorial.m_GO_Pages, "CurrentPageMark");
 		tutorial.m_LMButtonScale_SkipButton = Scenes.Button<LMUIButtonScale>(tutorial, go, "Button_Skip");
 	}
 
@@ -103,15 +94,11 @@ static class OptionTamScreens
 			c.m_UISprite_GaugeMP = Scenes.Add<UISprite>(c.m_GO_MP, "GaugeMP");
 			c.m_UILabel_MP = Scenes.Add<UILabel>(c.m_GO_MP, "Label_MP");
 		}
-		tam.m_nGaugeMP_MinWidth = 20;
-		tam.m_nGaugeMP_MaxWidth = 220;
 		tam.m_UILabel_GameCount = Scenes.Add<UILabel>(go, "Label_GameCount");
 		tam.m_UILabel_GameCountMana = Scenes.Add<UILabel>(go, "Label_GameCountMana");
 		Scenes.Button<LMUIButtonMessage>(tam, go, "Button_BetOne");
 		tam.m_ButtonImage_Start = Scenes.Button<LMUIButtonImage>(tam, go, "Button_Start");
-		TweenPosition dragon = Scenes.Add<TweenPosition>(go, "Dragon");
-		dragon.to = new Vector3(0f, 40f, 0f);
-		tam.m_Tween_Dragon = dragon;
+		tam.m_Tween_Dragon = Scenes.Add<TweenPosition>(go, "Dragon");
 
 		tam.m_GO_Balls = Placeholders.Child(go, "Balls");
 		tam.m_GO_Ball_TAM = Ball(tam.m_GO_Balls, "Ball_TAM", new Vector3(0f, 0f, 0f));
@@ -145,8 +132,7 @@ static class OptionTamScreens
 	{
 		GameObject ball = Placeholders.Child(parent, name);
 		ball.transform.localPosition = position;
-		ball.AddComponent<Rigidbody2D>().isKinematic = true;
-		ball.AddComponent<CircleCollider2D>().radius = 12f;
+		ball.AddComponent<Rigidbody2D>();
 		Scenes.Add<UISprite>(ball, "Sprite");
 		return ball;
 	}

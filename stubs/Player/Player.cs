@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
@@ -13,6 +14,7 @@ public sealed class Player : IDisposable
 
 	readonly string m_PatchFolder = Path.Combine(Path.GetTempPath(), "player-patch-" + Guid.NewGuid().ToString("N"));
 	StandInServer.GameServer m_Server;
+	StandInServer.WebServer m_Web;
 
 	public string DataPath { get; private set; }
 
@@ -21,6 +23,11 @@ public sealed class Player : IDisposable
 	public Player(string dataPath, bool android, string server, float timeScale)
 	{
 		EngineHost.Reset();
+		// A new Player is a new run of the program: the game's plain singletons start anew too.
+		PAGameDataManager.instance = new PAGameDataManager();
+		PALocalSettings.instance = new PALocalSettings();
+		foreach (Type type in new[] { typeof(RALTENOREventScheduler), typeof(RALTENORGameData_Event) })
+			type.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "player-data");
 		Directory.CreateDirectory(DataPath);
 		EngineHost.PersistentDataPath = DataPath;
@@ -28,11 +35,15 @@ public sealed class Player : IDisposable
 		if (android) AndroidDevice.Install();
 		EngineHost.TimeScale = timeScale;
 		EngineHost.AssetBundleLoader = Bundles.Load;
+		WebHosts.Register();
 
 		if (server == null)
 		{
 			m_Server = new StandInServer.GameServer();
 			server = "127.0.0.1:" + m_Server.Start();
+			// The web pages the game reads (maintenance, banner, captcha), from the same state.
+			m_Web = new StandInServer.WebServer(m_Server.State);
+			Environment.SetEnvironmentVariable(WWW.SERVER_ADDR_SETTING, m_Web.Start());
 		}
 		Environment.SetEnvironmentVariable(LMNetworkManager.SERVER_ADDR_SETTING, server);
 
@@ -44,6 +55,9 @@ public sealed class Player : IDisposable
 		EngineHost.RegisterScene(Scenes.Update, Scenes.Builder(Scenes.Update));
 		Application.LoadLevel(Scenes.Persistent);
 	}
+
+	/// <summary>The in-process game server (null when a server was given).</summary>
+	public StandInServer.GameServer Server { get { return m_Server; } }
 
 	public bool QuitRequested { get { return EngineHost.QuitRequested; } }
 
@@ -114,6 +128,12 @@ public sealed class Player : IDisposable
 					return "usage: wait SECONDS\n";
 				Wait(seconds);
 				break;
+			case "pause":
+			case "resume":
+				// The app goes to the background or comes back.
+				EngineHost.Pause(words[0] == "pause");
+				Frame();
+				break;
 			case "screen":
 				break;
 			case "quit":
@@ -121,7 +141,7 @@ public sealed class Player : IDisposable
 				Frame();
 				return "bye\n";
 			default:
-				return "commands: click NAME, type NAME TEXT, slide NAME VALUE, back, wait SECONDS, screen, quit\n";
+				return "commands: click NAME, type NAME TEXT, slide NAME VALUE, back, wait SECONDS, pause, resume, screen, quit\n";
 		}
 		return (answer == null ? "" : answer + "\n") + Device.Screen();
 	}
@@ -138,6 +158,11 @@ public sealed class Player : IDisposable
 		}
 		EngineHost.Reset();
 		if (m_Server != null) m_Server.Stop();
+		if (m_Web != null)
+		{
+			m_Web.Stop();
+			Environment.SetEnvironmentVariable(WWW.SERVER_ADDR_SETTING, null);
+		}
 		Environment.SetEnvironmentVariable(LMNetworkManager.SERVER_ADDR_SETTING, null);
 		try { Directory.Delete(m_PatchFolder, true); } catch (IOException) { }
 	}

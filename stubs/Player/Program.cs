@@ -39,7 +39,7 @@ static class Program
 
 		using (Player player = new Player(data, android, server, timeScale))
 		{
-			Console.WriteLine("Player started (data: " + player.DataPath + "). Commands: click NAME, type NAME TEXT, slide NAME VALUE, back, wait SECONDS, screen, quit");
+			Console.WriteLine("Player started (data: " + player.DataPath + "). Commands: click NAME, type NAME TEXT, slide NAME VALUE, back, wait SECONDS, pause, resume, screen, quit");
 			reader.Start();
 			Stopwatch clock = Stopwatch.StartNew();
 			while (!player.QuitRequested)

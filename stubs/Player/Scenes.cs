@@ -35,6 +35,7 @@ static class Scenes
 		root.AddComponent<PAGCM>();
 		root.AddComponent<PASoundManager>();
 		root.AddComponent<AudioListener>();
+		root.AddComponent<Camera>();	// the UI camera
 		root.AddComponent<UICamera>();
 		Placeholders.FillTree(root);
 	}
@@ -58,6 +59,11 @@ static class Scenes
 		update.m_PABanner = Add<PABanner>(root, "Banner");
 		update.m_PABanner.m_UIPanel_Banner = Add<UIPanel>(update.m_PABanner.gameObject, "Panel_Banner");
 		Buttons(update.m_PABanner, update.m_PABanner.m_UIPanel_Banner.gameObject, "Button_Close", "Button_NoMore");
+		// The banner image: a tap opens its link.
+		LMUIButtonMessage image = Button<LMUIButtonMessage>(update.m_PABanner, update.m_PABanner.m_UIPanel_Banner.gameObject, "Texture_Banner");
+		image.functionName = "OnBannerClick";
+		update.m_PABanner.m_UITexture_Banner = image.gameObject.AddComponent<UITexture>();
+		update.m_PABanner.m_UIPanel_Banner.gameObject.SetActive(false);
 		Placeholders.FillTree(root);
 	}
 
@@ -166,6 +172,7 @@ static class Scenes
 			"Button_AccountType2", "Button_ShowKeyboard1", "Button_ShowKeyboard2", "Button_FindID");
 		GameObject login = ui.m_Login.gameObject;
 		ui.m_Login.m_UIInput_ID = Add<UIInput>(Find(login, "TextBox_ID"), "Input_ID");
+		EventDelegate.Add(ui.m_Login.m_UIInput_ID.onChange, ui.m_Login.OnIDInputChanged, false);
 		ui.m_Login.m_UIInput_Password = Add<UIInput>(Find(login, "TextBox_Password"), "Input_Password");
 		ui.m_Login.m_GO_Captcha = Placeholders.Child(login, "Captcha");
 		Buttons(ui.m_Login, ui.m_Login.m_GO_Captcha, "TextBox_Captcha");
@@ -175,9 +182,11 @@ static class Scenes
 			"m_UIInput_Password_Chn", "m_GO_Captcha_Chn", "m_UITexture_Captcha_Chn", "m_UIInput_Captcha_Chn", "m_UILabel_CaptchaDesc_Chn");
 		ui.m_Login.m_Button_GuestLogin = Button<LMUIButtonImage>(ui.m_Login, login, "Button_GuestLogin");
 		ui.m_Login.m_Button_GuestLogin.m_OnClickFunctionName = "OnGuestLoginClick";
+		ui.m_Login.m_StringAccountUrl = "http://www.game-service.example/account";
 		ui.m_Option = MakeScreen<LMHGameUI_Option>(subUI, "Option");
 		OptionTamScreens.BuildOption(ui.m_Option);
-		ui.m_Account = MakeScreen<LMHGameUI_Account>(subUI, "Account", "Button_AddAccount", "Button_Tip", "Button_CloseTip");
+		ui.m_Account = MakeScreen<LMHGameUI_Account>(subUI, "Account", "Button_Tip");
+		AccountScreen.Build(ui.m_Account);
 		ui.m_TamGame = MakeScreen<LMHGameUI_TamGame>(subUI, "TamGame");
 		OptionTamScreens.BuildTamGame(ui.m_TamGame);
 		ui.m_LuckyPaper = MakeScreen<LMHGameUI_LuckyPaper>(subUI, "LuckyPaper", "Button_Tip");
@@ -186,11 +195,9 @@ static class Scenes
 		BossScreens.BuildReady(ui.m_BossModeReady);
 		ui.m_SkillBook = MakeScreen<LMHGameUI_SkillBook>(subUI, "SkillBook", "Button_Tip");
 		SkillSmithScreens.BuildSkillBook(ui.m_SkillBook);
-		ui.m_NewSkillBook = MakeScreen<LMHGameUI_NewSkillBook>(subUI, "NewSkillBook", "button_learn", "button_enchant", "button_submit",
-			"button_remover", "Button_Set_0", "Button_Set_1", "Button_Set_2", "Button_Tab_Submit", "Button_Tab_Enchant", "Button_Active",
-			"Button_Passive", "Button_PopUp_Enchant", "Button_PopUp_Cancel");
-		ui.m_Blacksmith = MakeScreen<LMHGameUI_Blacksmith>(subUI, "Blacksmith", "Button_Sell", "Button_Enchant", "Button_Equip",
-			"Button_Enchant_Ok", "Button_Enchant_Cancel", "Button_Tip", "Button_CloseTip");
+		ui.m_NewSkillBook = MakeScreen<LMHGameUI_NewSkillBook>(subUI, "NewSkillBook");
+		SkillSmithScreens.BuildNewSkillBook(ui.m_NewSkillBook);
+		ui.m_Blacksmith = MakeScreen<LMHGameUI_Blacksmith>(subUI, "Blacksmith", "Button_Tip");
 		ui.m_NewBlacksmith = MakeScreen<LMHGameUI_NewBlacksmith>(subUI, "NewBlacksmith");
 		SkillSmithScreens.BuildNewBlacksmith(ui.m_NewBlacksmith);
 		ui.m_Tutorial = MakeScreen<LMHGameUI_Tutorial>(subUI, "Tutorial");
@@ -198,6 +205,7 @@ static class Scenes
 		ui.m_Panel_Inventory = Add<UIPanel>(subUI, "Panel_Inventory");
 		ui.m_Inventory = Add<LMHGameUI_Inventory>(ui.m_Panel_Inventory.gameObject, "Inventory");
 		SkillSmithScreens.BuildInventory(ui.m_Inventory);
+		SkillSmithScreens.BuildBlacksmith(ui.m_Blacksmith, ui.m_Inventory);
 		ui.m_CharacterStatus = Add<LMHGameUI_CharacterStatus>(Add<UIPanel>(subUI, "Panel_CharacterStatus").gameObject, "CharacterStatus");
 		Buttons(ui.m_CharacterStatus, ui.m_CharacterStatus.gameObject, "Button_Char_0", "Button_Char_1", "Button_Char_2", "Button_Char_3",
 			"Button_Char_4", "Button_HomePage");
@@ -208,6 +216,17 @@ static class Scenes
 	// tabs, the cell templates with the claim button two levels under its cell, and the result popup.
 	static void NormalHud(LMHBattleUI_Normal hud)
 	{
+		hud.m_nGaugeMP_MinWidth = hud.m_nGaugeHuntingPoint_MinWidth = 10;
+		hud.m_nGaugeMP_MaxWidth = hud.m_nGaugeHuntingPoint_MaxWidth = 300;
+		hud.m_CharacterButtons = new LMHBattleUI_Normal.cCharacterButton[5];
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject button = Find(hud.gameObject, "Button_Char_" + i);
+			hud.m_CharacterButtons[i] = new LMHBattleUI_Normal.cCharacterButton();
+			hud.m_CharacterButtons[i].m_UISprite_Character = Add<UISprite>(button, "Character");
+			hud.m_CharacterButtons[i].m_UISprite_Selected = Caption(Add<UISprite>(button, "Selected"), "selected");
+			hud.m_CharacterButtons[i].m_UISprite_Selected.gameObject.SetActive(false);
+		}
 		hud.m_UISprite_QuestOn = Caption(Add<UISprite>(hud.gameObject, "QuestOn"), "Quest reward ready");
 		hud.m_UISprite_QuestOff = Add<UISprite>(hud.gameObject, "QuestOff");
 		hud.m_GO_Event_Boss = Caption(Add<UISprite>(hud.gameObject, "Event_Boss"), "Boss event").gameObject;
@@ -231,6 +250,7 @@ static class Scenes
 		hud.m_LMUIButtonMessage_CloseQuestResult = Button<LMUIButtonMessage>(book, result.gameObject, "Button_CloseQuestResult");
 		book.m_AchievementBook = Add<LMHBattleUI_Achievement>(bg, "AchievementBook");
 		book.m_AchievementBook.m_AchievementCell = QuestCell(book.m_AchievementBook.gameObject, "AchievementCell");
+		book.gameObject.SetActive(false);
 	}
 
 	static LMHQuestUI_Cell QuestCell(GameObject parent, string name)
@@ -243,6 +263,8 @@ static class Scenes
 		cell.m_Gauge_Counting.foregroundWidget = Add<UISprite>(cell.m_Gauge_Counting.gameObject, "Foreground");
 		cell.m_GO_ProgressComplete = Placeholders.Child(cell.gameObject, "ProgressComplete");
 		cell.m_GO_RewardComplete = Caption(Add<UISprite>(cell.gameObject, "RewardComplete"), "Claimed").gameObject;
+		cell.m_GO_ProgressComplete.SetActive(false);
+		cell.m_GO_RewardComplete.SetActive(false);
 		return cell;
 	}
 

@@ -14,13 +14,12 @@ static class SkillSmithScreens
 		book.m_Label_TrainingBookCount = Scenes.Add<PAUILabel>(go, "Label_TrainingBookCount");
 		book.m_Panel_SkillCellList = Scenes.Add<UIPanel>(go, "Panel_SkillCellList");
 		for (int i = 0; i < 20; i++)
-			SkillMolecule(book, book.m_Panel_SkillCellList.gameObject, i);
+			SkillMolecule(book, book.m_Panel_SkillCellList.gameObject, "skill_mol_" + i);
 		book.m_SkillSet = SkillSet(book, go);
 
 		book.m_BlackBG_PopUp = Placeholders.Child(go, "BlackBG_PopUp");
 		LMHSkillUI_PopUp popup = book.m_SkillEnchantPopUp = Scenes.Add<LMHSkillUI_PopUp>(go, "PopUp");
-		popup.m_Button_Enchant = Scenes.Button<LMUIButtonImage>(book, popup.gameObject, "Button_PopUp_Enchant");
-		popup.m_Button_Enchant.gameObject.AddComponent<UISprite>();
+		popup.m_Button_Enchant = SpriteButton(book, popup.gameObject, "Button_PopUp_Enchant");
 		Scenes.Add<PAUILabel>(popup.m_Button_Enchant.gameObject, "Label_Action");
 		book.m_LMUIButtonImage_PopupCancel = popup.m_Button_Cancel = Scenes.Button<LMUIButtonImage>(book, popup.gameObject, "Button_PopUp_Cancel");
 		popup.m_Toggle_Crystal = Toggle(popup.gameObject, "Toggle_Crystal", popup.OnChangePayment);
@@ -29,10 +28,40 @@ static class SkillSmithScreens
 		popup.m_SkillCell = SkillCell(popup.gameObject, "SkillCell");
 	}
 
-	// "skill_mol_N": its learn, enchant and submit buttons are its own children (the book reads their parent).
-	static void SkillMolecule(LMHGameUI book, GameObject parent, int i)
+	// The new skill book: tabs (sets or enchanting, active or passive skills), the skill entries cloned from
+	// one template ("skill_mol_N"), the skill sets under a holder of their own, and the learn popup.
+	public static void BuildNewSkillBook(LMHGameUI_NewSkillBook book)
 	{
-		GameObject go = Placeholders.Child(parent, "skill_mol_" + i);
+		GameObject go = book.gameObject;
+		book.m_Label_CrystalCount = Scenes.Add<PAUILabel>(go, "Label_CrystalCount");
+		book.m_Label_TrainingBookCount = Scenes.Add<PAUILabel>(go, "Label_TrainingBookCount");
+		book.m_Button_TabSubmit = Scenes.Button<LMUIButtonImage>(book, go, "Button_Tab_Submit");
+		book.m_Button_TabEnchant = Scenes.Button<LMUIButtonImage>(book, go, "Button_Tab_Enchant");
+		book.m_Button_TabActive = Scenes.Button<LMUIButtonImage>(book, go, "Button_Active");
+		book.m_Button_TabPassive = Scenes.Button<LMUIButtonImage>(book, go, "Button_Passive");
+		book.m_Panel_SkillCellList = Scenes.Add<UIPanel>(go, "Panel_SkillCellList");
+		book.m_skillMolecule = SkillMolecule(book, book.m_Panel_SkillCellList.gameObject, "skill_mol");
+		book.m_skillMolecule.gameObject.SetActive(false);
+		book.m_SkillSet = SkillSet(book, Placeholders.Child(go, "SkillSets"));
+
+		book.m_BlackBG_PopUp = Placeholders.Child(go, "BlackBG_PopUp");
+		LMHSkillUI_NewPopUp popup = book.m_SkillEnchantPopUp = Scenes.Add<LMHSkillUI_NewPopUp>(go, "PopUp");
+		popup.m_Button_Enchant = SpriteButton(book, popup.gameObject, "Button_PopUp_Enchant");
+		Scenes.Add<PAUILabel>(popup.m_Button_Enchant.gameObject, "Label_Action");
+		popup.m_Button_Cancel = Scenes.Button<LMUIButtonImage>(book, popup.gameObject, "Button_PopUp_Cancel");
+		popup.m_Toggle_Crystal = Toggle(popup.gameObject, "Toggle_Crystal", popup.OnChangePayment);
+		popup.m_Toggle_Crystal.value = true;
+		popup.m_Toggle_Book = Toggle(popup.gameObject, "Toggle_TrainingBook", popup.OnChangePayment);
+		popup.m_SkillCell = SkillCell(popup.gameObject, "SkillCell");
+		popup.gameObject.SetActive(false);
+		book.m_BlackBG_PopUp.SetActive(false);
+	}
+
+	// A skill entry ("skill_mol_N"): its learn, enchant and submit buttons are its own children (the books
+	// read their parent).
+	static LMHSkillUI_Molecule SkillMolecule(LMHGameUI book, GameObject parent, string name)
+	{
+		GameObject go = Placeholders.Child(parent, name);
 		go.AddComponent<BoxCollider>();
 		go.AddComponent<LMUIButtonMessage>().m_objButtonTarget = book.gameObject;
 		LMHSkillUI_Molecule mol = go.AddComponent<LMHSkillUI_Molecule>();
@@ -51,6 +80,7 @@ static class SkillSmithScreens
 		mol.m_GO_Equipped = Scenes.Add<UISprite>(go, "Equipped").gameObject;
 		Scenes.Add<UISprite>(mol.m_GO_Equipped, "Mark");
 		Scenes.Add<UILabel>(mol.m_GO_Equipped, "Label").text = "Equipped";
+		return mol;
 	}
 
 	// The three sets ("Button_Set_N") and the current set's cells ("set_cell_N", each with its "button_remover").
@@ -110,8 +140,55 @@ static class SkillSmithScreens
 			for (int i = 0; i < 5; i++)
 				InvenCell(mol, "item_cell_" + i, inv);
 		}
+		// The old blacksmith's popups: sale, enchant confirmation (materials and price), enchant result.
+		inv.m_GO_BlackBg = Scenes.Button<LMUIButtonMessage>(inv, inv.gameObject, "black_bg").gameObject;
+		LMHInvenUI_PopUp sell = inv.m_PopUp_Sell = Scenes.Add<LMHInvenUI_PopUp>(inv.gameObject, "PopUp_Sell");
+		sell.m_ItemCells = new[] { InvenCell(sell.gameObject, "ItemCell", null) };
+		Buttons(inv, sell.gameObject, "Button_Sell_Ok", "Button_Sell_Cancel");
+		LMHInvenUI_EncConfirm confirm = inv.m_PopUp_Enchant = Scenes.Add<LMHInvenUI_EncConfirm>(inv.gameObject, "PopUp_Enchant");
+		confirm.m_EncCell = new LMHInvenUI_EncConfirm.EncCell[5];
+		for (int i = 0; i < 5; i++)
+		{
+			LMHInvenUI_EncConfirm.EncCell encCell = confirm.m_EncCell[i] = new LMHInvenUI_EncConfirm.EncCell();
+			encCell.m_ItemCell = InvenCell(confirm.gameObject, "enc_cell_" + i, null);
+			Placeholders.KeepNull(encCell.m_ItemCell, "m_Label_ItemOption", "m_Label_Exp", "m_ProgressBar", "m_PrevProgressBar");
+			encCell.m_Label_Type = Scenes.Add<PAUILabel>(encCell.m_ItemCell.gameObject, "Label_Type");
+		}
+		Buttons(inv, confirm.gameObject, "Button_Enc_Popup_Ok", "Button_Enc_Popup_Cancel");
+		LMHInvenUI_PopUp result = inv.m_PopUp_EnchantResult = Scenes.Add<LMHInvenUI_PopUp>(inv.gameObject, "PopUp_EnchantResult");
+		result.m_ItemCells = new[] { InvenCell(result.gameObject, "ItemCell", null) };
 		inv.m_ToolTip = Scenes.Add<LMHInvenUI_ToolTip>(inv.gameObject, "ToolTip");
 		inv.m_ToolTip.m_Sprite_Balloon = new[] { Scenes.Add<UISprite>(inv.m_ToolTip.gameObject, "Balloon_Left"), Scenes.Add<UISprite>(inv.m_ToolTip.gameObject, "Balloon_Right") };
+	}
+
+	// The old blacksmith over the shared inventory: the chosen item, its buttons, and the enchant materials
+	// (cells of the materials panel, each with its remove button).
+	public static void BuildBlacksmith(LMHGameUI_Blacksmith smith, LMHGameUI_Inventory inv)
+	{
+		GameObject go = smith.gameObject;
+		smith.m_Inventory = inv;
+		smith.m_GO_Tip = Placeholders.Child(go, "Tip");
+		smith.m_LMUIButtonMessage_CloseTip = Scenes.Button<LMUIButtonMessage>(smith, smith.m_GO_Tip, "Button_CloseTip");
+		smith.m_Label_CrystalCount = Scenes.Add<PAUILabel>(go, "Label_CrystalCount");
+		smith.m_Label_ItemCount = Scenes.Add<PAUILabel>(go, "Label_ItemCount");
+		smith.m_ItemCell = InvenCell(go, "ItemCell", null);
+		smith.m_GO_smith_normal = Placeholders.Child(go, "smith_normal");
+		smith.m_Button_Sell = SpriteButton(smith, smith.m_GO_smith_normal, "Button_Sell");
+		smith.m_Button_Enchant = SpriteButton(smith, smith.m_GO_smith_normal, "Button_Enchant");
+		smith.m_Button_Equip = SpriteButton(smith, smith.m_GO_smith_normal, "Button_Equip");
+		smith.m_GO_smith_enchant = Placeholders.Child(go, "smith_enchant");
+		smith.m_Button_Enchant_Ok = SpriteButton(smith, smith.m_GO_smith_enchant, "Button_Enchant_Ok");
+		Buttons(smith, smith.m_GO_smith_enchant, "Button_Enchant_Cancel");
+		smith.m_MaterialsEnchant = Scenes.Add<LMHInvenUI_Materials>(smith.m_GO_smith_enchant, "Materials");
+		smith.m_MaterialsEnchant.m_MaterialCells = MaterialCells(smith, smith.m_MaterialsEnchant.gameObject);
+		smith.m_MaterialsEnchant.m_Label_RequiredCrystal = Scenes.Add<PAUILabel>(smith.m_GO_smith_enchant, "Label_RequiredCrystal");
+	}
+
+	static LMUIButtonImage SpriteButton(Component target, GameObject parent, string name)
+	{
+		LMUIButtonImage button = Scenes.Button<LMUIButtonImage>(target, parent, name);
+		button.gameObject.AddComponent<UISprite>();
+		return button;
 	}
 
 	// An item cell; with a target it is an inventory cell (a button sending its clicks there, without the

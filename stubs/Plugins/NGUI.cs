@@ -179,8 +179,22 @@ public class UIToggle : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-    public string value = "";
+    string mValue = "";
+
     public bool isSelected;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    /// <summary>A change runs onChange.</summary>
+    public string value
+    {
+        get { return mValue; }
+        set
+        {
+            if (value == mValue) return;
+            mValue = value;
+            EventDelegate.Execute(onChange);
+        }
+    }
 }
 
 /// <summary>The stand-in draws nothing, so there is no scroll offset to move.</summary>

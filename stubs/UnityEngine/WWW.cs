@@ -11,6 +11,10 @@ namespace UnityEngine
 {
     public class WWW : IDisposable
     {
+        /// <summary>Environment setting "host:port": when given, http(s) requests for the code's web hosts
+        /// (all under the reserved .example domain) go to that address, as plain HTTP.</summary>
+        public const string SERVER_ADDR_SETTING = "WEB_SERVER_ADDR";
+
         static readonly HttpClient s_Client = new HttpClient();
 
         readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
@@ -37,6 +41,12 @@ namespace UnityEngine
                 }
                 else
                 {
+                    string setting = Environment.GetEnvironmentVariable(SERVER_ADDR_SETTING);
+                    if (!string.IsNullOrEmpty(setting) && uri.Host.EndsWith(".example", StringComparison.OrdinalIgnoreCase))
+                    {
+                        int colon = setting.LastIndexOf(':');
+                        uri = new UriBuilder(uri) { Scheme = "http", Host = setting.Substring(0, colon), Port = int.Parse(setting.Substring(colon + 1)) }.Uri;
+                    }
                     using (HttpResponseMessage response = await s_Client.GetAsync(uri, m_Cancel.Token))
                     {
                         m_Bytes = await response.Content.ReadAsByteArrayAsync(m_Cancel.Token);
