@@ -16,16 +16,6 @@ public class ConnectionTests : IDisposable
 		if (Directory.Exists(m_Data)) Directory.Delete(m_Data, true);
 	}
 
-	static void Until(Player player, Func<bool> done, string what)
-	{
-		Assert.True(player.RunUntil(done, 30f), "waiting for " + what + ":\n" + player.Screen());
-	}
-
-	static void UntilShown(Player player, string text)
-	{
-		Until(player, () => player.Screen().Contains(text), "\"" + text + "\"");
-	}
-
 	// A start without banner or notices, to the login screen.
 	static Player StartToLogin(string data)
 	{
@@ -35,9 +25,9 @@ public class ConnectionTests : IDisposable
 			player.Server.State.Web.Banners.Clear();
 			player.Server.State.Notices.Clear();
 		}
-		UntilShown(player, "MB of new data?");
+		StartupTests.UntilShown(player, "MB of new data?");
 		player.Command("click Button_MessageBox_2");
-		Until(player, () => LMHSceneGame.Instance != null && LMHSceneGame.Instance.CurrentGameMode == LMHSceneGame.eGameMode.Login, "the login screen");
+		StartupTests.Until(player, () => LMHSceneGame.Instance != null && LMHSceneGame.Instance.CurrentGameMode == LMHSceneGame.eGameMode.Login, "the login screen");
 		return player;
 	}
 
@@ -47,7 +37,7 @@ public class ConnectionTests : IDisposable
 		player.Command("type Input_ID hunter1");
 		player.Command("type Input_Password pass1234");
 		player.Command("click Button_Login");
-		Until(player, () => LMHSceneGame.Instance.CurrentGameMode != LMHSceneGame.eGameMode.Login && PANetwork.Instance.IsLogedIn()
+		StartupTests.Until(player, () => LMHSceneGame.Instance.CurrentGameMode != LMHSceneGame.eGameMode.Login && PANetwork.Instance.IsLogedIn()
 			&& !PAGlobalUI.Instance.IsShowingNetworkIndicator(), "the login");
 		return player;
 	}
@@ -70,16 +60,16 @@ public class ConnectionTests : IDisposable
 			// The server (and its maintenance page) waits for the state: the game config request gets no answer.
 			lock (player.Server.State)
 			{
-				UntilShown(player, "MB of new data?");
+				StartupTests.UntilShown(player, "MB of new data?");
 				player.Command("click Button_MessageBox_2");
-				Until(player, () => PAGlobalUI.Instance != null && PAGlobalUI.Instance.IsShowingNetworkIndicator(), "the network indicator");
+				StartupTests.Until(player, () => PAGlobalUI.Instance != null && PAGlobalUI.Instance.IsShowingNetworkIndicator(), "the network indicator");
 				EngineHost.TimeScale = 30f;
-				UntilShown(player, "Network error. Try again?");
+				StartupTests.UntilShown(player, "Network error. Try again?");
 				EngineHost.TimeScale = 5f;
 				Assert.False(LMNetworkManager.instance.isConnected);
 			}
 			player.Command("click Button_MessageBox_2");
-			UntilShown(player, "Welcome, hunter!");
+			StartupTests.UntilShown(player, "Welcome, hunter!");
 		}
 	}
 
@@ -90,7 +80,7 @@ public class ConnectionTests : IDisposable
 		{
 			string strAddr = Environment.GetEnvironmentVariable(LMNetworkManager.SERVER_ADDR_SETTING);
 			player.Server.Stop();
-			Until(player, () => !LMNetworkManager.instance.isConnected, "the lost connection");
+			StartupTests.Until(player, () => !LMNetworkManager.instance.isConnected, "the lost connection");
 			player.Server.Start(int.Parse(strAddr.Substring(strAddr.LastIndexOf(':') + 1)));
 
 			// More than five minutes away: the account reloads; its first request finds no connection.
@@ -100,7 +90,7 @@ public class ConnectionTests : IDisposable
 					player.Server.State.FindAccount("u1001").Crystals = 7777;
 			});
 			bool bBox = false;
-			Until(player, () => (bBox |= PAGlobalUI.Instance.m_Messagebox_NetworkRetry.IsShow)
+			StartupTests.Until(player, () => (bBox |= PAGlobalUI.Instance.m_Messagebox_NetworkRetry.IsShow)
 				|| (PAGameDataManager.instance.GetCurrentAccount().AccountCrystal == 7777 && !PAGlobalUI.Instance.IsShowingNetworkIndicator()), "the reload");
 			Assert.False(bBox);
 			Assert.True(PANetwork.Instance.IsLogedIn());
@@ -113,7 +103,7 @@ public class ConnectionTests : IDisposable
 		using (Player player = StartToLogin(m_Data))
 		{
 			PauseFor(player, 10, () => File.WriteAllText(Path.Combine(UCUpdater.Updater.PatchSourceFolder, "version.txt"), "version = 2.0.11.0\n"));
-			UntilShown(player, "A new version is out. Please update.");
+			StartupTests.UntilShown(player, "A new version is out. Please update.");
 			player.Command("click Button_MessageBox_1");
 			Assert.True(player.QuitRequested);
 		}
@@ -125,7 +115,7 @@ public class ConnectionTests : IDisposable
 		using (Player player = LoggedIn(m_Data))
 		{
 			typeof(LMNetworkManager).GetProperty("LastPacketSentTime").SetValue(LMNetworkManager.instance, DateTime.UtcNow.AddSeconds(-121));
-			Until(player, () => (DateTime.UtcNow - LMNetworkManager.instance.LastPacketSentTime).TotalSeconds < 60, "ALIVE_REQ");
+			StartupTests.Until(player, () => (DateTime.UtcNow - LMNetworkManager.instance.LastPacketSentTime).TotalSeconds < 60, "ALIVE_REQ");
 			player.RunFrames(10);
 			Assert.True(LMNetworkManager.instance.isConnected);
 		}
@@ -156,7 +146,7 @@ public class ConnectionTests : IDisposable
 				second.BeginErrorReadLine();
 				try
 				{
-					UntilShown(player, "Your account logged in on another device.");
+					StartupTests.UntilShown(player, "Your account logged in on another device.");
 				}
 				finally
 				{
@@ -174,7 +164,7 @@ public class ConnectionTests : IDisposable
 		using (Player player = LoggedIn(m_Data))
 		{
 			Assert.True(player.Server.State.Kick("u1001"));
-			UntilShown(player, "Disconnected: logged in elsewhere.");
+			StartupTests.UntilShown(player, "Disconnected: logged in elsewhere.");
 			player.Command("click Button_MessageBox_1");
 			Assert.True(player.QuitRequested);
 		}
@@ -187,9 +177,9 @@ public class ConnectionTests : IDisposable
 		{
 			lock (player.Server.State)
 				player.Server.State.GameConfig.arca_protocol_version = 4;
-			UntilShown(player, "MB of new data?");
+			StartupTests.UntilShown(player, "MB of new data?");
 			player.Command("click Button_MessageBox_2");
-			UntilShown(player, "A new version is out. Please update.");
+			StartupTests.UntilShown(player, "A new version is out. Please update.");
 			player.Command("click Button_MessageBox_1");
 			Assert.True(player.QuitRequested);
 		}

@@ -46,17 +46,20 @@ public class HuntingTests
 			Vector3 vecStart = players[0].transform.localPosition;
 			PAGameData_Character character = PAGameDataManager.instance.GetCurrentAccount().GetLastSelectedCharacter();
 			ulong ulShown = character.DisplayHuntingPoint;
-			bool bAttacked = false, bEnemySkill = false, bKilled = false, bPickup = false;
+			bool bMoved = false, bAttacked = false, bEnemySkill = false, bEffect = false, bKilled = false, bPickup = false;
 			Assert.True(run.Player.RunUntil(() =>
 			{
+				bMoved |= players[0].transform.localPosition != vecStart;
 				bAttacked |= players[0].IsAttackState();
 				bEnemySkill |= LMHBattle.Instance.EnemyCharacters.Exists(e => e.IsSkillState());
 				bKilled |= LMHBattle.Instance.EnemyCharacters.Exists(e => e.IsDead());
 				foreach (GameObject go in EngineHost.AllGameObjects)
+				{
+					bEffect |= go.activeInHierarchy && go.GetComponent<LMHEffect_Burst>() != null;
 					bPickup |= go.activeInHierarchy && go.GetComponent<RALTENORGetItem>() != null;
-				return bAttacked && bEnemySkill && bKilled && bPickup && character.GetInterpTime_HuntingPoint() > 0f;
-			}, 60f), "attack " + bAttacked + " enemy skill " + bEnemySkill + " kill " + bKilled + " pickup " + bPickup);
-			Assert.NotEqual(vecStart, players[0].transform.localPosition);
+				}
+				return bMoved && bAttacked && bEnemySkill && bEffect && bKilled && bPickup && character.GetInterpTime_HuntingPoint() > 0f;
+			}, 60f), "moved " + bMoved + " attack " + bAttacked + " enemy skill " + bEnemySkill + " effect " + bEffect + " kill " + bKilled + " pickup " + bPickup);
 			// The kill's points flow into the gauge.
 			string strGauge = Regex.Match(strScreen, @"\[m_Label_HuntingPoint\] .*").Value;
 			Assert.True(run.Player.RunUntil(() => character.DisplayHuntingPoint > ulShown && !run.Player.Screen().Contains(strGauge), 10f));

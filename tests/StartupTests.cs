@@ -14,12 +14,12 @@ public class StartupTests : IDisposable
 		if (Directory.Exists(m_Data)) Directory.Delete(m_Data, true);
 	}
 
-	static void Until(Player player, Func<bool> done, string what)
+	internal static void Until(Player player, Func<bool> done, string what)
 	{
 		Assert.True(player.RunUntil(done, 30f), "waiting for " + what + ":\n" + player.Screen());
 	}
 
-	static void UntilShown(Player player, string text)
+	internal static void UntilShown(Player player, string text)
 	{
 		Until(player, () => player.Screen().Contains(text), "\"" + text + "\"");
 	}

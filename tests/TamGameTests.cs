@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -47,7 +46,7 @@ public class TamGameTests
 				}
 			Assert.Contains("[Label_TotalTam] " + string.Format("{0:n0}", ulSum / 100), strScreen);
 
-			// The client took the server's hunting state of after the play.
+			// The client now holds the server's hunting state after the play.
 			ulong ulCost = 3 * PANetwork.Instance.GetConfigAckPacket().mana_cost_per_tam_game;
 			Assert.InRange(uiManaBefore - character.ManaPoint, ulCost - 200000, ulCost);
 			Assert.InRange(character.HuntingPoint - ulPointsBefore, ulSum, ulSum + 100000);

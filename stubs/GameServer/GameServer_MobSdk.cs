@@ -1,7 +1,6 @@
 // Stand-in game server: the mobile SDK's requests — the app signature the SDK is initialised with
 // (APP_SIGNATURE, before login) and the authentication token that a logged-in session exchanges for
 // the SDK's token login (AUTHN_TOKEN). Tokens are signed like sessions.
-using System;
 using arca;
 
 namespace StandInServer

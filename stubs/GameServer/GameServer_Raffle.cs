@@ -2,7 +2,6 @@
 // issued; a round before raffle_round has been drawn, each ticket's grade being its draw result
 // (0: no prize). Claiming a drawn ticket pays its grade's prize in Tam, times the multiplier of a
 // raffle event running at that moment.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using arca;

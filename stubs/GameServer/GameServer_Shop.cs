@@ -2,7 +2,6 @@
 // and repairing, using an item on another, completing an achievement — and the token login with an
 // authentication token from AUTHN_TOKEN. Their acknowledgements carry nothing the client reads, so
 // the result shows in the account's state (inventory, crystals, achievements).
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;

@@ -86,9 +86,9 @@ static class BossScreens
 		boss.m_Button_Quit = Scenes.Button<LMUIButtonImage>(boss, go, "Button_Exit");
 		foreach (string name in new[] { "Button_Skill_1", "Button_Skill_2", "Button_Skill_3", "Button_Auto", "Button_Target", "Button_Fever" })
 			Scenes.Button<LMUIButtonMessage>(boss, go, name);
-		// Each skill button's sprites and labels are filled in as placeholders.
 		boss.m_Color_TimeRemain_Normal = Color.white;
 		boss.m_Color_TimeRemain_HurryUp = new Color(1f, 0f, 0f, 1f);
+		// Each skill button's sprites and labels are filled in as placeholders.
 		boss.m_SkillButtons = new[] { new LMHBattleUI_Boss.cSkillButton(), new LMHBattleUI_Boss.cSkillButton(), new LMHBattleUI_Boss.cSkillButton() };
 
 		// The mission banners end by calling the HUD back, as the scene's tweens do.

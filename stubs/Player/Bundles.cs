@@ -94,12 +94,15 @@ static class Bundles
 				map.m_ColorSky = Color.black;
 			});
 		foreach (KeyValuePair<string, Type> e in Effects)
-			if (e.Key.Equals(name, StringComparison.OrdinalIgnoreCase)) return Prefab(name, go => go.AddComponent(e.Value));
+			if (e.Key.Equals(name, StringComparison.OrdinalIgnoreCase))
+				return Prefab(name, go => { go.AddComponent<AudioSource>(); go.AddComponent(e.Value); });	// effects play their sounds on it
 		foreach (KeyValuePair<int, string> e in Data.Enemies())
 			if (e.Value.Equals(name, StringComparison.OrdinalIgnoreCase)) return Character(name, false);
-		// The battle effect atlas holds the damage-text sprites; the rest are blank textures.
+		// The battle effect atlas holds the damage-text sprites and the hit burst's frames (so a burst
+		// plays for a few ticks); the rest are blank textures.
 		if (name.IndexOf("Effect", StringComparison.OrdinalIgnoreCase) >= 0)
-			foreach (string sprite in new[] { "Text_Reflect", "Text_Resist" })
+			foreach (string sprite in new[] { "Text_Reflect", "Text_Resist", "sun_burst_mu_00", "sun_burst_mu_01", "sun_burst_mu_02",
+				"sun_burst_sc_00", "sun_burst_sc_01", "sun_burst_sc_02" })
 				assets.Add(new Sprite(sprite, new Rect(0, 0, 8, 8)));
 		Texture2D texture = new Texture2D(8, 8);
 		texture.name = name;
