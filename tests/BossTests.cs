@@ -33,10 +33,10 @@ public class BossTests
 		run.Player.RunFrames(2);
 	}
 
-	// Chooses the Goblin King and starts; the first skill set has an empty slot, which is confirmed.
-	static void Enter(GameRun run)
+	// Chooses the Goblin King (or the cell given) and starts; the first skill set has an empty slot, which is confirmed.
+	static void Enter(GameRun run, string strCell = "BossUI_Cell_1")
 	{
-		run.Do("click BossUI_Cell_1");
+		run.Do("click " + strCell);
 		// The start button is dimmed while the MP shown is below the stage's.
 		Assert.True(run.Player.RunUntil(() => Ready.m_Button_Start.enabled, 10f));
 		run.Do("click Button_StartBattle");
@@ -144,6 +144,30 @@ public class BossTests
 			run.Do("click Button_Result_Retry");
 			Assert.True(run.Player.RunUntil(() => run.Player.Screen().Contains("[Selected_Boss] [ffffff]Goblin King[-]"), 30f), run.Player.Screen());
 			Assert.Equal(LMHGameUI_BossModeReady.eBossReadyMenuMode.MenuMode_Select_SkillWeapon, Ready.CurrentBossReadyMode);
+		}
+	}
+
+	[Fact]
+	public void FeverStartsWhenTheGaugeIsFull()
+	{
+		using (GameRun run = new GameRun())
+		{
+			// The goblin camp, newest in the list, opens at grade 6.
+			lock (run.Server.State)
+				Hunter(run).AccountGrade.grade = 6;
+			ToBossReady(run);
+			Enter(run, "BossUI_Cell_0");
+			Assert.True(run.Player.RunUntil(() => LMHBattle.Instance.m_BattleUI_Boss.IsMissionPlaying(), 30f), run.Player.Screen());
+			Assert.DoesNotContain("[Button_Fever] Ready", run.Player.Screen());
+
+			// Auto attack clears the goblin runts around the start; each kill adds 0.05, so the 20th fills the gauge.
+			Assert.True(run.Player.RunUntil(() => run.Player.Screen().Contains("[Button_Fever] Ready"), 60f), run.Player.Screen());
+			run.Do("click Button_Fever");
+			Assert.Contains("[Label_Fever] FEVER", run.Player.Screen());
+			Assert.DoesNotContain("[Button_Fever] Ready", run.Player.Screen());
+
+			// The gauge runs down in 10 s and fever ends.
+			Assert.True(run.Player.RunUntil(() => !run.Player.Screen().Contains("[Label_Fever] FEVER"), 30f), run.Player.Screen());
 		}
 	}
 

@@ -84,8 +84,12 @@ static class BossScreens
 	{
 		GameObject go = boss.gameObject;
 		boss.m_Button_Quit = Scenes.Button<LMUIButtonImage>(boss, go, "Button_Exit");
-		foreach (string name in new[] { "Button_Skill_1", "Button_Skill_2", "Button_Skill_3", "Button_Auto", "Button_Target", "Button_Fever" })
+		foreach (string name in new[] { "Button_Skill_1", "Button_Skill_2", "Button_Skill_3", "Button_Auto", "Button_Target" })
 			Scenes.Button<LMUIButtonMessage>(boss, go, name);
+		// The fever button's glow once the gauge is full, shown as a caption.
+		GameObject fever = Scenes.Button<LMUIButtonMessage>(boss, go, "Button_Fever").gameObject;
+		boss.m_GO_FeverActivation = Placeholders.Child(fever, "FeverActivation");
+		Scenes.Add<UILabel>(boss.m_GO_FeverActivation, "Label").text = "Ready";
 		boss.m_Color_TimeRemain_Normal = Color.white;
 		boss.m_Color_TimeRemain_HurryUp = new Color(1f, 0f, 0f, 1f);
 		// Each skill button's sprites and labels are filled in as placeholders.
@@ -96,6 +100,7 @@ static class BossScreens
 		boss.m_Tween_MissionClear = Banner(go, "Tween_MissionClear", boss.OnFinishedMissionClear);
 		boss.m_Tween_MissionFail = Banner(go, "Tween_MissionFail", boss.OnFinishedMissionFail);
 		boss.m_Tween_FeverText = Banner(go, "Tween_FeverText", null);
+		Scenes.Add<UILabel>(boss.m_Tween_FeverText.gameObject, "Label_Fever").text = "FEVER";
 
 		boss.m_BlackBg = Placeholders.Child(go, "BlackBg");
 		LMHBattleUI_BattleReward reward = Scenes.Add<LMHBattleUI_BattleReward>(boss.m_BlackBg, "PopUp_Result");
