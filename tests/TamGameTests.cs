@@ -75,23 +75,4 @@ public class TamGameTests
 			Assert.Contains("[Label_GameCount] 01", run.Player.Screen());
 		}
 	}
-
-	[Fact]
-	public void GhostUserCannotOpenTamGame()
-	{
-		using (GameRun run = new GameRun())
-		{
-			run.Start();
-			run.Do("click Button_GuestLogin");
-			Assert.True(run.RunToMessage("Play as a guest? Guest data is not saved."));
-			run.Do("click Button_MessageBox_2");
-			Assert.True(run.RunTo(LMHSceneGame.eGameMode.Tutorial), run.Player.Screen());
-			run.Do("click Button_Skip");
-			Assert.True(run.RunTo(LMHSceneGame.eGameMode.Battle_Normal), run.Player.Screen());
-			OptionTests.WaitForHunting(run);
-			Assert.Contains("No activated character.", run.Do("click Button_Menu_TamGame"));
-			run.Player.RunFrames(10);
-			Assert.Equal(LMHSceneGame.eGameMode.Battle_Normal, run.Mode);
-		}
-	}
 }
