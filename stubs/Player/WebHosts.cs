@@ -18,12 +18,6 @@ sealed class WebHosts : IWebRequestCreate
 
 	public WebRequest Create(Uri uri)
 	{
-		string setting = Environment.GetEnvironmentVariable(WWW.SERVER_ADDR_SETTING);
-		if (!string.IsNullOrEmpty(setting) && uri.Host.EndsWith(".example", StringComparison.OrdinalIgnoreCase))
-		{
-			int colon = setting.LastIndexOf(':');
-			uri = new UriBuilder(uri) { Host = setting.Substring(0, colon), Port = int.Parse(setting.Substring(colon + 1)) }.Uri;
-		}
-		return WebRequest.CreateHttp(uri);
+		return WebRequest.CreateHttp(WWW.ToWebServer(uri));
 	}
 }

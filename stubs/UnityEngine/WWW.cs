@@ -24,6 +24,17 @@ namespace UnityEngine
 
         readonly string m_Url;
 
+        /// <summary>The address a request for uri goes to: with the setting given, the code's web hosts map
+        /// to it as plain HTTP; other addresses stay. The host's own HTTP lookups use it too.</summary>
+        public static Uri ToWebServer(Uri uri)
+        {
+            string setting = Environment.GetEnvironmentVariable(SERVER_ADDR_SETTING);
+            if (string.IsNullOrEmpty(setting) || !uri.Host.EndsWith(".example", StringComparison.OrdinalIgnoreCase))
+                return uri;
+            int colon = setting.LastIndexOf(':');
+            return new UriBuilder(uri) { Scheme = "http", Host = setting.Substring(0, colon), Port = int.Parse(setting.Substring(colon + 1)) }.Uri;
+        }
+
         public WWW(string url)
         {
             m_Url = url;
@@ -41,13 +52,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    string setting = Environment.GetEnvironmentVariable(SERVER_ADDR_SETTING);
-                    if (!string.IsNullOrEmpty(setting) && uri.Host.EndsWith(".example", StringComparison.OrdinalIgnoreCase))
-                    {
-                        int colon = setting.LastIndexOf(':');
-                        uri = new UriBuilder(uri) { Scheme = "http", Host = setting.Substring(0, colon), Port = int.Parse(setting.Substring(colon + 1)) }.Uri;
-                    }
-                    using (HttpResponseMessage response = await s_Client.GetAsync(uri, m_Cancel.Token))
+                    using (HttpResponseMessage response = await s_Client.GetAsync(ToWebServer(uri), m_Cancel.Token))
                     {
                         m_Bytes = await response.Content.ReadAsByteArrayAsync(m_Cancel.Token);
                         if (!response.IsSuccessStatusCode)
