@@ -164,6 +164,9 @@ public class BlacksmithTests
 			run.Do("click Button_Enchant");
 			run.Do("click Button_Confirm_Ok");
 			Assert.True(run.RunToMessage("Not enough crystals. (2)"), run.Player.Screen());
+			// A plain box after the start-up notice's two-button box: one OK button.
+			Assert.Contains("[Button_MessageBox_1] OK", run.Player.Screen());
+			Assert.DoesNotContain("[Button_MessageBox_2]", run.Player.Screen());
 			Assert.Equal(2uL, ServerItem(run, 8).amount);
 			Assert.Equal(0u, ServerItem(run, 3).enchantment_level);
 		}

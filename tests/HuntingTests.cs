@@ -142,6 +142,11 @@ public class HuntingTests
 			}
 			run.Do("click Button_CloseLevelUp");
 			Assert.True(run.Player.RunUntil(() => !run.Player.Screen().Contains("[m_UILabel_LevelUP_NextLevel]"), 10f));
+			// Back goes on past the closed popup: it closes the quest result, the quest book, then asks to quit.
+			run.Do("back");
+			run.Do("back");
+			Assert.DoesNotContain("[Label_Title] Quests", run.Do("back"));
+			Assert.True(run.RunToMessage("Quit the game?"), run.Player.Screen());
 		}
 	}
 

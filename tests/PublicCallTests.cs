@@ -1,14 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using arca;
 using StandInServer;
+using UnityEngine;
 using Xunit;
 
 // Public calls of the client that no screen makes, each made on the running game: the shop, using an
-// item on another, completing an achievement, the token login and the sign-in gateway's token exchange.
+// item on another, completing an achievement, the token login, the sign-in gateway's token exchange and
+// the notice ticker.
 public class PublicCallTests
 {
 	static GameRun LoggedIn(string strId, string strPassword)
@@ -136,21 +139,66 @@ public class PublicCallTests
 
 			using (RSA rsa = RSA.Create(2048))
 				gate.SetRsaKey(Encoding.UTF8.GetBytes(rsa.ExportRSAPrivateKeyPem()));
-			// The client makes no third-party token for the gateway's claims (MakeNPAuthToken), so the
-			// gateway on loopback refuses the request.
+			// The session step, then the authn token step, on the gateway on loopback.
+			Assert.StartsWith("np-authn.", gate.QueryAuthnToken("third-party token"));
+			Assert.Equal(ELVANORGateMessenger.ERROR_CODE.ERROR_NONE, gate.ErrorCode);
+
 			TextWriter stderr = Console.Error;
 			StringWriter printed = new StringWriter();
 			Console.SetError(printed);
 			try
 			{
-				Assert.Equal("", gate.QueryAuthnToken("third-party token"));
+				Assert.Equal("", gate.QueryAuthnToken(""));
 			}
 			finally
 			{
 				Console.SetError(stderr);
 			}
 			Assert.Equal(ELVANORGateMessenger.ERROR_CODE.ERROR_POST_SESSIONS_TOKEN, gate.ErrorCode);
-			Assert.Contains("Gateway: refused /np/v1/sessions/sessions;token: no JWT", printed.ToString());
+			Assert.Contains("Gateway: refused /np/v1/sessions/sessions;token: no third-party token", printed.ToString());
+		}
+	}
+
+	// A ticker button: the label it shows, on a collider that sends OnButtonClick to the ticker.
+	static UILabel NoticeButton(PANotice notice, string strName)
+	{
+		GameObject button = new GameObject(strName);
+		button.transform.parent = notice.m_GO_Notices.transform;
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<LMUIButtonMessage>().m_objButtonTarget = notice.gameObject;
+		return button.AddComponent<UILabel>();
+	}
+
+	// The ticker as a scene holds it: the board's titles scroll through its two labels, a touch opens the
+	// article, and a failed fetch is tried again a minute later.
+	[Fact]
+	public void NoticeTickerShowsTheBoardAndRetriesAFailedFetch()
+	{
+		using (GameRun run = new GameRun())
+		{
+			run.Start();
+			List<Dictionary<string, string>> notices = run.Server.State.Web.Notices;
+			lock (run.Server.State)
+				run.Server.State.Web.Notices = null;
+			PANotice notice = new GameObject("Notice").AddComponent<PANotice>();
+			notice.m_GO_Notices = new GameObject("Notices");
+			notice.m_GO_Notices.transform.parent = notice.transform;
+			notice.m_UILabel_Notice_1 = NoticeButton(notice, "Button_Notice_1");
+			notice.m_UILabel_Notice_2 = NoticeButton(notice, "Button_Notice_2");
+			notice.StartNotice();
+			run.Player.RunUntil(() => false, 2f);
+			Assert.DoesNotContain("[Button_Notice_1]", run.Player.Screen());
+
+			lock (run.Server.State)
+				run.Server.State.Web.Notices = notices;
+			Assert.True(run.Player.RunUntil(() => run.Player.Screen().Contains("[Button_Notice_2] [ff2020][Notice][-] Server check on Monday"), 15f), run.Player.Screen());
+			Assert.Contains("[Button_Notice_1] [ff2020][Event][-] Boss week & double drops", run.Player.Screen());
+			TextWriter stdout = Console.Out;
+			StringWriter printed = new StringWriter();
+			Console.SetOut(printed);
+			try { run.Do("click Button_Notice_1"); }
+			finally { Console.SetOut(stdout); }
+			Assert.Contains("OpenURL: http://www.game-service.example/board/notice?id=12&page=1", printed.ToString());
 		}
 	}
 }

@@ -151,8 +151,9 @@ public class ELVANORGateMessenger : MonoBehaviour
 
 	private byte[] MakeNPAuthToken(string thirdPartyToken)
 	{
-		byte[] npAuthToken		= null;
-
+		byte[] tokenBytes		= Encoding.UTF8.GetBytes(thirdPartyToken);
+		byte[] npAuthToken		= new byte[tokenBytes.Length];
+		BlockCopyFullSrc(npAuthToken, 0, tokenBytes);
 
 		return npAuthToken;
 	}

@@ -1743,6 +1743,7 @@ public class LMHBattle : MonoBehaviour {
 		// 팝업 닫기
 		TweenAlpha ta = TweenAlpha.Begin(m_UIPanel_LevelUP.gameObject, 0.1f, 0);
 		ta.delay = 0;
+		EventDelegate.Add(ta.onFinished, () => m_UIPanel_LevelUP.gameObject.SetActive(false), true);
 	}
 	#endregion level up
 

@@ -50,10 +50,15 @@ public class LMHMessageBox : MonoBehaviour
 		refreshLog();
 	}
 
+	/// <summary>
+	/// Shows the plain box with one OK button; SetOneButtonMode or SetTwoButtonMode after this changes it.
+	/// </summary>
 	public void ShowMessageBox()
 	{
 		m_bShow = true;
 		m_GO_Box.SetActive(true);
+		// Before the text tables load, the button keeps its label.
+		SetOneButtonMode(PADataManager.Instance != null ? PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Ok") : m_UILabel_Button_1.text, null);
 	}
 
 	public void SetMessage(string strMsg)

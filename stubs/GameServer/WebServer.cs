@@ -1,5 +1,5 @@
 // Stand-in for the game's web servers: the maintenance page, the start-up banner list and its images,
-// and the login captcha image, served over plain HTTP on loopback from the state's "web" part.
+// the notice board, and the login captcha image, served over plain HTTP on loopback from the state's "web" part.
 // The client's stand-in WWW routes the code's web addresses here (setting WEB_SERVER_ADDR=host:port);
 // requests are told apart by path, as the code's addresses all have different paths.
 using System;
@@ -11,6 +11,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
+using System.Xml.Linq;
 
 namespace StandInServer
 {
@@ -22,6 +23,8 @@ namespace StandInServer
 		// The banner list, entries as the client reads them (bannerType, bannerImg, bannerAndroidLink,
 		// bannerIOSLink, active).
 		public List<Dictionary<string, string>> Banners { get; set; }
+		// The notice board's articles (category, title, url); null when the board is down (the page is missing).
+		public List<Dictionary<string, string>> Notices { get; set; }
 	}
 
 	public partial class GameServerState
@@ -34,6 +37,7 @@ namespace StandInServer
 		private const string MAINTENANCE_PATH = "/m_game_status.htm";
 		private const string BANNER_LIST_PATH = "/api/app/banner/front";
 		private const string CAPTCHA_PATH = "/captcha/request";
+		private const string NOTICE_PATH = "/api/app/board/mainNoticeList";
 
 		private GameServerState m_State;
 		private HttpListener m_Listener;
@@ -97,6 +101,11 @@ namespace StandInServer
 				{
 					body = JsonSerializer.SerializeToUtf8Bytes(m_State.Web.Banners);
 				}
+				else if (strPath == NOTICE_PATH && m_State.Web.Notices != null)
+				{
+					body = NoticeBoard(m_State.Web.Notices);
+					strType = "text/xml";
+				}
 				else if (strPath == CAPTCHA_PATH && m_State.Captchas.ContainsKey(request.QueryString["key"] ?? ""))
 				{
 					body = BlankPng(200, 60);
@@ -130,6 +139,16 @@ namespace StandInServer
 			{
 				// The client went away (a timed-out WWW is disposed).
 			}
+		}
+
+		// The board as XML, titles URL-escaped as the client unescapes them.
+		private static byte[] NoticeBoard(List<Dictionary<string, string>> notices)
+		{
+			XElement articles = new XElement("articles");
+			foreach (Dictionary<string, string> notice in notices)
+				articles.Add(new XElement("article", new XElement("category", notice["category"]),
+					new XElement("title", Uri.EscapeDataString(notice["title"])), new XElement("url", notice["url"])));
+			return Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?>" + new XElement("board", new XElement("success", 1), articles));
 		}
 
 		// A white greyscale PNG of that size.
