@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The life of the connection to the game server through the Player: no answer, a lost connection,
+// The life of the connection to the game server through the Player: no answer, maintenance, a lost connection,
 // keep-alive, a second logon and a kick, the protocol version, and pause and resume.
 public class ConnectionTests : IDisposable
 {
@@ -70,6 +70,21 @@ public class ConnectionTests : IDisposable
 			}
 			player.Command("click Button_MessageBox_2");
 			StartupTests.UntilShown(player, "Welcome, hunter!");
+		}
+	}
+
+	[Fact]
+	public void MaintenanceShowsItsMessageAndRetryGoesOnAfterIt()
+	{
+		using (Player player = new Player(m_Data, false, null, 5f))
+		{
+			player.Server.Maintenance("Back at 18:00 UTC.");
+			StartupTests.UntilShown(player, "MB of new data?");
+			player.Command("click Button_MessageBox_2");
+			StartupTests.UntilShown(player, "Back at 18:00 UTC.");
+			player.Server.Maintenance(null);
+			player.Command("click Button_MessageBox_2");
+			StartupTests.Until(player, () => PANetwork.Instance.HaveConfig(), "the game config");
 		}
 	}
 

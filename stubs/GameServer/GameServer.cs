@@ -49,13 +49,36 @@ namespace StandInServer
 			}
 		}
 
+		// The maintenance page on with that message, or off with null. While it is on, every connection
+		// is closed at once, the open ones too.
+		public void Maintenance(string strMessage)
+		{
+			lock (State)
+				State.Web.Maintenance = strMessage == null ? null : new Dictionary<string, object> { { "flag", 1 }, { "message", strMessage } };
+			if (strMessage == null)
+				return;
+			lock (m_listConnection)
+			{
+				foreach (GameServerConnection connection in m_listConnection)
+					connection.Close();
+				m_listConnection.Clear();
+			}
+		}
+
 		private void AcceptLoop()
 		{
 			try
 			{
 				while (true)
 				{
-					GameServerConnection connection = new GameServerConnection(m_Listener.AcceptTcpClient(), m_Rsa, State);
+					TcpClient client = m_Listener.AcceptTcpClient();
+					// Read without the lock, which a caller may hold for long.
+					if (State.Web.Maintenance != null)
+					{
+						client.Close();
+						continue;
+					}
+					GameServerConnection connection = new GameServerConnection(client, m_Rsa, State);
 					lock (m_listConnection)
 						m_listConnection.Add(connection);
 					connection.Start();

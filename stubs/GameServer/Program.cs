@@ -1,4 +1,5 @@
 // Stand-in game server: console entry. Usage: GameServer [port]  (port 0 or none picks a free one)
+// The console takes the operator's lines: "kick USER_ID", "maintenance TEXT", "maintenance off".
 using System;
 using System.Threading;
 
@@ -6,6 +7,8 @@ namespace StandInServer
 {
 	public static class Program
 	{
+		private const string COMMANDS = "commands: kick USER_ID, maintenance TEXT, maintenance off";
+
 		public static void Main(string[] args)
 		{
 			GameServer server = new GameServer();
@@ -13,12 +16,35 @@ namespace StandInServer
 			Console.WriteLine("GameServer listening on 127.0.0.1:" + nPort);
 			WebServer web = new WebServer(server.State);
 			Console.WriteLine("Web pages on " + web.Start() + " (give it to the Player as WEB_SERVER_ADDR)");
+			Console.WriteLine(COMMANDS);
 
 			ManualResetEvent quit = new ManualResetEvent(false);
 			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; quit.Set(); };
+			Thread reader = new Thread(() =>
+			{
+				string strLine;
+				while ((strLine = Console.ReadLine()) != null)
+					Console.WriteLine(Command(server, strLine.Trim()));
+			});
+			reader.IsBackground = true;
+			reader.Start();
 			quit.WaitOne();
 			server.Stop();
 			web.Stop();
+		}
+
+		private static string Command(GameServer server, string strLine)
+		{
+			string[] words = strLine.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 2 && words[0] == "kick")
+				return server.State.Kick(words[1].Trim()) ? "kicked " + words[1].Trim() : "nobody is logged on as " + words[1].Trim();
+			if (words.Length == 2 && words[0] == "maintenance")
+			{
+				bool bOff = words[1].Trim() == "off";
+				server.Maintenance(bOff ? null : words[1].Trim());
+				return bOff ? "maintenance off" : "maintenance on: connections are closed at once";
+			}
+			return strLine.Length == 0 ? "" : COMMANDS;
 		}
 	}
 }

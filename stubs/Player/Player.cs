@@ -19,8 +19,9 @@ public sealed class Player : IDisposable
 	public string DataPath { get; private set; }
 
 	/// <summary>dataPath: persistentDataPath (kept in the temp folder if null); server: "host:port" of a running
-	/// game server, or null to start the stand-in server in-process on a free loopback port.</summary>
-	public Player(string dataPath, bool android, string server, float timeScale)
+	/// game server, or null to start the stand-in server in-process on a free loopback port; release: the version
+	/// the patch announces (null: this client's own).</summary>
+	public Player(string dataPath, bool android, string server, float timeScale, string release = null)
 	{
 		EngineHost.Reset();
 		// A new Player is a new run of the program: the game's plain singletons start anew too.
@@ -48,7 +49,7 @@ public sealed class Player : IDisposable
 		Environment.SetEnvironmentVariable(LMNetworkManager.SERVER_ADDR_SETTING, server);
 
 		// The patch the stand-in updater finds on its "server": the placeholder bundles and music.
-		Bundles.Make(m_PatchFolder);
+		Bundles.Make(m_PatchFolder, release ?? PAVersion.version);
 		UCUpdater.Updater.PatchSourceFolder = m_PatchFolder;
 
 		EngineHost.RegisterScene(Scenes.Persistent, Scenes.Builder(Scenes.Persistent));

@@ -10,7 +10,7 @@ static class Program
 {
 	static int Main(string[] args)
 	{
-		string data = null, server = null;
+		string data = null, server = null, release = null;
 		bool android = false;
 		float timeScale = 1f;
 		for (int i = 0; i < args.Length; i++)
@@ -19,10 +19,11 @@ static class Program
 			{
 				case "--android": android = true; break;
 				case "--data": data = args[++i]; break;
+				case "--release": release = args[++i]; break;
 				case "--server": server = args[++i]; break;
 				case "--timescale": timeScale = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
 				default:
-					Console.Error.WriteLine("usage: Player [--android] [--data DIR] [--server HOST:PORT] [--timescale N]");
+					Console.Error.WriteLine("usage: Player [--android] [--data DIR] [--release VERSION] [--server HOST:PORT] [--timescale N]");
 					return 2;
 			}
 		}
@@ -37,9 +38,9 @@ static class Program
 		});
 		reader.IsBackground = true;
 
-		using (Player player = new Player(data, android, server, timeScale))
+		using (Player player = new Player(data, android, server, timeScale, release))
 		{
-			Console.WriteLine("Player started (data: " + player.DataPath + "). Commands: click NAME, type NAME TEXT, slide NAME VALUE, back, wait SECONDS, pause, resume, screen, quit");
+			Console.WriteLine("Player started (data: " + player.DataPath + ", patch: " + UCUpdater.Updater.PatchSourceFolder + "). Commands: click NAME, type NAME TEXT, slide NAME VALUE, back, wait SECONDS, pause, resume, screen, quit");
 			reader.Start();
 			Stopwatch clock = Stopwatch.StartNew();
 			while (!player.QuitRequested)
