@@ -59,10 +59,8 @@ public class StartupTests : IDisposable
 	[Fact]
 	public void OutdatedClientOffersUpdateOrQuit()
 	{
-		using (Player player = new Player(m_Data, false, null, 5f))
+		using (Player player = new Player(m_Data, false, null, 5f, "2.0.11.0"))
 		{
-			File.WriteAllText(Path.Combine(UCUpdater.Updater.PatchSourceFolder, "version.txt"),
-				"version = 2.0.11.0\nurl = http://store.game-service.example/app\n");
 			UntilShown(player, "A new version is available");
 			Assert.Contains("[Button_MessageBox_2] Update", player.Screen());
 			player.Command("click Button_MessageBox_2");

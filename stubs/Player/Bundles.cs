@@ -35,11 +35,12 @@ static class Bundles
 		return (byte[])typeof(LMHAssetBundleManager).GetField("m_mainKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
 	}
 
-	// The patch of the release announced: one file per entry of the bundle config (<id>.lmh) and the music.
+	// The patch of the release announced, with the store page of its client: one file per entry of the bundle
+	// config (<id>.lmh) and the music.
 	public static void Make(string folder, string release)
 	{
 		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "version.txt"), "version = " + release + "\n");
+		File.WriteAllText(Path.Combine(folder, "version.txt"), "version = " + release + "\nurl = http://store.game-service.example/app\n");
 		byte[] key = Key();
 		Dictionary<string, string> config = new ByteReader(Data.Text("BundleConfig")).ReadDictionary();
 		foreach (KeyValuePair<string, string> e in config)
