@@ -146,6 +146,7 @@ public class BlacksmithTests
 			Assert.Equal(4980uL, ServerCrystals(run));
 			run.Do("click black_bg");
 			Assert.Contains("[Label_CrystalCount] 4,980", run.Player.Screen());
+			Assert.DoesNotContain("[Label_RequiredCrystal]", run.Player.Screen());
 		}
 	}
 

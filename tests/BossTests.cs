@@ -83,6 +83,8 @@ public class BossTests
 			run.Do("click Button_Set_0");
 			Assert.Equal(2u, Ready.m_SkillSet.m_SkillCell[0].SkillGroupID);
 			Assert.Equal(3u, Ready.m_SkillSet.m_SkillCell[1].SkillGroupID);
+			// A touched cell's balloon tells its skill.
+			Assert.Contains("[Label_SkillInfo] Fireball Lv 1 / Hurls a fireball", run.Do("click skill_cell_0"));
 
 			// The Flame Blade (item 3) from the inventory, saved on the server before it is taken.
 			run.Do("click Button_changeWeapon");
@@ -99,6 +101,12 @@ public class BossTests
 
 			run.Do("click Selected_Boss");
 			Assert.Equal(LMHGameUI_BossModeReady.eBossReadyMenuMode.MenuMode_Select_CharBoss, Ready.CurrentBossReadyMode);
+			// The status panel switches the character: its button is marked and takes no touch.
+			strScreen = run.Do("click Button_Char_1");
+			Assert.Contains("[m_UILabel_CharacterName] Brisa", strScreen);
+			Assert.Contains("[Button_Char_1] selected", strScreen);
+			Assert.DoesNotContain("[Button_Char_0] selected", strScreen);
+			Assert.Contains("Button_Char_1 does not respond", run.Do("click Button_Char_1"));
 			run.Do("click Button_Back");
 			Assert.True(run.RunTo(LMHSceneGame.eGameMode.Battle_Normal));
 		}
@@ -120,6 +128,10 @@ public class BossTests
 			Enter(run);
 			Assert.True(run.Player.RunUntil(() => LMHBattle.Instance.m_BattleUI_Boss.IsMissionPlaying(), 30f), run.Player.Screen());
 			Assert.Contains("[m_UILabel_Mission] Defeat", run.Player.Screen());
+			Assert.Contains("[Button_Auto] on", run.Player.Screen());
+			// A skill used shows its cooldown running down on its button.
+			run.Do("click Button_Skill_1");
+			Assert.True(run.Player.RunUntil(() => run.Player.Screen().Contains("[Button_Skill_1] CoolTime"), 10f), run.Player.Screen());
 			// The stage's 300000 MP is paid (plus a few seconds of regeneration).
 			lock (run.Server.State)
 				Assert.InRange(Hunting(run).mana_point, 700000u, 760000u);

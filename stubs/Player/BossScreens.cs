@@ -25,6 +25,10 @@ static class BossScreens
 			set.m_Button_SkillSet[i] = Scenes.Button<LMUIButtonImage>(ready, set.gameObject, "Button_Set_" + i);
 			set.m_SkillCell[i] = Touchable(ready, set.gameObject, "skill_cell_" + i).AddComponent<LMHSkillUI_Cell>();
 		}
+		// A touched cell's balloon, in a panel of its own that it fades in once laid out.
+		set.m_ToolTip = Scenes.Add<LMHSkillUI_ToolTip>(Scenes.Add<UIPanel>(ready.m_GO_SkillSelection, "Panel_ToolTip").gameObject, "ToolTip");
+		set.m_ToolTip.m_Sprite_Balloon = Scenes.Balloons(set.m_ToolTip.gameObject);
+		set.m_ToolTip.m_Label_SkillInfo = Scenes.Add<PAUILabel>(set.m_ToolTip.gameObject, "Label_SkillInfo");
 
 		ready.m_GO_WeaponSelection = Placeholders.Child(go, "WeaponSelection");
 		ready.m_WeaponCell = Scenes.Add<LMHInvenUI_Cell>(ready.m_GO_WeaponSelection, "WeaponCell");
@@ -84,16 +88,27 @@ static class BossScreens
 	{
 		GameObject go = boss.gameObject;
 		boss.m_Button_Quit = Scenes.Button<LMUIButtonImage>(boss, go, "Button_Exit");
-		foreach (string name in new[] { "Button_Skill_1", "Button_Skill_2", "Button_Skill_3", "Button_Auto", "Button_Target" })
-			Scenes.Button<LMUIButtonMessage>(boss, go, name);
+		// Each skill button: its own sprite, the skill's icon and level, the mark while aiming it, and the cooldown's fill.
+		boss.m_SkillButtons = new LMHBattleUI_Boss.cSkillButton[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject button = Scenes.Button<LMUIButtonMessage>(boss, go, "Button_Skill_" + (i + 1)).gameObject;
+			LMHBattleUI_Boss.cSkillButton skill = boss.m_SkillButtons[i] = new LMHBattleUI_Boss.cSkillButton();
+			skill.m_UISprite_Button = button.AddComponent<UISprite>();
+			skill.m_UISprite_Icon = Scenes.Add<UISprite>(button, "Icon");
+			skill.m_UILabel_Count = Scenes.Add<UILabel>(skill.m_UISprite_Icon.gameObject, "Label_Level");
+			skill.m_UISprite_Select = Scenes.Caption(Scenes.Add<UISprite>(button, "Select"), "aiming");
+			skill.m_UISprite_CoolTime = Scenes.Add<UISprite>(button, "CoolTime");
+		}
+		// The auto mode's mark on its button; the attack target is marked on the field.
+		boss.m_GO_AutoModeOn = Scenes.Caption(Scenes.Add<UISprite>(Scenes.Button<LMUIButtonMessage>(boss, go, "Button_Auto").gameObject, "AutoModeOn"), "on").gameObject;
+		Scenes.Button<LMUIButtonMessage>(boss, go, "Button_Target");
 		// The fever button's glow once the gauge is full, shown as a caption.
 		GameObject fever = Scenes.Button<LMUIButtonMessage>(boss, go, "Button_Fever").gameObject;
 		boss.m_GO_FeverActivation = Placeholders.Child(fever, "FeverActivation");
 		Scenes.Add<UILabel>(boss.m_GO_FeverActivation, "Label").text = "Ready";
 		boss.m_Color_TimeRemain_Normal = Color.white;
 		boss.m_Color_TimeRemain_HurryUp = new Color(1f, 0f, 0f, 1f);
-		// Each skill button's sprites and labels are filled in as placeholders.
-		boss.m_SkillButtons = new[] { new LMHBattleUI_Boss.cSkillButton(), new LMHBattleUI_Boss.cSkillButton(), new LMHBattleUI_Boss.cSkillButton() };
 
 		// The mission banners end by calling the HUD back, as the scene's tweens do.
 		boss.m_Tween_MissionStart = Banner(go, "Tween_MissionStart", boss.OnFinishedStartMission);
@@ -124,8 +139,9 @@ static class BossScreens
 		for (int i = 0; i < 6; i++) damage.m_SpriteRenderer_Numbers[i] = Scenes.Add<SpriteRenderer>(damage.gameObject, "Number_" + i);
 		damage.m_SpriteNumbers = new Sprite[10];
 		for (int i = 0; i < 10; i++) damage.m_SpriteNumbers[i] = new Sprite("Number_" + i, new Rect(0, 0, 20, 28));
-		battle.m_InGameUI.m_GO_GetItem = Scenes.Add<RALTENORGetItem>(battle.m_GO_Battle, "GetItem");
-		battle.m_InGameUI.m_GO_GetItem.gameObject.AddComponent<SpriteRenderer>();
+		// The pickup draws with its own SpriteRenderer; an item's sprite is found by its id in five digits.
+		RALTENORGetItem getItem = battle.m_InGameUI.m_GO_GetItem = Scenes.Add<SpriteRenderer>(battle.m_GO_Battle, "GetItem").gameObject.AddComponent<RALTENORGetItem>();
+		getItem.m_Sprite_ItemList = Data.Rows("Item", 0).ConvertAll(e => new Sprite(string.Format("Item_{0:00000}", e.Key), new Rect(0, 0, 32, 32))).ToArray();
 	}
 
 	static UITweener Banner(GameObject parent, string name, EventDelegate.Callback onFinished)

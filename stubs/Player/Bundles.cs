@@ -96,7 +96,7 @@ static class Bundles
 		foreach (KeyValuePair<string, Type> e in Effects)
 			if (e.Key.Equals(name, StringComparison.OrdinalIgnoreCase))
 				return Prefab(name, go => { go.AddComponent<AudioSource>(); go.AddComponent(e.Value); });	// effects play their sounds on it
-		foreach (KeyValuePair<int, string> e in Data.Enemies())
+		foreach (KeyValuePair<int, string> e in Data.Rows("Enemy", 4))
 			if (e.Value.Equals(name, StringComparison.OrdinalIgnoreCase)) return Character(name, false);
 		// The battle effect atlas holds the damage-text sprites and the hit burst's frames (so a burst
 		// plays for a few ticks); the rest are blank textures.
@@ -122,6 +122,11 @@ static class Bundles
 			character.m_GO_SpriteRoot.AddComponent<AudioSource>();
 			foreach (string part in new[] { "Shadow", "Normal", "Normal2", "Screen", "Multiply", "Outline" })
 				typeof(LMHCharacter).GetField("m_SpriteRenderer_" + part).SetValue(character, Scenes.Add<SpriteRenderer>(character.m_GO_SpriteRoot, part));
+			// A monster's tints by element (fire, earth, wind, water), picked by the Enemy table's COLORTYPE.
+			Color[] tints = { new Color(1f, 0.4f, 0.3f, 1f), new Color(0.7f, 0.5f, 0.3f, 1f), new Color(0.5f, 1f, 0.5f, 1f), new Color(0.5f, 0.7f, 1f, 1f) };
+			if (!player)
+				character.m_ArrayColors = Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => new LMHCharacter.LMHCharacterColor { m_TypeName = "FEWI".Substring(i, 1),
+					m_ColorNormal = Color.white, m_ColorNormal2 = tints[i], m_ColorScreen = Color.black, m_ColorMultiply = Color.white });
 		});
 	}
 

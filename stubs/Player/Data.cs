@@ -35,16 +35,16 @@ static class Data
 		return new TextAsset(name, File.ReadAllBytes(files[0]));
 	}
 
-	// Rows of the Enemy table: ID and PREFNAME (the prefab bundle).
-	public static List<KeyValuePair<int, string>> Enemies()
+	// Rows of a CSV table: ID and the cell of the given column (Enemy's PREFNAME, 4, is the prefab bundle).
+	public static List<KeyValuePair<int, string>> Rows(string table, int column)
 	{
 		List<KeyValuePair<int, string>> list = new List<KeyValuePair<int, string>>();
-		string[] lines = File.ReadAllLines(Directory.GetFiles(Dir, "Enemy.*")[0]);
+		string[] lines = File.ReadAllLines(Directory.GetFiles(Dir, table + ".*")[0]);
 		for (int i = 2; i < lines.Length; i++)
 		{
 			string[] cells = lines[i].Split(',');
 			int id;
-			if (cells.Length > 4 && int.TryParse(cells[0], out id)) list.Add(new KeyValuePair<int, string>(id, cells[4]));
+			if (cells.Length > column && int.TryParse(cells[0], out id)) list.Add(new KeyValuePair<int, string>(id, cells[column]));
 		}
 		return list;
 	}

@@ -1,6 +1,6 @@
 // Stand-in Unity player (host): the touch screen and display. A touch reaches a widget as NGUI's camera
-// delivers it (OnPress, then OnClick); the display is the text of every visible label and input field
-// and the name of every picture shown.
+// delivers it (OnPress, then OnClick); the display is the text of every visible label and input field,
+// the name of every picture shown and how full a partly filled sprite is.
 using System.Text;
 using UnityEngine;
 
@@ -24,11 +24,11 @@ static class Device
 		return alpha > 0.01f;
 	}
 
-	// What a player would call it: the button it sits on, else its own name.
+	// What a player would call it: the button (or the touchable figure on the field) it sits on, else its own name.
 	static string Name(GameObject go)
 	{
 		for (Transform t = go.transform; t != null; t = t.parent)
-			if (t.GetComponent<Collider>() != null) return t.name;
+			if (t.GetComponent<Collider>() != null || t.GetComponent<Collider2D>() != null) return t.name;
 		return go.name;
 	}
 
@@ -41,6 +41,10 @@ static class Device
 			UILabel label = go.GetComponent<UILabel>();
 			if (label != null && !string.IsNullOrEmpty(label.text))
 				sb.Append('[').Append(Name(go)).Append("] ").Append(label.text.Replace("\n", " / ")).Append('\n');
+			// A partly filled sprite (a cooldown running down) shows how full it is.
+			UIBasicSprite sprite = go.GetComponent<UIBasicSprite>();
+			if (sprite != null && sprite.fillAmount > 0f && sprite.fillAmount < 1f)
+				sb.Append('[').Append(Name(go)).Append("] ").Append(go.name).Append(' ').Append((int)System.Math.Ceiling(sprite.fillAmount * 100f)).Append("%\n");
 			UITexture picture = go.GetComponent<UITexture>();
 			if (picture != null && picture.mainTexture != null && !string.IsNullOrEmpty(picture.mainTexture.name))
 				sb.Append('[').Append(Name(go)).Append("] picture: ").Append(picture.mainTexture.name).Append('\n');

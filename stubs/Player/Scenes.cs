@@ -120,8 +120,9 @@ static class Scenes
 		LMHBattle.cInGameUI ui = battle.m_InGameUI = new LMHBattle.cInGameUI();
 		ui.m_GO_MoveTargetMark = Placeholders.Child(battle.m_GO_Battle, "MoveTargetMark");
 		Add<SpriteRenderer>(ui.m_GO_MoveTargetMark, "Sprite");	// BattleStart scales the mark's sprite
-		// The template of a kill's pickup (it draws with its own SpriteRenderer).
-		ui.m_GO_GetItem = Add<SpriteRenderer>(battle.m_GO_Battle, "GetItem").gameObject.AddComponent<RALTENORGetItem>();
+		// The boss fight's marks of the attack target and the last one, moved onto the monster they mark.
+		ui.m_GO_AttackTargetMark = Caption(Add<SpriteRenderer>(battle.m_GO_Battle, "AttackTargetMark"), "target").gameObject;
+		ui.m_GO_LastAttackTargetMark = Caption(Add<SpriteRenderer>(battle.m_GO_Battle, "LastAttackTargetMark"), "last target").gameObject;
 		foreach (KeyValuePair<string, Type> e in Bundles.Effects)
 			typeof(LMHBattle.cInGameUI).GetField("m_PrefName_" + e.Key).SetValue(ui, e.Key);
 		BossScreens.BuildFloatingTexts(battle);
@@ -206,9 +207,16 @@ static class Scenes
 		ui.m_Inventory = Add<LMHGameUI_Inventory>(ui.m_Panel_Inventory.gameObject, "Inventory");
 		SkillSmithScreens.BuildInventory(ui.m_Inventory);
 		SkillSmithScreens.BuildBlacksmith(ui.m_Blacksmith, ui.m_Inventory);
-		ui.m_CharacterStatus = Add<LMHGameUI_CharacterStatus>(Add<UIPanel>(subUI, "Panel_CharacterStatus").gameObject, "CharacterStatus");
-		Buttons(ui.m_CharacterStatus, ui.m_CharacterStatus.gameObject, "Button_Char_0", "Button_Char_1", "Button_Char_2", "Button_Char_3",
-			"Button_Char_4", "Button_HomePage");
+		LMHGameUI_CharacterStatus status = ui.m_CharacterStatus = Add<LMHGameUI_CharacterStatus>(Add<UIPanel>(subUI, "Panel_CharacterStatus").gameObject, "CharacterStatus");
+		// The character buttons, each with its selection mark; the selected character's button is disabled.
+		status.m_CharacterSelectButton = new LMUIButtonImage[5];
+		status.m_GO_Selection = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			status.m_CharacterSelectButton[i] = Button<LMUIButtonImage>(status, status.gameObject, "Button_Char_" + i);
+			status.m_GO_Selection[i] = Selected(status.m_CharacterSelectButton[i].gameObject).gameObject;
+		}
+		Buttons(status, status.gameObject, "Button_HomePage");
 		Placeholders.FillTree(root);
 	}
 
@@ -224,8 +232,7 @@ static class Scenes
 			GameObject button = Find(hud.gameObject, "Button_Char_" + i);
 			hud.m_CharacterButtons[i] = new LMHBattleUI_Normal.cCharacterButton();
 			hud.m_CharacterButtons[i].m_UISprite_Character = Add<UISprite>(button, "Character");
-			hud.m_CharacterButtons[i].m_UISprite_Selected = Caption(Add<UISprite>(button, "Selected"), "selected");
-			hud.m_CharacterButtons[i].m_UISprite_Selected.gameObject.SetActive(false);
+			hud.m_CharacterButtons[i].m_UISprite_Selected = Selected(button);
 		}
 		hud.m_UISprite_QuestOn = Caption(Add<UISprite>(hud.gameObject, "QuestOn"), "Quest reward ready");
 		hud.m_UISprite_QuestOff = Add<UISprite>(hud.gameObject, "QuestOff");
@@ -268,10 +275,24 @@ static class Scenes
 		return cell;
 	}
 
-	static T Caption<T>(T widget, string text) where T : Component
+	public static T Caption<T>(T widget, string text) where T : Component
 	{
 		Add<UILabel>(widget.gameObject, widget.name).text = text;
 		return widget;
+	}
+
+	// A character button's selection mark, hidden until its character is chosen.
+	static UISprite Selected(GameObject button)
+	{
+		UISprite mark = Caption(Add<UISprite>(button, "Selected"), "selected");
+		mark.gameObject.SetActive(false);
+		return mark;
+	}
+
+	// A tooltip's two balloons: pointing from the left and from the right.
+	public static UISprite[] Balloons(GameObject tip)
+	{
+		return new[] { Add<UISprite>(tip, "Balloon_Left"), Add<UISprite>(tip, "Balloon_Right") };
 	}
 
 	// A screen under its own panel, with its buttons; "Button_Back" is the screen's back button when it has one.

@@ -140,6 +140,10 @@ static class SkillSmithScreens
 			for (int i = 0; i < 5; i++)
 				InvenCell(mol, "item_cell_" + i, inv);
 		}
+		// The marks the chosen materials get over their cells, one for each material cell.
+		inv.m_SubSelectedMark = new UISprite[5];
+		for (int i = 0; i < 5; i++)
+			inv.m_SubSelectedMark[i] = Scenes.Add<UISprite>(invenUI.gameObject, "SubSelectedMark_" + i);
 		// The old blacksmith's popups: sale, enchant confirmation (materials and price), enchant result.
 		inv.m_GO_BlackBg = Scenes.Button<LMUIButtonMessage>(inv, inv.gameObject, "black_bg").gameObject;
 		LMHInvenUI_PopUp sell = inv.m_PopUp_Sell = Scenes.Add<LMHInvenUI_PopUp>(inv.gameObject, "PopUp_Sell");
@@ -158,7 +162,7 @@ static class SkillSmithScreens
 		LMHInvenUI_PopUp result = inv.m_PopUp_EnchantResult = Scenes.Add<LMHInvenUI_PopUp>(inv.gameObject, "PopUp_EnchantResult");
 		result.m_ItemCells = new[] { InvenCell(result.gameObject, "ItemCell", null) };
 		inv.m_ToolTip = Scenes.Add<LMHInvenUI_ToolTip>(inv.gameObject, "ToolTip");
-		inv.m_ToolTip.m_Sprite_Balloon = new[] { Scenes.Add<UISprite>(inv.m_ToolTip.gameObject, "Balloon_Left"), Scenes.Add<UISprite>(inv.m_ToolTip.gameObject, "Balloon_Right") };
+		inv.m_ToolTip.m_Sprite_Balloon = Scenes.Balloons(inv.m_ToolTip.gameObject);
 	}
 
 	// The old blacksmith over the shared inventory: the chosen item, its buttons, and the enchant materials
@@ -249,7 +253,6 @@ static class SkillSmithScreens
 		LMUIButtonScale lockButton = Scenes.Button<LMUIButtonScale>(enc, enc.m_ItemCell.gameObject, "btn_lock");
 		enc.m_ItemCell.m_Sprite_LockButton = lockButton.gameObject.AddComponent<UISprite>();
 		enc.m_Label_ItemCount = Scenes.Add<PAUILabel>(encGo, "Label_ItemCount");
-		enc.m_Label_RequiredCrystal = Scenes.Add<PAUILabel>(encGo, "Label_RequiredCrystal");
 		enc.m_Button_Enchant = Scenes.Button<LMUIButtonImage>(enc, encGo, "Button_Enchant");
 		enc.m_Button_Enchant.gameObject.AddComponent<UISprite>();
 		enc.m_Button_Equip = Scenes.Button<LMUIButtonImage>(enc, encGo, "Button_Equip");
@@ -257,6 +260,7 @@ static class SkillSmithScreens
 		enc.m_GO_Enchant = Placeholders.Child(encGo, "Enchant");
 		enc.m_Button_Cancel = Scenes.Button<LMUIButtonImage>(enc, enc.m_GO_Enchant, "Button_Cancel");
 		enc.m_MaterialCells = MaterialCells(enc, enc.m_GO_Enchant);
+		enc.m_Label_RequiredCrystal = Scenes.Add<PAUILabel>(enc.m_GO_Enchant, "Label_RequiredCrystal");
 		enc.m_PopUp_EnchantConfirm = Confirm(encGo, "PopUp_EnchantConfirm", out enc.m_Button_EnchantOk);
 		LMHSmithUI_EnchantResult result = enc.m_PopUp_EnchantResult = Scenes.Add<LMHSmithUI_EnchantResult>(encGo, "PopUp_EnchantResult");
 		result.m_ItemCell = InvenCell(result.gameObject, "ItemCell", null);
