@@ -37,6 +37,9 @@ static class BossScreens
 		ready.m_Panel_ChangeWeapon = Scenes.Add<UIPanel>(go, "Panel_ChangeWeapon");
 		ready.m_GO_PopUp_Weapon = ready.m_Panel_ChangeWeapon.gameObject;
 		ready.m_WeaponCell_InDetailWin = Scenes.Add<LMHInvenUI_Cell>(ready.m_GO_PopUp_Weapon, "WeaponCell_Detail");
+		// As in the inventory, no cell has the test label.
+		Placeholders.KeepNull(ready.m_WeaponCell, "m_Label_Test");
+		Placeholders.KeepNull(ready.m_WeaponCell_InDetailWin, "m_Label_Test");
 		Scenes.Button<LMUIButtonMessage>(ready, ready.m_GO_PopUp_Weapon, "Button_Change");
 		ready.m_LMUIButtonImage_Close_SelectWeapon = Scenes.Button<LMUIButtonImage>(ready, ready.m_GO_PopUp_Weapon, "Button_Close");
 
