@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -87,8 +86,7 @@ public class StartupTests : IDisposable
 	{
 		using (Player player = new Player(m_Data, false, null, 5f))
 		{
-			lock (player.Server.State)
-				player.Server.State.Web.Maintenance = new Dictionary<string, object> { { "flag", 1 }, { "message", "Maintenance until 18:00 UTC." } };
+			player.Server.Maintenance("Maintenance until 18:00 UTC.");
 			UCUpdater.Updater.PatchSourceFolder = Path.Combine(m_Data, "missing");
 			UntilShown(player, "Maintenance until 18:00 UTC.");
 			Assert.Contains("[Button_MessageBox_2] Retry", player.Screen());
@@ -106,7 +104,7 @@ public class StartupTests : IDisposable
 			// The web server waits for the state, so only the 3-second timeout can end the check.
 			lock (player.Server.State)
 			{
-				player.Server.State.Web.Maintenance = new Dictionary<string, object> { { "flag", 1 }, { "message", "Maintenance" } };
+				player.Server.Maintenance("Maintenance");
 				UntilShown(player, "The update failed. Try again?");
 			}
 		}

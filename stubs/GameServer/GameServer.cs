@@ -41,12 +41,7 @@ namespace StandInServer
 		public void Stop()
 		{
 			m_Listener.Stop();
-			lock (m_listConnection)
-			{
-				foreach (GameServerConnection connection in m_listConnection)
-					connection.Close();
-				m_listConnection.Clear();
-			}
+			CloseConnections();
 		}
 
 		// The maintenance page on with that message, or off with null. While it is on, every connection
@@ -55,8 +50,12 @@ namespace StandInServer
 		{
 			lock (State)
 				State.Web.Maintenance = strMessage == null ? null : new Dictionary<string, object> { { "flag", 1 }, { "message", strMessage } };
-			if (strMessage == null)
-				return;
+			if (strMessage != null)
+				CloseConnections();
+		}
+
+		private void CloseConnections()
+		{
 			lock (m_listConnection)
 			{
 				foreach (GameServerConnection connection in m_listConnection)

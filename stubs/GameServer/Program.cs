@@ -36,12 +36,13 @@ namespace StandInServer
 		private static string Command(GameServer server, string strLine)
 		{
 			string[] words = strLine.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 2 && words[0] == "kick")
-				return server.State.Kick(words[1].Trim()) ? "kicked " + words[1].Trim() : "nobody is logged on as " + words[1].Trim();
-			if (words.Length == 2 && words[0] == "maintenance")
+			string strArgument = words.Length == 2 ? words[1].Trim() : "";
+			if (strArgument.Length > 0 && words[0] == "kick")
+				return server.State.Kick(strArgument) ? "kicked " + strArgument : "nobody is logged on as " + strArgument;
+			if (strArgument.Length > 0 && words[0] == "maintenance")
 			{
-				bool bOff = words[1].Trim() == "off";
-				server.Maintenance(bOff ? null : words[1].Trim());
+				bool bOff = strArgument == "off";
+				server.Maintenance(bOff ? null : strArgument);
 				return bOff ? "maintenance off" : "maintenance on: connections are closed at once";
 			}
 			return strLine.Length == 0 ? "" : COMMANDS;

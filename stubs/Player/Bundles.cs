@@ -124,10 +124,12 @@ static class Bundles
 			foreach (string part in new[] { "Shadow", "Normal", "Normal2", "Screen", "Multiply", "Outline" })
 				typeof(LMHCharacter).GetField("m_SpriteRenderer_" + part).SetValue(character, Scenes.Add<SpriteRenderer>(character.m_GO_SpriteRoot, part));
 			// A monster's tints by element (fire, earth, wind, water), picked by the Enemy table's COLORTYPE.
-			Color[] tints = { new Color(1f, 0.4f, 0.3f, 1f), new Color(0.7f, 0.5f, 0.3f, 1f), new Color(0.5f, 1f, 0.5f, 1f), new Color(0.5f, 0.7f, 1f, 1f) };
 			if (!player)
+			{
+				Color[] tints = { new Color(1f, 0.4f, 0.3f, 1f), new Color(0.7f, 0.5f, 0.3f, 1f), new Color(0.5f, 1f, 0.5f, 1f), new Color(0.5f, 0.7f, 1f, 1f) };
 				character.m_ArrayColors = Array.ConvertAll(new[] { 0, 1, 2, 3 }, i => new LMHCharacter.LMHCharacterColor { m_TypeName = "FEWI".Substring(i, 1),
 					m_ColorNormal = Color.white, m_ColorNormal2 = tints[i], m_ColorScreen = Color.black, m_ColorMultiply = Color.white });
+			}
 		});
 	}
 
