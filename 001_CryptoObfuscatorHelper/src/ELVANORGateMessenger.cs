@@ -144,8 +144,8 @@ public class ELVANORGateMessenger : MonoBehaviour
 
 	private string GetUTCSeconds()
 	{
-		TimeSpan t = DateTime.UtcNow.TimeOfDay;
-		int second = (int)t.TotalSeconds;
+		TimeSpan t = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+		long second = (long)t.TotalSeconds;
 		return second.ToString();
 	}
 
