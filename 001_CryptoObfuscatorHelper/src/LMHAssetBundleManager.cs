@@ -168,7 +168,9 @@ public class LMHAssetBundleManager : MonoBehaviour
 		// Load Completed !
 		if( m_listRequestLoad_Completed.Count > 0 )
 		{
-			foreach( cRequestLoadAssetBundle l_Req in m_listRequestLoad_Completed )
+			List<cRequestLoadAssetBundle> l_listCompleted = new List<cRequestLoadAssetBundle>( m_listRequestLoad_Completed );
+			m_listRequestLoad_Completed.Clear();
+			foreach( cRequestLoadAssetBundle l_Req in l_listCompleted )
 			{
 				if( m_dictLoadedAssetBundles.ContainsKey( l_Req.m_strFileName ) == true )
 				{
@@ -189,8 +191,6 @@ public class LMHAssetBundleManager : MonoBehaviour
 				
 				l_Req.m_listDelegates.Clear();
 			}
-			
-			m_listRequestLoad_Completed.Clear();
 		}
 		
 		// 로딩 대기중인 RequestLoad 던전이 있다. 로딩 시작..
@@ -256,6 +256,12 @@ public class LMHAssetBundleManager : MonoBehaviour
 		if( PAPersistent.Instance != null && PAPersistent.Instance.m_dictBundleConfig != null )
 		{
 			Debug.Log("m_currentPendingRequestLoad.m_strFileName = "+m_currentPendingRequestLoad.m_strFileName );
+			if( PAPersistent.Instance.m_dictBundleConfig.ContainsKey( m_currentPendingRequestLoad.m_strFileName.ToLower() ) == false )
+			{
+				logLoadError( "File not found : " + m_currentPendingRequestLoad.m_strFileName );
+				loadFailed();
+				yield break;
+			}
 			strAssetBundleFilename = (m_strAssetBundleURL + PAPersistent.Instance.m_dictBundleConfig[ m_currentPendingRequestLoad.m_strFileName.ToLower() ] + m_strFileExtension);
 		}
 		else
@@ -499,6 +505,12 @@ public class LMHAssetBundleManager : MonoBehaviour
 		string strAssetBundleFilename;
 		if( PAPersistent.Instance != null && PAPersistent.Instance.m_dictBundleConfig != null )
 		{
+			if( PAPersistent.Instance.m_dictBundleConfig.ContainsKey( m_currentPendingRequestLoad.m_strFileName.ToLower() ) == false )
+			{
+				logLoadError( "File not found : " + m_currentPendingRequestLoad.m_strFileName );
+				loadFailed();
+				yield break;
+			}
 			strAssetBundleFilename = (m_strAssetBundleURL + PAPersistent.Instance.m_dictBundleConfig[ m_currentPendingRequestLoad.m_strFileName.ToLower() ] + m_strFileExtension );
 		}
 		else
