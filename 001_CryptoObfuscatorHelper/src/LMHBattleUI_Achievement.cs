@@ -17,9 +17,8 @@ public class LMHBattleUI_Achievement : MonoBehaviour
 
 	public void Initialize(List<arca.Achievement> achievementList)
 	{
-		// The list passed in last time is cleared here, so callers must not reuse a list they gave
-		// before.
-		if(m_achievementList != null)
+		// The list passed in last time is cleared here, unless the same list is passed in again.
+		if(m_achievementList != null && m_achievementList != achievementList)
 		{
 			m_achievementList.Clear();
 		}
