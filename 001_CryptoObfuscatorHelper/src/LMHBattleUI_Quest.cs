@@ -214,6 +214,8 @@ public class LMHBattleUI_Quest : MonoBehaviour
 
         // The atlas sprite name is the item id padded to five digits. For example, name_id 42
         // gives "Item_00042".
+        m_UISprite_Icon.gameObject.SetActive(true);
+        m_UISprite_Icon_UnitySprite.gameObject.SetActive(false);
         m_UISprite_Icon.spriteName = string.Format("Item_{0:00000}", itemInfo.name_id);
         m_UISprite_Icon.MakePixelPerfect();
 
