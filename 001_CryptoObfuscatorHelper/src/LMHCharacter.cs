@@ -418,7 +418,7 @@ public class LMHCharacter : MonoBehaviour, ILMHSpriteSort
 	public bool IsAlive()									{		return CharacterStatus.IsAlive();			}
 	public bool IsDead()									{		return !CharacterStatus.IsAlive();			}
 	public bool IsMaxHP()									{		return CharacterStatus.IsMaxHP();			}
-	public float GetRadius()								{		return m_MeterSize * LMHBattle.m_OneMeter * 0.5f * transform.localScale.x;	}
+	public float GetRadius()								{		return m_CharacterCollider.radius * transform.localScale.x;	}
 
 	public void SetSpawnArea(Rect rectArea)					{		m_Rect_SpawnArea = rectArea;				}
 	public Rect GetSpawnArea()								{		return m_Rect_SpawnArea;					}
