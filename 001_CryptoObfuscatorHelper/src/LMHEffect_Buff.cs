@@ -177,7 +177,7 @@ public class LMHEffect_Buff : LMHEffect
         // first frame and keep their remaining loop count.
         if (m_EffectData != null && m_EffectData.m_TYPE == NorvoNix.eEffectType.buff_text)
         {
-            UITweener tweener = m_SpriteRenderer_Text.GetComponent<UITweener>();
+            UITweener tweener = m_SpriteRenderer_Text != null ? m_SpriteRenderer_Text.GetComponent<UITweener>() : null;
 
             if (tweener != null)
             {
