@@ -152,8 +152,8 @@ public class LMHEffect_Custom_Earthquake : LMHEffect
                 // even when frames are uneven.
                 m_fShakeBattleShow_ShotTime += 0.05f;
                 Vector3 vecShakePos = (Vector3)(Random.insideUnitCircle * m_fShakeBattleShow_Amount);
-                // This tweens the parent of the battle object. Nothing here moves it back to zero
-                // when the effect ends, so it stays at its last shake offset.
+                // This tweens the parent of the battle object. It is tweened back to zero
+                // when the effect ends.
                 TweenPosition.Begin(LMHBattle.Instance.m_GO_Battle.transform.parent.gameObject, 0.05f, vecShakePos);
             }
 
@@ -225,6 +225,7 @@ public class LMHEffect_Custom_Earthquake : LMHEffect
             if (m_fTime >= m_fTotalPlayTime)
             {
                 m_bPlaying = false;
+                TweenPosition.Begin(LMHBattle.Instance.m_GO_Battle.transform.parent.gameObject, 0.05f, Vector3.zero);
 
                 m_parentEffectMaker.IEM_OnCompleteEffect_customEffect_Completed(this);
                 m_bCheckDestroy = true;
