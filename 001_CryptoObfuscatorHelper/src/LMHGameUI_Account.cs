@@ -70,6 +70,8 @@ public class LMHGameUI_Account : LMHGameUI
 
 		int nCurrentAccountIdx = PAGameDataManager.instance.GetCurrentAccountIdx();
 
+		m_listLoginIndex.Clear();
+
 		for(int i = 0; i < nAccountCount; ++i)
 		{
 			if(i != nCurrentAccountIdx)
