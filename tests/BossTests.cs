@@ -256,4 +256,26 @@ public class BossTests
 			Assert.Contains("[RewardCell] 0\n", run.Player.Screen());
 		}
 	}
+
+	[Fact]
+	public void EventEndClosesTheWeaponPopup()
+	{
+		using (GameRun run = new GameRun())
+		{
+			// The seed's event ends 40 s from now; its end sends every screen back to hunting.
+			long lEnd = GameServerState.UnixNow() + 40;
+			lock (run.Server.State)
+				run.Server.State.Events[0].Lasts = lEnd - run.Server.State.StartTime - run.Server.State.Events[0].StartsIn;
+			ToBossReady(run);
+			run.Do("click BossUI_Cell_1");
+			run.Do("click Button_changeWeapon");
+			Assert.Equal(LMHGameUI_BossModeReady.eBossReadyMenuMode.MenuMode_PopUp, Ready.CurrentBossReadyMode);
+			Assert.True(GameServerState.UnixNow() < lEnd, "the popup opened after the event's end");
+
+			Assert.True(run.Player.RunUntil(() => run.Mode == LMHSceneGame.eGameMode.Battle_Normal, 60f), run.Player.Screen());
+			Assert.True(run.RunTo(LMHSceneGame.eGameMode.Battle_Normal), run.Player.Screen());
+			// The hunting screen shows no inventory left over from the popup.
+			Assert.DoesNotContain("[item_cell_", run.Player.Screen());
+		}
+	}
 }

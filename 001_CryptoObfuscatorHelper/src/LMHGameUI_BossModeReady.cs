@@ -157,8 +157,8 @@ public class LMHGameUI_BossModeReady : LMHGameUI, LMHIEventObserver
 		LMHSubSceneGameUI.Instance.CloseCharacterStatus();
 
 		// The weapon popup is closed through closeInventory only when it is still open in
-		// SkillWeapon mode, so the shared inventory and status view are restored.
-		if (m_currentBossReadyMenuMode == eBossReadyMenuMode.MenuMode_Select_SkillWeapon)
+		// PopUp mode, so the shared inventory and status view are restored.
+		if (m_currentBossReadyMenuMode == eBossReadyMenuMode.MenuMode_PopUp)
 		{
 			if (m_Panel_ChangeWeapon.gameObject.activeSelf == true)
 			{
