@@ -138,7 +138,12 @@ public class LMHGameUI_Inventory : LMHGameUI
 			break;
 		}
 
-		// This indexes the list directly, so an empty list after the clamp above would throw here.
+		// An empty list has no item to select, so the mark is hidden and no detail is shown.
+		if (m_InvenUI.ItemInfoList.Count == 0)
+		{
+			setVisible_SelectedMark(false);
+			return;
+		}
 		m_targetItemId = m_InvenUI.ItemInfoList[idx].item_id;
 		Debug.Log("m_targetItemId = " + m_targetItemId);
 		
