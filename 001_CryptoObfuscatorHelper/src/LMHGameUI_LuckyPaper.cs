@@ -431,6 +431,10 @@ public class LMHGameUI_LuckyPaper : LMHGameUI, LMHIEventObserver
 
 		initializeCells();
 
+		if (!m_bPlaying) {
+			return;
+		}
+
 		addInitCount();
 
 		// Attaching only after rewards exist lets makeEventRewards look up prizes by grade; before
