@@ -550,9 +550,9 @@ public class LMHGameUI_Option : LMHGameUI
             if (loadedAssetBundle.m_AssetBundle.mainAsset is Texture2D)
                 creditTex.m_UITexture.mainTexture = loadedAssetBundle.m_AssetBundle.mainAsset as Texture2D;
         }
-        // Checked after every callback, so a bundle that finishes late can start the roll after
-        // the screen has returned to None or Options.
-        if (checkAllCreditTexturesLoaded())
+        // Checked after every callback, and the roll starts only while the credit mode is still
+        // selected.
+        if (m_OptionMode == eOptionMode.Credit && checkAllCreditTexturesLoaded())
         {
             startCredit_go();
         }
