@@ -289,9 +289,9 @@ public class LMHInvenUI_Cell : MonoBehaviour
             var itemData    = RALTENORDataTableManager.Instance.ItemTable.GetItemData(itemInfo.name_id);
             if( itemData != null )
             {
-                // These two name_ids return early, so they never get the skill-book suffix, and
-                // the exp bar, exp label, add/remove button and lock button below are not
-                // refreshed for them.
+                // These two name_ids skip the rest of the option text, so they never get the
+                // skill-book suffix, but the exp bar, exp label, add/remove button and lock
+                // button below are still refreshed for them.
                 if( itemInfo.name_id == 10000 )
                 {
                     // [스페셜 무기]인 경우.
@@ -303,7 +303,7 @@ public class LMHInvenUI_Cell : MonoBehaviour
                        );
                     }
                     m_Label_ItemOption.text = itemOption;
-                    return;
+                    goto OptionDone;
                 }
                 else if( itemInfo.name_id == 10002 )
                 {
@@ -319,7 +319,7 @@ public class LMHInvenUI_Cell : MonoBehaviour
 
                     }
                     m_Label_ItemOption.text = itemOption;
-                    return;
+                    goto OptionDone;
                 }
                 else
                 {
@@ -443,6 +443,7 @@ public class LMHInvenUI_Cell : MonoBehaviour
             m_Label_ItemOption.text = itemOption;
         }
 
+        OptionDone:
         //. 이전 경험치 Progress 설정.
         if( m_PrevProgressBar != null )
         {
