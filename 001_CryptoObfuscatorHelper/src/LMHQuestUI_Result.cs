@@ -65,8 +65,8 @@ public class LMHQuestUI_Result : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// This path leaves both icon objects as the previous reward left them, so after an experience
-	/// result the UnitySprite icon stays visible.
+	/// This path shows the atlas icon and hides the UnitySprite icon, so an earlier experience
+	/// result does not leave its icon visible.
 	/// </summary>
 	public void	ShowResult_Weapon( arca.ItemInfo itemInfo )
 	{
@@ -76,6 +76,8 @@ public class LMHQuestUI_Result : MonoBehaviour
 		
 		// The atlas sprite name is the item id zero-padded to five digits, e.g. name_id 42 gives
 		// "Item_00042".
+		m_UISprite_Icon.gameObject.SetActive( true );
+		m_UISprite_Icon_UnitySprite.gameObject.SetActive( false );
 		m_UISprite_Icon.spriteName = string.Format("Item_{0:00000}", itemInfo.name_id);
 		m_UISprite_Icon.MakePixelPerfect();
 		
