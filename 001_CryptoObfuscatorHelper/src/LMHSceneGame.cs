@@ -78,7 +78,8 @@ public class LMHSceneGame : PAScene
     {
       ChangeGameMode(eGameMode.Login);
 
-      PASoundManager.Instance.FastDucking();
+      if( PASoundManager.Instance != null )
+        PASoundManager.Instance.FastDucking();
     }
     else
     {
