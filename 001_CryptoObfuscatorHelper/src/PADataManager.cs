@@ -279,6 +279,10 @@ public class PADataManager : MonoBehaviour
 					{
 						fResult = skill.m_Condition.m_CONDITION_VALUE;
 					}
+					else if(0 == string.Compare(sub[0], "TIMER"))
+					{
+						fResult = skill.m_Condition.m_TIMER;
+					}
 					else
 					{
 						// float.Parse throws on non-numeric parts and uses the current culture.
