@@ -406,7 +406,10 @@ public class PAGameData_Account
 		
 		// The caller is told of every result, not only success. The callback is then cleared so a
 		// stray reply cannot call it twice.
-		m_OnLearnSkillComplete(ackPacket);
+		if( m_OnLearnSkillComplete != null )
+		{
+			m_OnLearnSkillComplete(ackPacket);
+		}
 		m_OnLearnSkillComplete = null;
 	}
 
