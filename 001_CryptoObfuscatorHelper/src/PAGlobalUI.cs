@@ -466,11 +466,12 @@ public class PAGlobalUI : MonoBehaviour
 						
 						if ( m_OnFadeCompleteDelegate != null )
 						{
-							// Runs before the callback is cleared, so a fade started inside the
-							// callback loses its own callback.
-							m_OnFadeCompleteDelegate();
+							// Copied and cleared before the call, so a fade started inside the
+							// callback keeps its own callback.
+							OnFadeCompleteDelegate delegateFade = m_OnFadeCompleteDelegate;
 						
 							m_OnFadeCompleteDelegate = null;
+							delegateFade();
 						}
 					}
 					// The sine curve maps progress 0..1 to alpha 0..1, eased near full black; 0.5
@@ -502,9 +503,10 @@ public class PAGlobalUI : MonoBehaviour
 
 						if ( m_OnFadeCompleteDelegate != null )
 						{
-							m_OnFadeCompleteDelegate();
+							OnFadeCompleteDelegate delegateFade = m_OnFadeCompleteDelegate;
 
 							m_OnFadeCompleteDelegate = null;
+							delegateFade();
 						}
 					}
 
