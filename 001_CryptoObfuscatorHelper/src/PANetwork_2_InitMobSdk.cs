@@ -66,6 +66,8 @@ public class PANetwork_2_InitMobSdk : PANetworkSub {
 
 		if( m_bInitialized == false ){
 			DoRequestAppSignature( OnMyAppSignatureDelegate );
+		} else {
+			processInit_Finished();
 		}
 	}
 
