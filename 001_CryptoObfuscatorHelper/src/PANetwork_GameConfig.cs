@@ -78,8 +78,8 @@ public class PANetwork_GameConfig : PANetworkSub
 	}
 
 	/// <summary>
-	/// Does not hide the network indicator, unlike the other ack handlers. The logging reads
-	/// hunting_config without a null check, so both the packet and hunting_config must be present.
+	/// Does not hide the network indicator, unlike the other ack handlers. The hunting values are
+	/// logged only when present.
 	/// </summary>
 	private void RecvGameConfigAck(LMPacket packet)
 	{
@@ -87,8 +87,11 @@ public class PANetwork_GameConfig : PANetworkSub
 
 		// start - added for test purpose.
 		Debug.Log("GameConfig packet recv..");
-		Debug.Log("hunting_point_per_second = " + m_RecvPacket_ARCACLIENT_GAME_CONFIG_ACK_PACKET.hunting_config.hunting_point_per_second.ToString());
-		Debug.Log("mana_point_per_second = " + m_RecvPacket_ARCACLIENT_GAME_CONFIG_ACK_PACKET.hunting_config.mana_point_per_second.ToString());
+		if(m_RecvPacket_ARCACLIENT_GAME_CONFIG_ACK_PACKET.hunting_config != null)
+		{
+			Debug.Log("hunting_point_per_second = " + m_RecvPacket_ARCACLIENT_GAME_CONFIG_ACK_PACKET.hunting_config.hunting_point_per_second.ToString());
+			Debug.Log("mana_point_per_second = " + m_RecvPacket_ARCACLIENT_GAME_CONFIG_ACK_PACKET.hunting_config.mana_point_per_second.ToString());
+		}
 		if(m_RecvPacket_ARCACLIENT_GAME_CONFIG_ACK_PACKET.mana_cost_per_tam_gameSpecified)
 			Debug.Log("mana_cost_per_tam_game = " + m_RecvPacket_ARCACLIENT_GAME_CONFIG_ACK_PACKET.mana_cost_per_tam_game.ToString());
 		if(m_RecvPacket_ARCACLIENT_GAME_CONFIG_ACK_PACKET.max_inventory_sizeSpecified)
