@@ -189,6 +189,8 @@ public class PublicCallTests
 			run.Player.RunUntil(() => false, 2f);
 			Assert.DoesNotContain("[Button_Notice_1]", run.Player.Screen());
 
+			// An article with an empty category is read as well.
+			notices.Add(new Dictionary<string, string> { { "category", "" }, { "title", "Patch notes" }, { "url", "http://www.game-service.example/board/notice?id=10" } });
 			lock (run.Server.State)
 				run.Server.State.Web.Notices = notices;
 			Assert.True(run.Player.RunUntil(() => run.Player.Screen().Contains("[Button_Notice_2] [ff2020][Notice][-] Server check on Monday"), 15f), run.Player.Screen());

@@ -272,7 +272,7 @@ public class PANotice : MonoBehaviour
                 return;
             }
             // The feed must report success as the text "1". Any other value counts as failure.
-            if (node_success.FirstChild.Value != "1")
+            if (node_success.InnerText != "1")
             {
                 LoadFailed();
                 return;
@@ -292,23 +292,23 @@ public class PANotice : MonoBehaviour
                     if (xe2.Name == m_StringCategory)
                     {
                         if(m_StringCategoryUseUnescapeURL == true)
-                            noticeData.m_strCategory = WWW.UnEscapeURL(xe2.FirstChild.Value);
+                            noticeData.m_strCategory = WWW.UnEscapeURL(xe2.InnerText);
                         else
-                            noticeData.m_strCategory = xe2.FirstChild.Value;
+                            noticeData.m_strCategory = xe2.InnerText;
                     }
                     else if (xe2.Name == m_StringTitle)
                     {
                         if(m_StringTitleUseUnescapeURL == true)
-                            noticeData.m_strTitle = WWW.UnEscapeURL(xe2.FirstChild.Value);
+                            noticeData.m_strTitle = WWW.UnEscapeURL(xe2.InnerText);
                         else
-                            noticeData.m_strTitle = xe2.FirstChild.Value;
+                            noticeData.m_strTitle = xe2.InnerText;
                     }
                     else if (xe2.Name == m_StringUrl)
                     {
                         if (m_StringUrlUseUnescapeURL == true)
-                            noticeData.m_strURL = WWW.UnEscapeURL(xe2.FirstChild.Value);
+                            noticeData.m_strURL = WWW.UnEscapeURL(xe2.InnerText);
                         else
-                            noticeData.m_strURL = xe2.FirstChild.Value;
+                            noticeData.m_strURL = xe2.InnerText;
                     }
                 }
 
