@@ -272,12 +272,13 @@ public class PASceneUpdate : PAScene {
 		config.CheckBeforePatchCallback = new CheckBeforePatchCallback();
 
 		mUpdater = new Updater();
-		// On failure the updater is never started, so its state never advances and the screen
-		// stays on the progress bar.
+		// On failure the updater is never started, so the scene pauses and offers Quit or Retry.
 		bool config_result = mUpdater.Init(config);
 		if (config_result == false)
 		{
 			Debug.LogError("mUpdater.Init(config) Faield!!!!!!!!!!!!!!!!!!!");
+			mPause = true;
+			showRetryMessageBox();
 		}
 		else
 		{
