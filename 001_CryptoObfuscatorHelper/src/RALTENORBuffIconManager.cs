@@ -178,7 +178,7 @@ public class RALTENORBuffIconManager : MonoBehaviour
                 return obj.ConditionType == buff.ConditionData.m_CONDITION;
             });
 
-            buffIcon.DisappearBuffIcon();
+            if (buffIcon != null) buffIcon.DisappearBuffIcon();
         }
         else
         {
@@ -187,7 +187,7 @@ public class RALTENORBuffIconManager : MonoBehaviour
                 return obj.ConditionType == buff.ConditionData.m_CONDITION;
             });
 
-            buffIcon.DisappearBuffIcon();
+            if (buffIcon != null) buffIcon.DisappearBuffIcon();
         }
     }
 
