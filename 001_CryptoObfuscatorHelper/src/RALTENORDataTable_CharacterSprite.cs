@@ -86,7 +86,7 @@ public class RALTENORDataTable_CharacterSprite : RALTENORDataTable_CSV
 			catch( System.ArgumentException )
 			{
 				// An unknown animation header is logged but does not stop the load. Its slot keeps
-				// the enum's zero value.
+				// none, so its cells are skipped.
 				LoadError("OnParsed_HeaderColumns() -- Enum Parsing error. strHeaderColumns[" + i.ToString() + "] = " + strHeaderColumns[i]);
 			}
 		}
@@ -117,7 +117,7 @@ public class RALTENORDataTable_CharacterSprite : RALTENORDataTable_CSV
 			}
 
 			int[] aiAnimationFrame = getAnimationFramesArray(strDataColumns[i]);
-			if( aiAnimationFrame != null )
+			if( aiAnimationFrame != null && m_aHeaderColumns[i] != LMHCharacterAnimation.eAnimation.none )
 				newSpriteData.m_dictAnimationFrame.Add( m_aHeaderColumns[i], aiAnimationFrame );
 		}
 
