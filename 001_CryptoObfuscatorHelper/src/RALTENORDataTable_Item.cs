@@ -182,10 +182,9 @@ public class RALTENORDataTable_Item : RALTENORDataTable_CSV
         itemData.m_ArrayCondition = new NorvoNix.cConditionData[11];
         for (int i = 0; i < 11; i++)
         {
-            // An empty list would make index 0 fail here; unlike the auto-skill column below,
-            // there is no empty check.
-            string tempProb = i < conditionProbArray.Length ? conditionProbArray[i] : conditionProbArray[0];
-            string tempValue = i < conditionValueArray.Length ? conditionValueArray[i] : conditionValueArray[0];
+            // An empty list yields 0 at every enchant level, as for the auto-skill column below.
+            string tempProb = conditionProbArray.Length == 0 ? "0" : (i < conditionProbArray.Length ? conditionProbArray[i] : conditionProbArray[0]);
+            string tempValue = conditionValueArray.Length == 0 ? "0" : (i < conditionValueArray.Length ? conditionValueArray[i] : conditionValueArray[0]);
 
             itemData.m_ArrayCondition[i] = new NorvoNix.cConditionData();
             itemData.m_ArrayCondition[i].m_CONDITION = condition;
