@@ -73,7 +73,11 @@ public class RALTENOREventScheduler
         if (root == null) return;
         if (root.Count == 0) return;
 
-        // Clears the play list without sending End for schedules that were running.
+        // Sends End for schedules that were running, then clears both lists.
+        for (int y = m_playList.Count - 1; y >= 0; --y)
+        {
+            notifyAll(State.End, m_playList[y]);
+        }
         initScheduleList();
 
         foreach (RALTENORGameData_Event.Schedule iterSchedule in root)
