@@ -101,6 +101,7 @@ public class RALTENOREffect_Custom_Hellfire : LMHEffect
 
 			if(m_fTime >= m_fTotalPlayTime) {
 				m_bPlaying = false;
+				TweenPosition.Begin(LMHBattle.Instance.m_GO_Battle.transform.parent.gameObject, 0.05f, Vector3.zero);
 				m_parentEffectMaker.IEM_OnCompleteEffect_customEffect_Completed(this);
 				m_bCheckDestroy = true;
 				m_SpriteRenderer_Ground.color = new Color(1f, 1f, 1f, 0f);
