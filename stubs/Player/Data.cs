@@ -1,4 +1,4 @@
-// Stand-in Unity player (host): the game's data files (001_CryptoObfuscatorHelper/TextAssets) as TextAssets.
+// Stand-in Unity player (host): the game's data files (TextAssets/) as TextAssets.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,10 +16,9 @@ static class Data
 			if (s_Dir != null) return s_Dir;
 			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
 			{
-				if (Directory.Exists(Path.Combine(start, "TextAssets"))) return s_Dir = Path.Combine(start, "TextAssets");
 				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
 				{
-					string dir = Path.Combine(d.FullName, "001_CryptoObfuscatorHelper", "TextAssets");
+					string dir = Path.Combine(d.FullName, "TextAssets");
 					if (Directory.Exists(dir)) return s_Dir = dir;
 				}
 			}
