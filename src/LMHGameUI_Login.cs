@@ -573,7 +573,7 @@ public class LMHGameUI_Login : LMHGameUI
 		if( www.error == null )
 		{
 			Debug.Log( "WWW img ok"  );
-			m_UITexture_Captcha.mainTexture = (Texture)www.texture;
+			m_UITexture_Captcha.mainTexture = www.texture;
 		}
 		else
 		{

@@ -76,7 +76,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 
 	private void initialize()
 	{
-		((Component)this.m_Panel_MainMenu).gameObject.SetActive(false);
+		this.m_Panel_MainMenu.gameObject.SetActive(false);
 		this.m_SmithUI_Enchant.Initialize();
 		this.m_SmithUI_Sell.Initialize();
 		this.changeSmithMode(LMHGameUI_NewBlacksmith.eBlacksmithMode.MainMenu, true);
@@ -272,7 +272,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 		{
 		case LMHGameUI_NewBlacksmith.eBlacksmithMode.MainMenu:
 			this.m_Label_Titile.text = PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_NewSmith_Title");
-			((Component)this.m_Panel_MainMenu).gameObject.SetActive(true);
+			this.m_Panel_MainMenu.gameObject.SetActive(true);
 			this.m_SmithUI_Enchant.CloseUI();
 			this.m_SmithUI_Sell.CloseUI();
 			this.m_SmithUI_List.CloseUI();
@@ -282,7 +282,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 			break;
 		case LMHGameUI_NewBlacksmith.eBlacksmithMode.Enchant_Ready:
 			this.m_Label_Titile.text = PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_NewSmith_Menu_Enchant");
-			((Component)this.m_Panel_MainMenu).gameObject.SetActive(false);
+			this.m_Panel_MainMenu.gameObject.SetActive(false);
 			this.m_SmithUI_Sell.CloseUI();
 			this.m_SmithUI_List.CloseUI();
 			this.m_SmithUI_Enchant.OpenUI();
@@ -298,7 +298,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 			break;
 		case LMHGameUI_NewBlacksmith.eBlacksmithMode.Enchant_Selection:
 			this.m_Label_Titile.text = PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_NewSmith_Menu_Enchant");
-			((Component)this.m_Panel_MainMenu).gameObject.SetActive(false);
+			this.m_Panel_MainMenu.gameObject.SetActive(false);
 			this.m_SmithUI_Sell.CloseUI();
 			this.m_SmithUI_List.CloseUI();
 			this.m_SmithUI_SortingMenu.OpenUI();
@@ -307,7 +307,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 			break;
 		case LMHGameUI_NewBlacksmith.eBlacksmithMode.Enchant_Popup_Confirm:
 			this.m_Label_Titile.text = PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_NewSmith_Menu_Enchant");
-			((Component)this.m_Panel_MainMenu).gameObject.SetActive(false);
+			this.m_Panel_MainMenu.gameObject.SetActive(false);
 			this.m_SmithUI_Sell.CloseUI();
 			this.m_SmithUI_List.CloseUI();
 			// The sorting menu is closed while a popup is up. Returning to Enchant_Selection with
@@ -318,7 +318,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 			break;
 		case LMHGameUI_NewBlacksmith.eBlacksmithMode.Enchant_Popup_Result:
 			this.m_Label_Titile.text = PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_NewSmith_Menu_Enchant");
-			((Component)this.m_Panel_MainMenu).gameObject.SetActive(false);
+			this.m_Panel_MainMenu.gameObject.SetActive(false);
 			this.m_SmithUI_Sell.CloseUI();
 			this.m_SmithUI_List.CloseUI();
 			this.m_SmithUI_SortingMenu.CloseUI();
@@ -327,7 +327,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 			break;
 		case LMHGameUI_NewBlacksmith.eBlacksmithMode.Sell_Selection:
 			this.m_Label_Titile.text = PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_NewSmith_Menu_Sell");
-			((Component)this.m_Panel_MainMenu).gameObject.SetActive(false);
+			this.m_Panel_MainMenu.gameObject.SetActive(false);
 			this.m_SmithUI_Enchant.CloseUI();
 			this.m_SmithUI_List.CloseUI();
 			this.m_SmithUI_Sell.OpenUI();
@@ -348,7 +348,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 			break;
 		case LMHGameUI_NewBlacksmith.eBlacksmithMode.Sell_Popup_Confirm:
 			this.m_Label_Titile.text = PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_NewSmith_Menu_Sell");
-			((Component)this.m_Panel_MainMenu).gameObject.SetActive(false);
+			this.m_Panel_MainMenu.gameObject.SetActive(false);
 			this.m_SmithUI_Enchant.CloseUI();
 			this.m_SmithUI_List.CloseUI();
 			this.m_SmithUI_SortingMenu.CloseUI();
@@ -357,7 +357,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 			break;
 		case LMHGameUI_NewBlacksmith.eBlacksmithMode.Sell_Popup_Result:
 			this.m_Label_Titile.text = PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_NewSmith_Menu_Sell");
-			((Component)this.m_Panel_MainMenu).gameObject.SetActive(false);
+			this.m_Panel_MainMenu.gameObject.SetActive(false);
 			this.m_SmithUI_Enchant.CloseUI();
 			this.m_SmithUI_List.CloseUI();
 			this.m_SmithUI_SortingMenu.CloseUI();
@@ -366,7 +366,7 @@ public class LMHGameUI_NewBlacksmith : LMHGameUI
 			break;
 		case LMHGameUI_NewBlacksmith.eBlacksmithMode.ItemList:
 			this.m_Label_Titile.text = PADataManager.Instance.GetText(PADataManager.PADataType.CommonText, "Tag_NewSmith_Menu_List");
-			((Component)this.m_Panel_MainMenu).gameObject.SetActive(false);
+			this.m_Panel_MainMenu.gameObject.SetActive(false);
 			this.m_SmithUI_Enchant.CloseUI();
 			this.m_SmithUI_Sell.CloseUI();
 			this.m_SmithUI_SortingMenu.CloseUI();

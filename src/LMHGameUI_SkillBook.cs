@@ -669,19 +669,19 @@ public class LMHGameUI_SkillBook : LMHGameUI
         RALTENORGameData_Skill.cSkillGroup skillGroup_cell2 = null;
 
 
-        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)0) != null)
+        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 0) != null)
         {
-            skillGroup_cell0 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)0);
+            skillGroup_cell0 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 0);
         }
 
-        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)1) != null)
+        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 1) != null)
         {
-            skillGroup_cell1 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)1);
+            skillGroup_cell1 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 1);
         }
 
-        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)2) != null)
+        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 2) != null)
         {
-            skillGroup_cell2 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)2);
+            skillGroup_cell2 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 2);
         }
 
 
@@ -732,9 +732,9 @@ public class LMHGameUI_SkillBook : LMHGameUI
             // check whether the skill is already chosen. if so cancel previous setting
             for (byte k = 0; k < 3; k++)
             {
-                if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)m_selected_SetIndex, k) != null)
+                if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(m_selected_SetIndex, k) != null)
                 {
-                    uint skillGroupId = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)m_selected_SetIndex, k).m_uiGroupID;
+                    uint skillGroupId = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(m_selected_SetIndex, k).m_uiGroupID;
                     
                     if (skillGroupId == m_selected_skillGroupId)
                     {
@@ -742,7 +742,7 @@ public class LMHGameUI_SkillBook : LMHGameUI
 
                         Debug.Log("CANCEL PREVIOUS SETTING\t\t\tprevCellIndex = " + k);
 
-                        PAGameDataManager.instance.GetCurrentAccount().ChangeSkillSlot((int)m_selected_SetIndex, (int)k, skillGroupId);
+                        PAGameDataManager.instance.GetCurrentAccount().ChangeSkillSlot(m_selected_SetIndex, k, skillGroupId);
 
                         break;
                     }
@@ -752,7 +752,7 @@ public class LMHGameUI_SkillBook : LMHGameUI
 
             // Slot changes are only stored on the account here; they are persisted by
             // SaveChangedSkillSlot() when leaving with the back button.
-            PAGameDataManager.instance.GetCurrentAccount().ChangeSkillSlot((int)m_selected_SetIndex, (int)m_selected_SetCellIndex, m_selected_skillGroupId);
+            PAGameDataManager.instance.GetCurrentAccount().ChangeSkillSlot(m_selected_SetIndex, m_selected_SetCellIndex, m_selected_skillGroupId);
 
 
             changeSkillBookProcessState(eSkillBookProcessState.Normal);
@@ -817,19 +817,19 @@ public class LMHGameUI_SkillBook : LMHGameUI
         RALTENORGameData_Skill.cSkillGroup skillGroup_cell2 = null;
 
 
-        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)0) != null)
+        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 0) != null)
         {
-            skillGroup_cell0 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)0);
+            skillGroup_cell0 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 0);
         }
 
-        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)1) != null)
+        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 1) != null)
         {
-            skillGroup_cell1 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)1);
+            skillGroup_cell1 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 1);
         }
 
-        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)2) != null)
+        if (PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 2) != null)
         {
-            skillGroup_cell2 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot((int)setIndex, (byte)2);
+            skillGroup_cell2 = PAGameDataManager.instance.GetCurrentAccount().GetSkillSlot(setIndex, 2);
         }
 
 

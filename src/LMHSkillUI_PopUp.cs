@@ -32,7 +32,7 @@ public class LMHSkillUI_PopUp : MonoBehaviour
     /// </summary>
     public void OpenPopUpWindow(LMHGameUI owner, RALTENORGameData_Skill.cSkillGroup skillGroup)
     {
-        if (((Component)this).gameObject.activeSelf)
+        if (this.gameObject.activeSelf)
         {
             return;
         }
@@ -52,7 +52,7 @@ public class LMHSkillUI_PopUp : MonoBehaviour
         for (int i = 0; i < this.m_Button_Enchant.gameObject.transform.childCount; i++)
         {
             Transform child = this.m_Button_Enchant.gameObject.transform.GetChild(i);
-            PAUILabel component = ((Component)child).GetComponent<PAUILabel>();
+            PAUILabel component = child.GetComponent<PAUILabel>();
             if (component != null)
             {
                 if (skillGroup.m_nCurrentLevel == 0)
@@ -123,12 +123,12 @@ public class LMHSkillUI_PopUp : MonoBehaviour
 
         // Set only after all fields are filled, so toggle events fired during setup are ignored.
         m_nInitialized = true;
-        ((Component)this).gameObject.SetActive(true);
+        this.gameObject.SetActive(true);
     }
 
     public void ClosePopUpWindow()
     {
-        ((Component)this).gameObject.SetActive(false);
+        this.gameObject.SetActive(false);
         m_nInitialized = false;
     }
 

@@ -23,7 +23,7 @@ public class NcLogger : BaseNcObject
 				if (s_instance == null)
 				{
 					GameObject go = new GameObject("NcLogger");
-					s_instance = go.AddComponent<NcLogger>() as NcLogger;
+					s_instance = go.AddComponent<NcLogger>();
 				}
 			}
 			

@@ -21,7 +21,7 @@ public class NcMopSdk : BaseNcObject
 				if (s_instance == null)
 				{
 					GameObject go = new GameObject("NcMopSdk");
-					s_instance = go.AddComponent<NcMopSdk>() as NcMopSdk;
+					s_instance = go.AddComponent<NcMopSdk>();
 				}
 			}
 			

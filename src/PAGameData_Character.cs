@@ -204,7 +204,7 @@ public class PAGameData_Character
         ManaPoint = (uint)(m_nServerManaPoint + (nElapsedSeconds * PANetwork.Instance.GetHuntingConfig().mana_point_per_second));
         // One Tam is 1,000,000 hunting points. For example, 2,345,678 points give an AdditionalTam
         // of 2.
-        AdditionalTam = (ulong)(HuntingPoint / 1000000uL);
+        AdditionalTam = HuntingPoint / 1000000uL;
 
         uint nMaxMana = m_OwnerAccount.AccountGrade.max_mana_point;
         if (ManaPoint > nMaxMana)

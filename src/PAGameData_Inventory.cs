@@ -229,7 +229,7 @@ public class PAGameData_Inventory
             return 0;
         }
 
-        return (ulong)m_listEquipmentItems[nInventoryIdx].item_id;
+        return m_listEquipmentItems[nInventoryIdx].item_id;
     }
 
     public ItemInfo GetArcaItemByInvenoryIdx(int nInventoryIdx)
@@ -295,7 +295,7 @@ public class PAGameData_Inventory
     {
         for (int nInventoryIdx = 0; nInventoryIdx < m_listEquipmentItems.Count; nInventoryIdx++)
         {
-            if (m_listEquipmentItems[nInventoryIdx].item_id == (ulong)item_id)
+            if (m_listEquipmentItems[nInventoryIdx].item_id == item_id)
             {
                 return nInventoryIdx;
             }

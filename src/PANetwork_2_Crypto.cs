@@ -161,7 +161,7 @@ public class PANetwork_2_Crypto : PANetworkSub {
 
 			ushort org_size = (ushort) memoryStream.Position;
 			memoryStream.Position = 0;
-			byte[] bufSize = BitConverter.GetBytes( (ushort) org_size);
+			byte[] bufSize = BitConverter.GetBytes( org_size);
 			memoryStream.Write( bufSize, 0, bufSize.Length );
 
 			int N = org_size % 16;

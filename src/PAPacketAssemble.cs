@@ -180,7 +180,7 @@ public class PAPacketAssemble : LMPacketAssemble
         LMPacket retPacket = new LMPacket();
         // Only the first nMessageLength bytes of the frame are handed to decryption, so trailing
         // bytes in the same read are not used.
-        _buffer = (byte[])PANetwork.Instance.GetCryptoNetwork().Decrypt(_buffer, nMessageLength);
+        _buffer = PANetwork.Instance.GetCryptoNetwork().Decrypt(_buffer, nMessageLength);
         if (_buffer == null || _buffer.Length < HEADER_LENGTH * 2)
         {
             Debug.LogError("Invalid packet header... Ignore packet.");

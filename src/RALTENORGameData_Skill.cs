@@ -114,7 +114,7 @@ public class RALTENORGameData_Skill
 	/// </summary>
 	public cSkillGroup GetSkillSlot( int nSkillSet, int nSkillSlot )
 	{
-		uint uiSkillGroupID = m_skillSlot[(int)nSkillSet, nSkillSlot];
+		uint uiSkillGroupID = m_skillSlot[nSkillSet, nSkillSlot];
 		if( uiSkillGroupID == 0 )
 			return null;
 
@@ -127,7 +127,7 @@ public class RALTENORGameData_Skill
 	/// </summary>
 	public void ChangeSkillSlot( int nSkillSet, int nSkillSlot, uint uiSkillGroupID )
 	{
-		m_skillSlot[(int)nSkillSet, nSkillSlot] = uiSkillGroupID;
+		m_skillSlot[nSkillSet, nSkillSlot] = uiSkillGroupID;
 		m_bSkillSlotChanged = true;
 	}
 
