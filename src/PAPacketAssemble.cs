@@ -94,9 +94,9 @@ public class PAPacketAssemble : LMPacketAssemble
 
 		// Stream.Position is cast to ushort, so the frame length, header included, must stay at or
 		// below 65535 bytes. It is written in machine byte order, like the reads in Disassemble.
-		ushort num = (ushort)_stream.Position;
+		ushort frameLength = (ushort)_stream.Position;
 		_stream.Position = 0L;
-		byte[] bytes = BitConverter.GetBytes(num);
+		byte[] bytes = BitConverter.GetBytes(frameLength);
 		_stream.Write(bytes, 0, bytes.Length);
     }
 
