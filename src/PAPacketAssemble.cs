@@ -194,11 +194,11 @@ public class PAPacketAssemble : LMPacketAssemble
             Debug.LogError("Invalid packet length " + nMessageLength + "... Ignore packet.");
             return null;
         }
-        retPacket.Command = BitConverter.ToUInt16(_buffer, 2);
+        retPacket.Command = BitConverter.ToUInt16(_buffer, HEADER_LENGTH);
 		Debug.Log("nMessageLength : " + nMessageLength);
 		Debug.Log("retPacket.Command : " + retPacket.Command);
 
-		if (retPacket.Command == 1004)
+		if ((PAProtocols)retPacket.Command == PAProtocols.ARCACLIENT_SYN_AES_ACK)
 		{
 			Debug.Log("1004 raw length = " + (nMessageLength - HEADER_LENGTH*2));
 		}
@@ -209,7 +209,7 @@ public class PAPacketAssemble : LMPacketAssemble
 			MemoryStream memoryStream = new MemoryStream();
 			// The payload starts after the 4-byte header. For example, a decrypted length of 10
 			// gives 6 payload bytes taken from offset 4.
-			memoryStream.Write(_buffer, 4, nMessageLength - 4);
+			memoryStream.Write(_buffer, HEADER_LENGTH * 2, nMessageLength - HEADER_LENGTH * 2);
 
             // memoryStream 초기화(memoryStream 조립 부분)
 			memoryStream.Position = 0L;
