@@ -66,19 +66,19 @@ public class LMHSkillUI_PopUp : MonoBehaviour
             }
         }
         this.m_SkillCell.Initialize(skillGroup);
-        string groupID = PADataManager.Instance.GetText(PADataManager.PADataType.SkillText, string.Format("SkillName_{0}", skillGroup.m_uiGroupID));
+        string text = PADataManager.Instance.GetText(PADataManager.PADataType.SkillText, string.Format("SkillName_{0}", skillGroup.m_uiGroupID));
         // Shows the step, e.g. level 2 becomes "Name Lv 2 → 3" with the target level in color.
-        this.m_Label_Name.text = string.Format("{0} Lv {1} → [ffc018]{2}[-]", groupID, skillGroup.m_nCurrentLevel, skillGroup.m_nCurrentLevel + 1);
-        groupID = PADataManager.Instance.GetText(PADataManager.PADataType.SkillText, string.Format("SkillProp_{0}", skillGroup.m_uiGroupID));
+        this.m_Label_Name.text = string.Format("{0} Lv {1} → [ffc018]{2}[-]", text, skillGroup.m_nCurrentLevel, skillGroup.m_nCurrentLevel + 1);
+        text = PADataManager.Instance.GetText(PADataManager.PADataType.SkillText, string.Format("SkillProp_{0}", skillGroup.m_uiGroupID));
         // For a learned skill the description uses the next skill id, so it shows the upgraded
         // effect; level 0 shows the base skill.
         if (skillGroup.m_nCurrentLevel > 0)
         {
-            this.m_Label_Description.text = PADataManager.Instance.GetTextsBySkillId(skillGroup.m_arcaSkillInfo.next_skill_id, groupID);
+            this.m_Label_Description.text = PADataManager.Instance.GetTextsBySkillId(skillGroup.m_arcaSkillInfo.next_skill_id, text);
         }
         else
         {
-            this.m_Label_Description.text = PADataManager.Instance.GetTextsBySkillId(skillGroup.m_arcaSkillInfo.skill_id, groupID);
+            this.m_Label_Description.text = PADataManager.Instance.GetTextsBySkillId(skillGroup.m_arcaSkillInfo.skill_id, text);
         }
 
         // Costs are cached here because the affordability checks and later toggle changes read
