@@ -277,8 +277,7 @@ static class SkillSmithScreens
 		sell.m_Button_Sell = Scenes.Button<LMUIButtonImage>(sell, sell.gameObject, "Button_Sell");
 		sell.m_Button_Cancel = Scenes.Button<LMUIButtonImage>(sell, sell.gameObject, "Button_Cancel");
 		sell.m_MaterialCells = MaterialCells(sell, sell.gameObject);
-		LMUIButtonImage ok;
-		sell.m_PopUp_SellConfirm = Confirm(sell.gameObject, "PopUp_SellConfirm", out ok);
+		sell.m_PopUp_SellConfirm = Confirm(sell.gameObject, "PopUp_SellConfirm", out _);
 		sell.gameObject.SetActive(false);
 
 		smith.m_SmithUI_List = Scenes.Add<LMHSmithUI_List>(go, "SmithUI_List");
