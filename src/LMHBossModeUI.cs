@@ -88,6 +88,13 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
                         // info, and before the labels are formatted from them.
                         updateBasicManaPoint();
                         updateEventManaPoint();
+                        // A stage that no event entry prices keeps its base cost and display.
+                        if (m_eventManaPoint == RALTENORGameData_Event.BossStageData.UNDEFINED_MANA_POINT)
+                        {
+                            initEventDatas();
+                            m_GO_2DSpriteEvent.SetActive(false);
+                            break;
+                        }
                         updateNeededManaPointToEventPoint();
                         updatetMpUIGroupToEventUI();
                     }
@@ -533,8 +540,8 @@ public class LMHBossUI_Cell : LMUIWrapList_Molecule, LMHIEventObserver
             return;
         }
 
-        // Same lookup as the original cost; when nothing matches, UNDEFINED_MANA_POINT is written
-        // through to required_mana_point by updateNeededManaPointToEventPoint.
+        // Same lookup as the original cost; when nothing matches, the result is UNDEFINED_MANA_POINT
+        // and the Start notification leaves the stage at its base cost.
         m_eventManaPoint = findEventManaFromEventList(convertToEventStageMode(m_stageInfo.boss_stage_level), m_stageInfo.boss_stage_id);
     }
 

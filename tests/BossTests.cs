@@ -235,6 +235,27 @@ public class BossTests
 		}
 	}
 
+	// A boss-stage event for Normal stages prices the Goblin King at 10 instead of 30; the Hard Fire Demon,
+	// which no entry prices, keeps its cost.
+	[Fact]
+	public void BossEventPricesOnlyItsStages()
+	{
+		using (GameRun run = new GameRun())
+		{
+			BossStageEvent bossEvent = new BossStageEvent { stage_mode = BossStageEvent.eStageMode.Normal };
+			bossEvent.extend_data_list.Add(new BossStageEvent.ExtendData { boss_stage_id = 1, original_mana = 300000, event_mana = 100000 });
+			lock (run.Server.State)
+				run.Server.State.Events.Add(new GameEvent { StartsIn = -60, Lasts = 2592000, BossStage = bossEvent });
+			ToBossReady(run);
+			Assert.True(run.Player.RunUntil(() => run.Player.Screen().Contains("[BossUI_Cell_1] 10\n"), 10f), run.Player.Screen());
+			string strScreen = run.Player.Screen();
+			Assert.Contains("[BossUI_Cell_1] 30 →", strScreen);
+			Assert.Contains("[BossUI_Cell_0] Not enough MP", strScreen);
+			Assert.DoesNotContain("[BossUI_Cell_0] 0 →", strScreen);
+			Assert.Equal(6000000uL, LMHSubSceneGameUI.Instance.m_BossModeReady.m_Panel_BossUI.m_BossUIList.StageInfoList.Find(s => s.boss_stage_id == 2).required_mana_point);
+		}
+	}
+
 	[Fact]
 	public void GuestSpendsASoulChance()
 	{
