@@ -886,16 +886,16 @@ public class LMHInvenUI : MonoBehaviour
 			//weapon only.
 			for (int i = 0; i < mol.m_ItemCellList.Count; i++)
 			{
-				// OnlyWeapon reads straight from the account inventory by inventory index. Rows
-				// here follow inventory order, not the order SortItems gives m_itemInfoList.
+				// OnlyWeapon reads m_itemInfoList, which holds only the weapons here, in the order
+				// SortItems gives it, as selection does.
 				int cellDataIdx = realIdx * mol.m_ItemCellList.Count + i - supplyCellCount;
 				
 				if (cellDataIdx < 0)
 					continue; //impossible code route.
 				
-				if (cellDataIdx < PAGameDataManager.instance.GetCurrentAccount().AccountInventory.GetEquipItemCount())
+				if (cellDataIdx < m_itemInfoList.Count)
 				{
-					info = PAGameDataManager.instance.GetCurrentAccount().AccountInventory.GetArcaItemByInvenoryIdx(cellDataIdx);
+					info = m_itemInfoList[cellDataIdx];
 					if (info != null)
 					{
 						mol.SetVisibleCell(i, true);
@@ -1108,8 +1108,7 @@ public class LMHInvenUI : MonoBehaviour
 
     /// <summary>
     /// Groups items by the condition in their item data into absorb, attackSpeed, meleeCritical and
-    /// none, inserted in that fixed order. An item with no item data or no condition joins no
-    /// group.
+    /// none, inserted in that fixed order. An item with no item data or no condition joins none.
     /// </summary>
     void sortedDic_byProperty(List<arca.ItemInfo> list, out Dictionary<string, List<arca.ItemInfo>> outputDic)
     {
@@ -1118,6 +1117,13 @@ public class LMHInvenUI : MonoBehaviour
         foreach (arca.ItemInfo itemInfo in list)
         {
             RALTENORDataTable_Item.RALTENORItemData data = RALTENORDataTableManager.Instance.ItemTable.GetItemData(itemInfo.name_id);
+            if (data == null || data.GetCondition() == null)
+            {
+                if (!dic.ContainsKey("none"))
+                    dic.Add("none", new List<arca.ItemInfo>());
+                dic["none"].Add(itemInfo);
+                continue;
+            }
             if (data != null)
             {
                 var conditionData = data.GetCondition();

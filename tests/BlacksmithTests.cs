@@ -59,7 +59,12 @@ public class BlacksmithTests
 	{
 		using (GameRun run = Enter())
 		{
+			// A weapon that the client's item table lacks stays in the list when sorted by property.
+			PAGameDataManager.instance.GetCurrentAccount().AccountInventory.AddItem(new ItemInfo { item_id = 9, name_id = 3, amount = 1, inventory_type = ItemInfo.eInventoryType.WEAPON });
 			run.Do("click btn_menu_list");
+			run.Do("click btn_sorting");
+			run.Do("click btn_sorting_2");
+			Assert.Contains(LMHSubSceneGameUI.Instance.m_Inventory.m_InvenUI.ItemInfoList, i => i.item_id == 9);
 			run.Do("click btn_sorting");
 			string strScreen = run.Do("click btn_sorting_1");
 			Assert.Contains("[Label_Sorting] Enchant level", strScreen);
