@@ -484,17 +484,17 @@ public class LMHSmithUI_Enchant : RALTENORSmithUI_Base
     }
 
     /// <summary>
-    /// An unknown id leaves the view as it was, apart from a null m_targetItemInfo. The
-    /// enchant/equip button calls below then dereference it.
+    /// An unknown id leaves the view and m_targetItemInfo as they were.
     /// </summary>
     public void SetItemDetailInfo(ulong itemId)
     {
-        m_targetItemInfo = PAGameDataManager.instance.GetCurrentAccount().AccountInventory.GetArcaItemByItemId(itemId);
+        ItemInfo itemInfo = PAGameDataManager.instance.GetCurrentAccount().AccountInventory.GetArcaItemByItemId(itemId);
 
-        if (m_targetItemInfo == null)
+        if (itemInfo == null)
         {
             return;
         }
+        m_targetItemInfo = itemInfo;
 
         if (m_ItemCell != null)
         {
